@@ -1,0 +1,77 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+/// <summary>
+/// Fever meter: tracks distance toward TotalMeter and plays a 0.6 s drain animation when LOCK_FEVER
+/// is received.
+/// </summary>
+public class FeverProgress : MonoBehaviour
+{
+    public Image fillBar;
+    public Text ProgressNum;
+    private bool isLock;
+    private float lockCounter;
+    void Awake()
+    {
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("LOCK_FEVER", SetFeverCounter);
+    }
+
+    void Start()
+    {
+
+    }
+
+    void OnDestroy()
+    {
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("LOCK_FEVER", SetFeverCounter);
+    }
+
+    void OnEnable()
+    {
+
+    }
+
+    void OnDisable()
+    {
+
+    }
+
+    void Update()
+    {
+        // During the 0.6 s lock, Update stops writing, so the drain tween is not overwritten by
+        // live values.
+        if (isLock)
+        {
+            lockCounter += Time.deltaTime;
+            if (lockCounter >= 0.6f)
+            {
+                isLock = false;
+            }
+            return;
+        }
+        if (!BattleData.GetInstance().IsInFever && !isLock)
+        {
+            int ss = (int)BattleData.GetInstance().FeverCounter;
+            // The label is clamped to TotalMeter, e.g. 130 of 120 reads "120/120m"; the fill
+            // amount is clamped by Image itself.
+            if (ss >= (int)BattleData.GetInstance().TotalMeter)
+            {
+                ss = (int)BattleData.GetInstance().TotalMeter;
+            }
+            ProgressNum.text = ss.ToString() + "/" + ((int)BattleData.GetInstance().TotalMeter).ToString() + "m";
+            // Fill is a ratio; a TotalMeter of 0 makes this a float division by zero.
+            fillBar.fillAmount = BattleData.GetInstance().FeverCounter / BattleData.GetInstance().TotalMeter;
+        }
+    }
+
+    public void SetFeverCounter(object data)
+    {
+        // Setting isLock without resetting lockCounter means it keeps counting from its last
+        // value, so later locks may end early.
+        isLock = true;
+        ProgressNum.text = "0/" + ((int)BattleData.GetInstance().TotalMeter).ToString() + "m";
+        // The bar drains from full to empty over the same 0.6 s as the lock window.
+        DOTween.To(x => fillBar.fillAmount = (float)x, 1, 0, 0.6f).SetEase(Ease.Linear);
+    }
+}
