@@ -38,6 +38,9 @@ namespace DG.Tweening
         internal Sequence parent;
         internal TweenCallback onStart, onComplete;
 
+        // Frame times add up with float error; this much short of the end counts as the end.
+        internal const float Epsilon = 1e-4f;
+
         internal Tween() { TweenManager.Add(this); }
 
         internal abstract bool TargetGone { get; }
@@ -55,6 +58,7 @@ namespace DG.Tweening
                 Fire(onStart);
                 if (killed) return;
             }
+            if (time >= duration - Epsilon) time = duration;
             Render(Math.Min(time, duration));
             if (killed || time < duration) return;
             completed = true;
@@ -129,7 +133,7 @@ namespace DG.Tweening
             {
                 if (killed) return;
                 var i = _items[n];
-                if (i.done || i.at > _pos) continue;
+                if (i.done || i.at > _pos + Epsilon) continue;
                 if (i.callback != null)
                 {
                     i.done = true;

@@ -44,7 +44,7 @@ namespace Spine
                 Track now;
                 if (!_tracks.TryGetValue(pair.Key, out now) || now != tr) continue;
                 tr.time += delta;
-                while (tr.time >= Length * (tr.loops + 1))
+                while (tr.time >= Length * (tr.loops + 1) - 1e-4f)
                 {
                     tr.loops++;
                     if (!tr.loop && _tracks.TryGetValue(pair.Key, out now) && now == tr) _tracks.Remove(pair.Key);

@@ -14,7 +14,7 @@ namespace UnityEngine.EventSystems
 
         public virtual bool IsActive()
         {
-            return enabled && gameObject != null && gameObject.activeInHierarchy;
+            return isActiveAndEnabled;
         }
     }
 

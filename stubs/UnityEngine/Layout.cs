@@ -24,7 +24,8 @@ namespace UnityEngine
         public readonly List<string> RootScripts = new List<string>();
         public readonly List<KeyValuePair<Regex, string[]>> Scripts = new List<KeyValuePair<Regex, string[]>>();
         public readonly List<KeyValuePair<Regex, int>> Lengths = new List<KeyValuePair<Regex, int>>();
-        public readonly List<KeyValuePair<string, string>> Values = new List<KeyValuePair<string, string>>();
+        /// <summary>(path of the owning field, member, value); "active" sets the object's active flag.</summary>
+        public readonly List<Tuple<Regex, string, string>> Values = new List<Tuple<Regex, string, string>>();
     }
 
     internal static class Layout
@@ -58,7 +59,12 @@ namespace UnityEngine
                 else if (line.StartsWith("+")) cur.RootScripts.AddRange(Words(line.Substring(1)));
                 else if (line.Contains(" : ")) cur.Scripts.Add(new KeyValuePair<Regex, string[]>(Key(Before(line, " : ")), Words(After(line, " : "))));
                 else if (line.Contains(" * ")) cur.Lengths.Add(new KeyValuePair<Regex, int>(Key(Before(line, " * ")), int.Parse(After(line, " * "))));
-                else if (line.Contains(" = ")) cur.Values.Add(new KeyValuePair<string, string>(Before(line, " = "), After(line, " = ")));
+                else if (line.Contains(" = "))
+                {
+                    string path = Before(line, " = ");
+                    int dot = path.LastIndexOf('.');
+                    cur.Values.Add(Tuple.Create(Key(dot < 0 ? "" : path.Substring(0, dot)), path.Substring(dot + 1), After(line, " = ")));
+                }
                 else throw new FormatException("layout.txt: " + raw);
             }
             return blocks;
@@ -163,9 +169,12 @@ namespace UnityEngine
                         if (n > 0 || f.GetValue(comp) == null) f.SetValue(comp, list);
                     }
                 }
-            foreach (var kv in block.Values)
-                if (kv.Key.StartsWith(prefix) && kv.Key.IndexOf('.', prefix.Length) < 0 && kv.Key.Length > prefix.Length)
-                    SetValue(comp, kv.Key.Substring(prefix.Length), kv.Value);
+            foreach (var v in block.Values)
+                if (v.Item1.IsMatch(prefix.TrimEnd('.')))
+                {
+                    if (v.Item2 == "active") go._activeSelf = bool.Parse(v.Item3);
+                    else SetValue(comp, v.Item2, v.Item3);
+                }
         }
 
         static object Child(GameObject parent, string name, Type type, string path, LayoutBlock block, int depth)

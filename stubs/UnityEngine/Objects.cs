@@ -42,8 +42,10 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj)
         {
+            // As in the engine, only a root object (with its children) is kept.
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject._dontDestroy = true;
+            if (go != null && go.transform.parent == null) go._dontDestroy = true;
+            else Debug.LogWarning("DontDestroyOnLoad only works for root objects: " + obj.name);
         }
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null);

@@ -1,0 +1,14 @@
+/// <summary>
+/// The battle modes.
+/// </summary>
+public enum BattleModel
+{
+    NULL,
+    BATTLE_NORMAL,
+    BATTLE_CAMPAIN,
+    BATTLE_LEVEL,
+    BATTLE_ENDLESS,
+    BATTLE_BOSS,
+    BATTLE_LIMIT,
+    BATTLE_POWER
+}

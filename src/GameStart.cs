@@ -1,0 +1,12 @@
+/// <summary>
+/// The title scene: starts the managers that live through every scene, then goes on to Main.
+/// </summary>
+public class GameStart : BaseScene<GameStart>
+{
+    public override void Start()
+    {
+        base.Start();
+        SoundManager.GetInstance();
+        BaseAllSceneSingleton<SceneMgr>.GetInstance().LoadScene("Main");
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The kind of a gift pack.
+/// </summary>
+public enum GiftType
+{
+    HERO,
+    WEAPON,
+    TIME_LIMIT
+}

@@ -1,0 +1,213 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The player's state. The balances, the fighting hero, the weekly sign-in streak, the records and
+/// the flags reached through GetDataInt/GetDataString/SetData are kept in PlayerPrefs and read and
+/// written through them; a key never written gives the new-save value below. The owned heroes,
+/// weapons and passed levels are DataMgr's. The plain fields are the state of this run.
+/// </summary>
+public class PlayerData : BaseAllSceneSingleton<PlayerData>
+{
+    // What a new save starts with.
+    private const int START_COIN = 1000;
+    private const int START_DIAMOND = 100;
+    private const int START_POWER = 30;
+    /// <summary>The hero a new save owns and fights with (DataMgr gives it its row).</summary>
+    internal const int FIRST_HERO_ID = 100001;
+
+    // The PlayerPrefs keys of the values kept behind properties.
+    private const string KEY_COIN = "coin";
+    private const string KEY_DIAMOND = "diamond";
+    private const string KEY_POWER = "power";
+    private const string KEY_CUR_FIGHTING_HERO_ID = "curFightingHeroId";
+    private const string KEY_SIGNED_WEEKLY_DAY_COUNT = "signedWeeklyDayCount";
+    private const string KEY_BEST_SCORE_ENDLESS = "bestScoreEndless";
+    private const string KEY_BATTLE_BOSS_CUR_BLOOD = "battleBossCurBlood";
+    private const string KEY_BATTLE_BOSS_TOTAL_BLOOD = "battleBossTotalBlood";
+    /// <summary>Followed by the hero id: 1 once the hero is unlocked.</summary>
+    private const string KEY_HERO_UNLOCK = "heroUnlock_";
+    /// <summary>The boss-mode unlock flag that Main sets.</summary>
+    private const string KEY_UNLOCK_FOR_BOSS = "unlockForBoss";
+
+    /// <summary>The message the balance displays listen to; run on every change of coins, diamonds or stamina.</summary>
+    private const string MSG_UPDATE_COIN = "updateCoin";
+
+    public BattleModel m_curBattleModel;
+    /// <summary>The number of the level chosen on the map (1, 2, ...).</summary>
+    public int m_curClickPointName;
+    /// <summary>The reward item ids of the current limit-mode run.</summary>
+    public List<int> m_limitRewardIdList = new List<int>();
+    /// <summary>The weapon ids the boss gave in the last boss run.</summary>
+    public List<int> m_rewardIdListAfterBoss = new List<int>();
+
+    /// <summary>Hero carousel and map may scroll (false while a panel is open).</summary>
+    public bool m_canScroll = true;
+    /// <summary>The drag that scrolls has started on the scroll area.</summary>
+    public bool m_canScrollByMouse;
+    /// <summary>A tap on the hero opens HeroInfo.</summary>
+    public bool m_canClickHero = true;
+    /// <summary>Entering Main opens the endless fight-ready panel at once (set by the end screens).</summary>
+    public bool m_openReadyForModel;
+    /// <summary>The first trip from Main to the level map loads the map's resources before the scene.</summary>
+    public bool m_tempLoadByMain = true;
+    /// <summary>The map SelectLevel shows when entered from another scene; 0 for none.</summary>
+    public int m_jumpMapId;
+    /// <summary>SelectLevel moves on by itself to m_autoMoveMapId (after a win).</summary>
+    public bool m_canAutoMoveMap;
+    public int m_autoMoveMapId;
+    /// <summary>SelectLevel opens the fight-ready panel when it starts.</summary>
+    public bool m_openInfoForLevel;
+    /// <summary>That panel is for the level just played rather than the next one.</summary>
+    public bool m_openInfoForCurLevel;
+    /// <summary>The diamonds spent in the current battle.</summary>
+    public int m_costDiamondInBattle;
+
+    public int m_coin
+    {
+        get { return PlayerPrefs.GetInt(KEY_COIN, START_COIN); }
+        set
+        {
+            PlayerPrefs.SetInt(KEY_COIN, value);
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener(MSG_UPDATE_COIN, null);
+        }
+    }
+
+    public int m_diamond
+    {
+        get { return PlayerPrefs.GetInt(KEY_DIAMOND, START_DIAMOND); }
+        set
+        {
+            PlayerPrefs.SetInt(KEY_DIAMOND, value);
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener(MSG_UPDATE_COIN, null);
+        }
+    }
+
+    /// <summary>Stamina.</summary>
+    public int m_power
+    {
+        get { return PlayerPrefs.GetInt(KEY_POWER, START_POWER); }
+        set
+        {
+            PlayerPrefs.SetInt(KEY_POWER, value);
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener(MSG_UPDATE_COIN, null);
+        }
+    }
+
+    /// <summary>The hero chosen for battle.</summary>
+    public int m_curFightingHeroId
+    {
+        get { return PlayerPrefs.GetInt(KEY_CUR_FIGHTING_HERO_ID, FIRST_HERO_ID); }
+        set { PlayerPrefs.SetInt(KEY_CUR_FIGHTING_HERO_ID, value); }
+    }
+
+    /// <summary>The days signed in the current week, 0 to 6.</summary>
+    public int m_signedWeeklyDayCount
+    {
+        get { return PlayerPrefs.GetInt(KEY_SIGNED_WEEKLY_DAY_COUNT, 0); }
+        set { PlayerPrefs.SetInt(KEY_SIGNED_WEEKLY_DAY_COUNT, value); }
+    }
+
+    public int m_bestScoreEndless
+    {
+        get { return PlayerPrefs.GetInt(KEY_BEST_SCORE_ENDLESS, 0); }
+        set { PlayerPrefs.SetInt(KEY_BEST_SCORE_ENDLESS, value); }
+    }
+
+    /// <summary>The boss's remaining blood, kept from run to run.</summary>
+    public float m_battleBossCurBlood
+    {
+        get { return PlayerPrefs.GetFloat(KEY_BATTLE_BOSS_CUR_BLOOD, 0f); }
+        set { PlayerPrefs.SetFloat(KEY_BATTLE_BOSS_CUR_BLOOD, value); }
+    }
+
+    public float m_battleBossTotalBlood
+    {
+        get { return PlayerPrefs.GetFloat(KEY_BATTLE_BOSS_TOTAL_BLOOD, 0f); }
+        set { PlayerPrefs.SetFloat(KEY_BATTLE_BOSS_TOTAL_BLOOD, value); }
+    }
+
+    /// <summary>Boss mode is unlocked (Main's "unlockForBoss" flag).</summary>
+    public bool m_isBossModelUnlock
+    {
+        get { return GetDataInt(KEY_UNLOCK_FOR_BOSS) != 0; }
+    }
+
+    /// <summary>The highest level passed, 0 before the first; from DataMgr's passed levels.</summary>
+    public int m_passLevelName
+    {
+        get { return BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbPointLib.GetMaxPassLevelName(); }
+    }
+
+    /// <summary>The stars won over all passed levels; from DataMgr's passed levels.</summary>
+    public int m_totalLevelStar
+    {
+        get { return BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbPointLib.GetTotalStar(); }
+    }
+
+    /// <summary>The saved int under key, 0 when never set.</summary>
+    public int GetDataInt(string key)
+    {
+        return PlayerPrefs.GetInt(key, 0);
+    }
+
+    /// <summary>The saved string under key, string.Empty when never set.</summary>
+    public string GetDataString(string key)
+    {
+        return PlayerPrefs.GetString(key, string.Empty);
+    }
+
+    public void SetData(string key, int value)
+    {
+        PlayerPrefs.SetInt(key, value);
+    }
+
+    public void SetData(string key, string value)
+    {
+        PlayerPrefs.SetString(key, value);
+    }
+
+    /// <summary>
+    /// An owned hero is unlocked; another one is once its unlock flag is saved.
+    /// </summary>
+    public bool IsHeroUnlock(int heroId)
+    {
+        if (BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbHeroLib.hasOwnHero(heroId))
+        {
+            return true;
+        }
+        return PlayerPrefs.GetInt(KEY_HERO_UNLOCK + heroId, 0) != 0;
+    }
+
+    /// <summary>
+    /// The config id of the weapon the fighting hero wears; -1 when the hero is not owned or wears
+    /// none.
+    /// </summary>
+    public int GetCurWeaponId()
+    {
+        DataMgr dataMgr = BaseAllSceneSingleton<DataMgr>.GetInstance();
+        DBSingleHero hero = dataMgr.m_dbHeroLib.GetInfoByHeroId(m_curFightingHeroId);
+        if (hero == null || hero.m_wearWeaponId == 0)
+        {
+            return -1;
+        }
+        DBSingleWeapon weapon = dataMgr.m_dbWeaponLib.GetInfoByUid(hero.m_wearWeaponId);
+        if (weapon == null)
+        {
+            return -1;
+        }
+        return weapon.m_weaponId;
+    }
+
+    /// <summary>Clears what the last boss run left (its rewards).</summary>
+    public void ResetTmpBossData()
+    {
+        m_rewardIdListAfterBoss.Clear();
+    }
+
+    /// <summary>Clears what the last limit-mode run left (its rewards).</summary>
+    public void ResetTempLimitData()
+    {
+        m_limitRewardIdList.Clear();
+    }
+}

@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Scene travel: every scene is reached through the Loading scene, which loads the next scene's
+/// resources (m_loadRequest) and then the scene m_nextScene.
+/// </summary>
+public class SceneMgr : BaseAllSceneSingleton<SceneMgr>
+{
+    public GameObject m_goCurScene;
+    public string m_nextScene;
+    public string m_rootScene;
+    public List<LoadRequest> m_loadRequest = new List<LoadRequest>();
+
+    /// <summary>
+    /// Goes to the scene through Loading; with isShowDoor the door closes first.
+    /// </summary>
+    public void LoadScene(string name, bool isShowDoor = false)
+    {
+        m_nextScene = name;
+        m_loadRequest = GetLoadRequest(name);
+        if (isShowDoor && m_goCurScene != null)
+        {
+            BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(m_goCurScene.transform.parent, "close", () =>
+            {
+                SceneManager.LoadScene("Loading");
+            });
+        }
+        else
+        {
+            SceneManager.LoadScene("Loading");
+        }
+    }
+
+    /// <summary>
+    /// The resources a scene reads from ResMgr's memory: the level maps of SelectLevel.
+    /// </summary>
+    private List<LoadRequest> GetLoadRequest(string name)
+    {
+        List<LoadRequest> list = new List<LoadRequest>();
+        if (name == "SelectLevel")
+        {
+            foreach (string id in new string[] { ResID.MAP_LEVEL_001, ResID.MAP_LEVEL_002, ResID.MAP_LEVEL_003, ResID.MAP_LEVEL_004 })
+            {
+                list.Add(new LoadRequest(id, "Prefab/map/" + id, name));
+            }
+        }
+        return list;
+    }
+}

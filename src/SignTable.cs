@@ -1,0 +1,7 @@
+/// <summary>
+/// The kinds of records in DataMgr's sign table (what a record marks as signed: a gift bought).
+/// </summary>
+public enum SignTable
+{
+    GIFT
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// A gift pack: its kind, price (m_costType 1 real money, 2 diamonds), whether it sells once, the
+/// seconds a time-limited one lasts and its picture under Prefab/gift/. The two flags are set by
+/// whoever opens the gift box.
+/// </summary>
+public class SingleGiftInfo : BaseSingleInfo
+{
+    public string m_name;
+    public GiftType m_type;
+    public int m_costType;
+    public int m_cost;
+    public bool m_buyTime;
+    public int m_timeLimit;
+    public string m_picture;
+    public bool m_isHidePrePanel;
+    public bool m_isQuitBoxCall;
+}

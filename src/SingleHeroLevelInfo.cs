@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// One level of a hero (m_id is the hero id): its stars and what the next level costs, one entry
+/// per cost ("gold", or an item id, with the count).
+/// </summary>
+public class SingleHeroLevelInfo : BaseSingleInfo
+{
+    public int m_level;
+    public int m_star;
+    public List<Dictionary<string, int>> m_costList;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// An item (material); its icon under Prefab/material/.
+/// </summary>
+public class SingleItemInfo : BaseSingleInfo
+{
+    public string m_icon;
+}

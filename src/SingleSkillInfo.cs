@@ -1,0 +1,7 @@
+/// <summary>
+/// A skill.
+/// </summary>
+public class SingleSkillInfo : BaseSingleInfo
+{
+    public SkillType m_type;
+}

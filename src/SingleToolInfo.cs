@@ -1,0 +1,7 @@
+/// <summary>
+/// A battle tool; its icon under Prefab/skill/.
+/// </summary>
+public class SingleToolInfo : BaseSingleInfo
+{
+    public string m_icon;
+}

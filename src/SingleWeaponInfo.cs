@@ -1,0 +1,7 @@
+/// <summary>
+/// A weapon; its prefab under Prefab/weapon/.
+/// </summary>
+public class SingleWeaponInfo : BaseSingleInfo
+{
+    public string m_resId;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of a skill.
+/// </summary>
+public enum SkillType
+{
+    TalentSkill
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The endless fever table.
+/// </summary>
+public class libFever : BaseLib<SingleFeverInfo>
+{
+}

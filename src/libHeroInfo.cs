@@ -1,0 +1,6 @@
+/// <summary>
+/// The hero table.
+/// </summary>
+public class libHeroInfo : BaseLib<SingleHeroInfo>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The level table.
+/// </summary>
+public class libLevelInfo : BaseLib<SingleLevelInfo>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The map table.
+/// </summary>
+public class libMapInfo : BaseLib<SingleMapInfo>
+{
+}

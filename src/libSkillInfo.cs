@@ -1,0 +1,6 @@
+/// <summary>
+/// The skill table.
+/// </summary>
+public class libSkillInfo : BaseLib<SingleSkillInfo>
+{
+}

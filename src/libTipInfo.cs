@@ -1,0 +1,6 @@
+/// <summary>
+/// The tip table.
+/// </summary>
+public class libTipInfo : BaseLib<SingleTipInfo>
+{
+}

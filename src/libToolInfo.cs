@@ -1,0 +1,6 @@
+/// <summary>
+/// The tool table.
+/// </summary>
+public class libToolInfo : BaseLib<SingleToolInfo>
+{
+}

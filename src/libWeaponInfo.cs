@@ -1,0 +1,6 @@
+/// <summary>
+/// The weapon table.
+/// </summary>
+public class libWeaponInfo : BaseLib<SingleWeaponInfo>
+{
+}
