@@ -21,6 +21,7 @@ public static class Program
             if (args[i] == "--save") save = args[i + 1];
             if (args[i] == "--seed") seed = int.Parse(args[i + 1]);
         }
+        LocalServices.Start();
         Host.Boot(save, Game, seed);
         Host.LoadFirstScene("OpenAni");
         Host.Run(1);

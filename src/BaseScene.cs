@@ -34,4 +34,22 @@ public class BaseScene<T> : BaseSingleSceneSingleton<T> where T : BaseScene<T>
             }
         }
     }
+
+    /// <summary>
+    /// The top bar's + buttons open the quick buy of stamina, coins or diamonds.
+    /// </summary>
+    public void OnClickBtPlusPower()
+    {
+        FastBuyBox.Create(ResURL.PREFAB_SHOP, BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libShopInfo.getBestPower());
+    }
+
+    public void OnClickBtPlusGold()
+    {
+        FastBuyBox.Create(ResURL.PREFAB_SHOP, BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libShopInfo.getBestCoin());
+    }
+
+    public void OnClickBtPlusDiamond()
+    {
+        FastBuyBox.Create(ResURL.PREFAB_SHOP, BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libShopInfo.getBestDiamond());
+    }
 }

@@ -7,6 +7,10 @@ public class GameStart : BaseScene<GameStart>
     {
         base.Start();
         SoundManager.GetInstance();
+        BaseAllSceneSingleton<TimeMgr>.GetInstance();
+        BaseAllSceneSingleton<ShopMgr>.GetInstance();
+        BaseAllSceneSingleton<GiftMgr>.GetInstance();
+        SDKManager.GetSDKManager();
         BaseAllSceneSingleton<SceneMgr>.GetInstance().LoadScene("Main");
     }
 }

@@ -9,6 +9,9 @@ using UnityEngine;
 /// </summary>
 public class PlayerData : BaseAllSceneSingleton<PlayerData>
 {
+    /// <summary>Set by the WeChat share's answer.</summary>
+    public bool m_isShareSuccessful;
+
     // What a new save starts with.
     private const int START_COIN = 1000;
     private const int START_DIAMOND = 100;

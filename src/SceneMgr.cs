@@ -19,7 +19,7 @@ public class SceneMgr : BaseAllSceneSingleton<SceneMgr>
     public void LoadScene(string name, bool isShowDoor = false)
     {
         m_nextScene = name;
-        m_loadRequest = GetLoadRequest(name);
+        m_loadRequest = GameTool.GetLoadRequestList(name);
         if (isShowDoor && m_goCurScene != null)
         {
             BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(m_goCurScene.transform.parent, "close", () =>
@@ -31,21 +31,5 @@ public class SceneMgr : BaseAllSceneSingleton<SceneMgr>
         {
             SceneManager.LoadScene("Loading");
         }
-    }
-
-    /// <summary>
-    /// The resources a scene reads from ResMgr's memory: the level maps of SelectLevel.
-    /// </summary>
-    private List<LoadRequest> GetLoadRequest(string name)
-    {
-        List<LoadRequest> list = new List<LoadRequest>();
-        if (name == "SelectLevel")
-        {
-            foreach (string id in new string[] { ResID.MAP_LEVEL_001, ResID.MAP_LEVEL_002, ResID.MAP_LEVEL_003, ResID.MAP_LEVEL_004 })
-            {
-                list.Add(new LoadRequest(id, "Prefab/map/" + id, name));
-            }
-        }
-        return list;
     }
 }

@@ -97,6 +97,12 @@ public class UIMgr : BaseAllSceneSingleton<UIMgr>
         return null;
     }
 
+    public int GetPanelCount()
+    {
+        _panelOrder.RemoveAll(p => p == null);
+        return _panelOrder.Count;
+    }
+
     public void ShowUI(string name, Transform parent, object data, Action dgtAfterLoad, Action<GameObject> dgtCreated)
     {
         GameObject go = Instantiate(Resources.Load(UI_PATH + name), parent) as GameObject;

@@ -13,6 +13,7 @@ public sealed class World : IDisposable
     public World(string save = null, string scene = "OpenAni")
     {
         Save = save ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        LocalServices.Start();
         Host.Boot(Save, typeof(OpenAni).Assembly);
         if (scene != null) Host.LoadFirstScene(scene);
     }

@@ -159,7 +159,8 @@ namespace UnityEngine
                     }
                     else if (et != null && IsObjectType(et))
                     {
-                        int n = block.Lengths.Where(kv => kv.Key.IsMatch(path)).Select(kv => kv.Value).LastOrDefault();
+                        IList old = (IList)f.GetValue(comp);
+                        int n = block.Lengths.Where(kv => kv.Key.IsMatch(path)).Select(kv => kv.Value).DefaultIfEmpty(ft.IsArray && old != null ? old.Count : 0).Last();
                         IList list = ft.IsArray ? Array.CreateInstance(et, n) : (IList)Activator.CreateInstance(ft);
                         for (int i = 0; i < n && depth < MaxDepth; i++)
                         {

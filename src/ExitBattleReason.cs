@@ -1,0 +1,9 @@
+/// <summary>
+/// Why a battle ended.
+/// </summary>
+public enum ExitBattleReason
+{
+    WIN,
+    FAILED,
+    EXIT
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What a MsgBox is about.
+/// </summary>
+public enum MsgType
+{
+    msg_normal,
+    msg_buyPowerSuccessful
+}

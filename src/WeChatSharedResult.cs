@@ -1,0 +1,9 @@
+/// <summary>
+/// The result of a WeChat share, as the device reports it.
+/// </summary>
+public enum WeChatSharedResult
+{
+    Success,
+    Fail,
+    Cancel
+}
