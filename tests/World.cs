@@ -30,7 +30,11 @@ public sealed class World : IDisposable
         Assert.True(done(), "timed out; errors: " + string.Join("; ", Host.Errors));
     }
 
-    public void ReachMain() => RunUntil(() => Host.SceneName == "Main" && Time.frameCount > 0);
+    public void ReachMain()
+    {
+        RunUntil(() => Host.SceneName == "Main");
+        Host.Frame();
+    }
 
     public void Dispose() => Assert.Empty(Host.Errors);
 }
