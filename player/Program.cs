@@ -134,6 +134,8 @@ public static class Program
             if (!go.activeInHierarchy) continue;
             var text = go.GetComponent<UnityEngine.UI.Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) s.AppendLine("  [" + go.name + "] " + text.text.Replace("\n", " / "));
+            var image = go.GetComponent<UnityEngine.UI.Image>();
+            if (image != null && image.material != null && image.material.shader != null && image.material.shader.name == "Hidden/Gray") s.AppendLine("  [" + go.name + "] (grayed)");
         }
         AudioSource music = BGMPlayer.GetAudioSource();
         if (music != null && music.clip != null) s.AppendLine("  music: " + music.clip.name + (music.isPlaying ? " (playing)" : " (stopped)"));

@@ -5,8 +5,6 @@ using Microsoft.Data.Sqlite;
 /// </summary>
 public class DBHeroLib
 {
-    private const int NEW_HERO_LEVEL = 1;
-
     private DataMgr _dataMgr;
 
     public DBHeroLib(DataMgr dataMgr)
@@ -49,13 +47,14 @@ public class DBHeroLib
         }
     }
 
-    /// <summary>The hero a new save owns: level 1, no star-up, no weapon.</summary>
-    internal void AddNewSaveHero(int heroId)
+    /// <summary>Owns the hero; a hero already owned keeps its row.</summary>
+    public void AddSingleInfo(int heroId, int heroLevel, int upStarNum)
     {
-        using (SqliteCommand cmd = _dataMgr.CreateCommand("INSERT OR IGNORE INTO hero (heroId, heroLevel, upStarNum, wearWeaponId) VALUES ($heroId, $heroLevel, 0, 0)"))
+        using (SqliteCommand cmd = _dataMgr.CreateCommand("INSERT OR IGNORE INTO hero (heroId, heroLevel, upStarNum, wearWeaponId) VALUES ($heroId, $heroLevel, $upStarNum, 0)"))
         {
             cmd.Parameters.AddWithValue("$heroId", heroId);
-            cmd.Parameters.AddWithValue("$heroLevel", NEW_HERO_LEVEL);
+            cmd.Parameters.AddWithValue("$heroLevel", heroLevel);
+            cmd.Parameters.AddWithValue("$upStarNum", upStarNum);
             cmd.ExecuteNonQuery();
         }
     }

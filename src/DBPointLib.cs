@@ -39,4 +39,14 @@ public class DBPointLib
             return Convert.ToInt32(cmd.ExecuteScalar());
         }
     }
+
+    /// <summary>Records the level as passed; a level passed before keeps its row.</summary>
+    internal void AddPassLevel(int levelName)
+    {
+        using (SqliteCommand cmd = _dataMgr.CreateCommand("INSERT OR IGNORE INTO point (levelName, star) VALUES ($levelName, 0)"))
+        {
+            cmd.Parameters.AddWithValue("$levelName", levelName);
+            cmd.ExecuteNonQuery();
+        }
+    }
 }

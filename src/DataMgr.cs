@@ -34,6 +34,7 @@ public class DataMgr : BaseAllSceneSingleton<DataMgr>
     public DBSignLib m_dbSignLib;
     public DBGiftLib m_dbGiftLib;
     public DBPointLib m_dbPointLib;
+    public DBToolLib m_dbToolLib;
 
     private SqliteConnection _connection;
 
@@ -61,10 +62,11 @@ public class DataMgr : BaseAllSceneSingleton<DataMgr>
         m_dbSignLib = new DBSignLib(this);
         m_dbGiftLib = new DBGiftLib(this);
         m_dbPointLib = new DBPointLib(this);
+        m_dbToolLib = new DBToolLib(this);
 
         if (isNewSave)
         {
-            m_dbHeroLib.AddNewSaveHero(PlayerData.FIRST_HERO_ID);
+            m_dbHeroLib.AddSingleInfo(PlayerData.FIRST_HERO_ID, 1, 0);
             GameLog.Glog(this, "new save: " + path);
         }
     }

@@ -23,6 +23,7 @@ public class FastBuyBox : BasePanel
     public Text m_txPrice;
 
     private SingleShopInfo _info;
+    private string _key;
 
     public MyButton m_btClose;
     public MyButton m_btCloseBlack;
@@ -77,6 +78,7 @@ public class FastBuyBox : BasePanel
         {
             FastBuyBox p = BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<FastBuyBox>(key);
             p._info = info;
+            p._key = key;
 
             //构造图片
             if (p.m_icon)
@@ -245,9 +247,7 @@ public class FastBuyBox : BasePanel
         {
             GameState.GetInstance().RemoveTimeScale();
         }
-        // This always destroys "fastBuyBox", even when the panel was opened under the
-        // "diamondBuyBox" key.
-        BaseAllSceneSingleton<UIMgr>.GetInstance().DestroyPanel("fastBuyBox");
+        BaseAllSceneSingleton<UIMgr>.GetInstance().DestroyPanel(_key);
         GameObject.Destroy(m_goMask);
     }
 

@@ -21,6 +21,9 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
 
     // The PlayerPrefs keys of the values kept behind properties.
     private const string KEY_COIN = "coin";
+    private const string KEY_CUR_LEVEL_POINT = "curLevelPoint";
+    /// <summary>A level's point id is this plus the level number (910001 is level 1).</summary>
+    private const int LEVEL_POINT_BASE = 910000;
     private const string KEY_DIAMOND = "diamond";
     private const string KEY_POWER = "power";
     private const string KEY_CUR_FIGHTING_HERO_ID = "curFightingHeroId";
@@ -146,6 +149,31 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     public int m_totalLevelStar
     {
         get { return BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbPointLib.GetTotalStar(); }
+    }
+
+    /// <summary>
+    /// The level just won (m_curClickPointName) is passed, and the map's current point moves on to
+    /// the next level's point when it was behind.
+    /// </summary>
+    public void UpdateCurPointId()
+    {
+        BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbPointLib.AddPassLevel(m_curClickPointName);
+        int nextPoint = LEVEL_POINT_BASE + m_curClickPointName + 1;
+        if (GetDataInt(KEY_CUR_LEVEL_POINT) < nextPoint)
+        {
+            SetData(KEY_CUR_LEVEL_POINT, nextPoint);
+        }
+    }
+
+    /// <summary>Adds num of the material to DataMgr's material table.</summary>
+    public void AddMaterialToDB(int materialId, int num = 1)
+    {
+        using (Microsoft.Data.Sqlite.SqliteCommand cmd = BaseAllSceneSingleton<DataMgr>.GetInstance().CreateCommand("INSERT INTO material (materialId, num) VALUES ($materialId, $num) ON CONFLICT(materialId) DO UPDATE SET num = num + $num"))
+        {
+            cmd.Parameters.AddWithValue("$materialId", materialId);
+            cmd.Parameters.AddWithValue("$num", num);
+            cmd.ExecuteNonQuery();
+        }
     }
 
     /// <summary>The saved int under key, 0 when never set.</summary>

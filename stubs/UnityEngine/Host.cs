@@ -44,7 +44,9 @@ namespace UnityEngine
         /// </summary>
         public static void Boot(string saveDir, Assembly game, int seed = 1)
         {
-            foreach (GameObject go in _roots.ToList()) DestroyNow(go);
+            // An OnDestroy may make a kept object anew (a singleton's GetInstance): those go too.
+            for (int pass = 0; pass < 5 && _roots.Count > 0; pass++)
+                foreach (GameObject go in _roots.ToList()) DestroyNow(go);
             _roots.Clear(); _destroys.Clear(); _coroutines.Clear(); _invokes.Clear();
             Errors.Clear();
             _pendingScene = null;
