@@ -124,7 +124,7 @@ public static class Program
         return list;
     }
 
-    /// <summary>The scene's name, the active texts, the music and the handlers that can be tapped.</summary>
+    /// <summary>The scene's name, the active texts and buttons, the music and the handlers that can be tapped.</summary>
     public static string Screen()
     {
         var s = new System.Text.StringBuilder();
@@ -134,9 +134,14 @@ public static class Program
             if (!go.activeInHierarchy) continue;
             var text = go.GetComponent<UnityEngine.UI.Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) s.AppendLine("  [" + go.name + "] " + text.text.Replace("\n", " / "));
-            var image = go.GetComponent<UnityEngine.UI.Image>();
-            if (image != null && image.material != null && image.material.shader != null && image.material.shader.name == "Hidden/Gray") s.AppendLine("  [" + go.name + "] (grayed)");
         }
+        var buttons = Host.AllObjects().Where(g => g.activeInHierarchy && g.GetComponent<UnityEngine.UI.Button>() != null).Select(g =>
+        {
+            var image = g.GetComponent<UnityEngine.UI.Image>();
+            bool gray = image != null && image.material != null && image.material.shader != null && image.material.shader.name == "Hidden/Gray";
+            return g.name + (gray ? " (grayed)" : "");
+        }).ToList();
+        if (buttons.Count > 0) s.AppendLine("  buttons: " + string.Join(", ", buttons));
         AudioSource music = BGMPlayer.GetAudioSource();
         if (music != null && music.clip != null) s.AppendLine("  music: " + music.clip.name + (music.isPlaying ? " (playing)" : " (stopped)"));
         var taps = Handlers(true).Select(h => h.Key).Distinct().ToList();
