@@ -17,6 +17,7 @@ public class ConfigParse
     public libHeroInfo libHeroInfo;
     public libHeroLevelInfo libHeroLevelInfo;
     public libSkillInfo libSkillInfo;
+    public libSkillEffectInfo libSKillEffectInfo;
     public libSignedWeeklyInfo libSignedWeeklyInfo;
     public libItemInfo libItemInfo;
     public libWeaponInfo libWeaponInfo;
@@ -35,6 +36,7 @@ public class ConfigParse
         libHeroInfo = Load<libHeroInfo>(tables, "hero");
         libHeroLevelInfo = Load<libHeroLevelInfo>(tables, "heroLevel");
         libSkillInfo = Load<libSkillInfo>(tables, "skill");
+        libSKillEffectInfo = Load<libSkillEffectInfo>(tables, "skillEffect");
         libSignedWeeklyInfo = Load<libSignedWeeklyInfo>(tables, "signedWeekly");
         libItemInfo = Load<libItemInfo>(tables, "item");
         libWeaponInfo = Load<libWeaponInfo>(tables, "weapon");

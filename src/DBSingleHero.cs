@@ -18,12 +18,13 @@ public class DBSingleHero
         _wearWeaponId = wearWeaponId;
     }
 
+    /// <summary>The hero's level; a value set is added to it (1 for a level-up).</summary>
     public int m_heroLevel
     {
         get { return _heroLevel; }
         set
         {
-            _heroLevel = value;
+            _heroLevel += value;
             BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbHeroLib.UpdateSingleInfo(this);
         }
     }

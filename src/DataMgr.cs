@@ -3,7 +3,7 @@ using Microsoft.Data.Sqlite;
 using UnityEngine;
 
 /// <summary>
-/// The local database: one SQLite file in the save folder, open while the manager lives, with a
+/// The local database: one SQLite file in the save folder, opened when the manager wakes (m_db), with a
 /// table for each kind of record (owned heroes, weapons, tools, materials, signs, gifts, passed
 /// levels) and a lib over each table the scripts read. A save without the file is a new save: the
 /// file is made with its tables and the first hero owned.
@@ -35,8 +35,8 @@ public class DataMgr : BaseAllSceneSingleton<DataMgr>
     public DBGiftLib m_dbGiftLib;
     public DBPointLib m_dbPointLib;
     public DBToolLib m_dbToolLib;
-
-    private SqliteConnection _connection;
+    public DBMaterialLib m_dbMaterialLib;
+    public DBAccess m_db;
 
     public override void Awake()
     {
@@ -44,11 +44,8 @@ public class DataMgr : BaseAllSceneSingleton<DataMgr>
         string path = Path.Combine(Application.persistentDataPath, DB_FILE_NAME);
         bool isNewSave = !File.Exists(path);
 
-        SqliteConnectionStringBuilder builder = new SqliteConnectionStringBuilder();
-        builder.DataSource = path;
-        builder.Pooling = false;
-        _connection = new SqliteConnection(builder.ToString());
-        _connection.Open();
+        m_db = new DBAccess(path);
+        m_db.OpenDB();
         foreach (string sql in SCHEMA)
         {
             using (SqliteCommand cmd = CreateCommand(sql))
@@ -63,6 +60,7 @@ public class DataMgr : BaseAllSceneSingleton<DataMgr>
         m_dbGiftLib = new DBGiftLib(this);
         m_dbPointLib = new DBPointLib(this);
         m_dbToolLib = new DBToolLib(this);
+        m_dbMaterialLib = new DBMaterialLib(this);
 
         if (isNewSave)
         {
@@ -73,18 +71,16 @@ public class DataMgr : BaseAllSceneSingleton<DataMgr>
 
     void OnDestroy()
     {
-        if (_connection != null)
+        if (m_db != null)
         {
-            _connection.Close();
-            _connection = null;
+            m_db.CloseDB();
+            m_db = null;
         }
     }
 
     /// <summary>A command on the open database; values go in as $name parameters.</summary>
     internal SqliteCommand CreateCommand(string sql)
     {
-        SqliteCommand cmd = _connection.CreateCommand();
-        cmd.CommandText = sql;
-        return cmd;
+        return m_db.CreateCommand(sql);
     }
 }

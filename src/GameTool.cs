@@ -19,6 +19,36 @@ public class GameTool
         }
     }
 
+    /// <summary>Destroys every child of parent.</summary>
+    public static void ClearParent(Transform parent)
+    {
+        foreach (Transform child in parent)
+        {
+            UnityEngine.Object.Destroy(child.gameObject);
+        }
+    }
+
+    /// <summary>
+    /// The value under key in the effect's "key:value,key:value" list, string.Empty when absent.
+    /// </summary>
+    public static string GetSkillEffectValue(SingleSkillEffectInfo effect, string key)
+    {
+        foreach (string pair in effect.m_value.Split(','))
+        {
+            string[] kv = pair.Split(':');
+            if (kv.Length == 2 && kv[0].Trim() == key)
+            {
+                return kv[1].Trim();
+            }
+        }
+        return string.Empty;
+    }
+
+    public static bool IsDiamondEnough(int cost)
+    {
+        return BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond >= cost;
+    }
+
     /// <summary>
     /// The resources a scene reads from ResMgr's memory: the level maps of SelectLevel.
     /// </summary>

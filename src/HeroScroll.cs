@@ -42,7 +42,7 @@ public class HeroScroll : MonoBehaviour
         SelectHero(index < 0 ? 0 : index);
     }
 
-    private void SelectHero(int index)
+    protected virtual void SelectHero(int index)
     {
         if (m_curHeroItem != null)
         {

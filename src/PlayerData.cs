@@ -33,6 +33,8 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     private const string KEY_BATTLE_BOSS_TOTAL_BLOOD = "battleBossTotalBlood";
     /// <summary>Followed by the hero id: 1 once the hero is unlocked.</summary>
     private const string KEY_HERO_UNLOCK = "heroUnlock_";
+    /// <summary>The "|"-joined ids of the heroes that reached the stars of the star-unlock hero.</summary>
+    private const string KEY_HERO_3STAR_ID_LIST = "hero3StarIdList";
     /// <summary>The boss-mode unlock flag that Main sets.</summary>
     private const string KEY_UNLOCK_FOR_BOSS = "unlockForBoss";
 
@@ -68,6 +70,38 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     public bool m_openInfoForCurLevel;
     /// <summary>The diamonds spent in the current battle.</summary>
     public int m_costDiamondInBattle;
+
+    public override void Awake()
+    {
+        base.Awake();
+        // HeroInfo sends these when a hero reaches the level or the stars that unlock another hero.
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("unlockHeroByLevel", obj => SetHeroIsUnlock(m_heroInfoByLevel.m_id, true));
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("unlockHeroByHeroStar", obj => SetHeroIsUnlock(m_heroInfoByHeroStar.m_id, true));
+    }
+
+    /// <summary>The hero of the hero table unlocked by a hero's level (its m_unlockValue), or null.</summary>
+    public SingleHeroInfo m_heroInfoByLevel
+    {
+        get { return GetHeroInfoByUnlockType(HeroUnlockType.unlock_level); }
+    }
+
+    /// <summary>The hero of the hero table unlocked by a hero's stars, or null.</summary>
+    public SingleHeroInfo m_heroInfoByHeroStar
+    {
+        get { return GetHeroInfoByUnlockType(HeroUnlockType.unlock_heroStar); }
+    }
+
+    /// <summary>The stars a hero must reach to unlock m_heroInfoByHeroStar.</summary>
+    public int m_starNumForUnlockByHeroStar
+    {
+        get { return int.Parse(m_heroInfoByHeroStar.m_unlockValue); }
+    }
+
+    public string m_hero3StarIdList
+    {
+        get { return PlayerPrefs.GetString(KEY_HERO_3STAR_ID_LIST, string.Empty); }
+        set { PlayerPrefs.SetString(KEY_HERO_3STAR_ID_LIST, value); }
+    }
 
     public int m_coin
     {
@@ -208,6 +242,16 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
             return true;
         }
         return PlayerPrefs.GetInt(KEY_HERO_UNLOCK + heroId, 0) != 0;
+    }
+
+    public void SetHeroIsUnlock(int heroId, bool isUnlock)
+    {
+        PlayerPrefs.SetInt(KEY_HERO_UNLOCK + heroId, isUnlock ? 1 : 0);
+    }
+
+    private SingleHeroInfo GetHeroInfoByUnlockType(HeroUnlockType type)
+    {
+        return BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libHeroInfo.m_infoList.Find(info => info.m_unlockType == type);
     }
 
     /// <summary>

@@ -3,5 +3,7 @@
 /// </summary>
 public enum SkillType
 {
-    TalentSkill
+    TalentSkill,
+    /// <summary>Any skill that is not the talent.</summary>
+    NormalSkill
 }

@@ -85,14 +85,18 @@ public class ShopTests
         using (var w = new World())
         {
             w.ReachMain();
-            Db(w, "INSERT INTO gift (giftId, startTime) VALUES (7, '" + TimeMgr.GetInstance().m_curServerTime.ToString("yyyy-MM-dd HH:mm:ss") + "')");
+            string start = TimeMgr.GetInstance().m_curServerTime.ToString("yyyy-MM-dd HH:mm:ss");
+            Db(w, "INSERT INTO gift (giftId, startTime) VALUES (7, '" + start + "')");
             BaseSingleSceneSingleton<Main>.GetInstance().OnClickBtTimeLimitedGift();
             Host.Run(1);
             TimeSpan first = TimeSpan.Parse(Panel<GiftBox>("giftBox").m_time.text);
-            Host.Run(3);
-            TimeSpan later = TimeSpan.Parse(Panel<GiftBox>("giftBox").m_time.text);
             Assert.InRange(first, TimeSpan.FromHours(23.9), TimeSpan.FromHours(24));
-            Assert.InRange((first - later).TotalSeconds, 2, 4);
+            // The clock follows the game's time (and the time service's answers, which come in real
+            // time), so the text is checked against the clock rather than against the frames run.
+            Host.Run(3);
+            TimeSpan left = DateTime.Parse(start).AddHours(24) - TimeMgr.GetInstance().m_curServerTime;
+            TimeSpan later = TimeSpan.Parse(Panel<GiftBox>("giftBox").m_time.text);
+            Assert.InRange((left - later).TotalSeconds, -0.1, 1);
         }
     }
 

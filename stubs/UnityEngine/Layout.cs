@@ -9,6 +9,7 @@
 //                  field.path : Script Script    scripts on the child made for that field
 //                  field.path * N                length of a list field ("a[].b" is every element)
 //                  field.path = VALUE            a plain value set on a field or property
+//                  field.path.parent = NAME      moves that child under the object named NAME
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -120,10 +121,25 @@ namespace UnityEngine
             finally { Host.BuildingAsset = was; }
         }
 
+        static readonly List<KeyValuePair<GameObject, string>> _moves = new List<KeyValuePair<GameObject, string>>();
+
         static void Populate(GameObject root, LayoutBlock block)
         {
+            _moves.Clear();
             foreach (string s in block.RootScripts) root.AddComponent(FindType(s));
             foreach (Component c in root._components.ToList()) Fill(root, c, "", block, 0);
+            foreach (var kv in _moves) kv.Key.transform.SetParent(FindDeep(root.transform, kv.Value), false);
+        }
+
+        static Transform FindDeep(Transform t, string name)
+        {
+            if (t.gameObject.name == name) return t;
+            foreach (Transform c in t._children)
+            {
+                Transform found = FindDeep(c, name);
+                if (found != null) return found;
+            }
+            return null;
         }
 
         static bool IsScript(Type t) => typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly;
@@ -174,6 +190,7 @@ namespace UnityEngine
                 if (v.Item1.IsMatch(prefix.TrimEnd('.')))
                 {
                     if (v.Item2 == "active") go._activeSelf = bool.Parse(v.Item3);
+                    else if (v.Item2 == "parent") _moves.Add(new KeyValuePair<GameObject, string>(go, v.Item3));
                     else SetValue(comp, v.Item2, v.Item3);
                 }
         }

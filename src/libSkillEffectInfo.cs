@@ -1,0 +1,6 @@
+/// <summary>
+/// The skill effect table.
+/// </summary>
+public class libSkillEffectInfo : BaseLib<SingleSkillEffectInfo>
+{
+}
