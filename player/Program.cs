@@ -86,7 +86,7 @@ public static class Program
         Host.Frame();
         Input.ReleaseMouse();
         try { handler.Value(); }
-        catch (Exception e) { Host.Errors.Add(e); Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message); }
+        catch (TargetInvocationException t) { Exception e = t.InnerException; Host.Errors.Add(e); Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message + e.StackTrace.Split(new[] { "\n" }, StringSplitOptions.None)[0]); }
         Host.Frame();
         return null;
     }

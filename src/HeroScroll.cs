@@ -12,7 +12,7 @@ public class HeroScroll : MonoBehaviour
 
     public HeroItem m_itemTemplate;
     public Transform m_content;
-    public HeroItem m_curHeroItem;
+    public HeroItem m_curHeroItem { get; private set; }
 
     private List<HeroItem> _itemList = new List<HeroItem>();
     private int _curIndex;
