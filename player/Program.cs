@@ -1,6 +1,7 @@
 // The start: loads the first scene, OpenAni, and reads the player's commands from standard input,
 // one a line (tap NAME, drag DX DY, back, wait SECONDS, show, quit). After each command it runs one
-// second of frames and prints the screen. It holds no game logic.
+// second of frames and prints the screen. It holds no game logic. NAME is a handler as "Script.Method",
+// "Object.Method" (the object's name) or a unique "Method", or the name of a button object.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,8 +77,16 @@ public static class Program
     /// <summary>Presses and releases the mouse and calls the handler, as a wired button would.</summary>
     static string Tap(string name)
     {
-        var found = Handlers().Where(h => h.Key == name || h.Key.EndsWith("." + name)).ToList();
-        if (found.Count == 0) return "nothing to tap: " + name;
+        var all = Handlers();
+        var found = all.Where(h => !h.Key.StartsWith("@") && (h.Key == name || h.Key.EndsWith("." + name))).ToList();
+        if (found.Count == 0) found = all.Where(h => h.Key == "@" + name).ToList();
+        if (found.Count == 0)
+        {
+            // A button object of that name: clicked as the engine would (an inactive or locked one does nothing).
+            var button = Host.AllObjects().Where(g => g.activeInHierarchy && g.name == name).Select(g => g.GetComponent<UnityEngine.UI.Button>()).FirstOrDefault(b => b != null);
+            if (button == null) return "nothing to tap: " + name;
+            found.Add(new KeyValuePair<string, Action>(name, () => button.OnPointerClick(null)));
+        }
         if (found.Select(h => h.Key).Distinct().Count() > 1)
             return "which one? " + string.Join(", ", found.Select(h => h.Key).Distinct());
         KeyValuePair<string, Action> handler = found.Last();
@@ -86,7 +95,7 @@ public static class Program
         Host.Frame();
         Input.ReleaseMouse();
         try { handler.Value(); }
-        catch (TargetInvocationException t) { Exception e = t.InnerException; Host.Errors.Add(e); Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message + e.StackTrace.Split(new[] { "\n" }, StringSplitOptions.None)[0]); }
+        catch (Exception x) { Exception e = x is TargetInvocationException ? x.InnerException : x; Host.Errors.Add(e); Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message + e.StackTrace.Split(new[] { "\n" }, StringSplitOptions.None)[0]); }
         Host.Frame();
         return null;
     }
@@ -119,6 +128,8 @@ public static class Program
                 if (onlyButtons && !m.Name.StartsWith("OnClick", StringComparison.OrdinalIgnoreCase)) continue;
                 MonoBehaviour target = mb;
                 list.Add(new KeyValuePair<string, Action>(mb.GetType().Name + "." + m.Name, () => m.Invoke(target, null)));
+                // "@Object.Method": tapped only by its whole name.
+                if (!onlyButtons) list.Add(new KeyValuePair<string, Action>("@" + mb.gameObject.name + "." + m.Name, () => m.Invoke(target, null)));
             }
         }
         return list;

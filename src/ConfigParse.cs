@@ -22,6 +22,9 @@ public class ConfigParse
     public libItemInfo libItemInfo;
     public libWeaponInfo libWeaponInfo;
     public libToolInfo libToolInfo;
+    public libRWStoreInfo libRWStoreInfo;
+    public libWeaponLevelInfo libWeaponLevelInfo;
+    public libChapterInfo libChapterInfo;
 
     public void Parse(Dictionary<string, MyJson.JsonNode_Array> tables, Action<int> dgtSingleCfgLoadFinish)
     {
@@ -41,6 +44,9 @@ public class ConfigParse
         libItemInfo = Load<libItemInfo>(tables, "item");
         libWeaponInfo = Load<libWeaponInfo>(tables, "weapon");
         libToolInfo = Load<libToolInfo>(tables, "tool");
+        libRWStoreInfo = Load<libRWStoreInfo>(tables, "rwStore");
+        libWeaponLevelInfo = Load<libWeaponLevelInfo>(tables, "weaponLevel");
+        libChapterInfo = Load<libChapterInfo>(tables, "chapter");
         if (dgtSingleCfgLoadFinish != null)
         {
             dgtSingleCfgLoadFinish(tables.Count);

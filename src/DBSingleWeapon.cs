@@ -7,4 +7,6 @@ public class DBSingleWeapon
     public int m_id;
     /// <summary>The weapon's config id.</summary>
     public int m_weaponId;
+    public int m_level;
+    public int m_star;
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Data.Sqlite;
 
 /// <summary>
@@ -10,6 +11,21 @@ public class DBToolLib
     public DBToolLib(DataMgr dataMgr)
     {
         _dataMgr = dataMgr;
+    }
+
+    /// <summary>The ids of the tools held (a count above 0).</summary>
+    public List<int> GetToolIdList()
+    {
+        List<int> list = new List<int>();
+        using (SqliteCommand cmd = _dataMgr.CreateCommand("SELECT toolId FROM tool WHERE num > 0"))
+        using (SqliteDataReader reader = cmd.ExecuteReader())
+        {
+            while (reader.Read())
+            {
+                list.Add(reader.GetInt32(0));
+            }
+        }
+        return list;
     }
 
     /// <summary>Adds num (negative to use some) to the tool's count, which never goes below 0.</summary>

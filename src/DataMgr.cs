@@ -17,7 +17,7 @@ public class DataMgr : BaseAllSceneSingleton<DataMgr>
         // Owned heroes, one row a hero; wearWeaponId is the weapon row's id, 0 for none.
         "CREATE TABLE IF NOT EXISTS hero (heroId INTEGER PRIMARY KEY, heroLevel INTEGER NOT NULL, upStarNum INTEGER NOT NULL, wearWeaponId INTEGER NOT NULL DEFAULT 0)",
         // Owned weapons, one row each (the same weapon may be owned more than once).
-        "CREATE TABLE IF NOT EXISTS weapon (id INTEGER PRIMARY KEY AUTOINCREMENT, weaponId INTEGER NOT NULL, level INTEGER NOT NULL, star INTEGER NOT NULL)",
+        "CREATE TABLE IF NOT EXISTS weapon (id INTEGER PRIMARY KEY AUTOINCREMENT, weaponId INTEGER NOT NULL, level INTEGER NOT NULL, star INTEGER NOT NULL, upStarNum INTEGER NOT NULL DEFAULT 0)",
         // Battle tools and hero materials held, by config id.
         "CREATE TABLE IF NOT EXISTS tool (toolId INTEGER PRIMARY KEY, num INTEGER NOT NULL)",
         "CREATE TABLE IF NOT EXISTS material (materialId INTEGER PRIMARY KEY, num INTEGER NOT NULL)",

@@ -44,6 +44,17 @@ public class GameTool
         return string.Empty;
     }
 
+    public static bool IsPowerEnough(int cost)
+    {
+        return BaseAllSceneSingleton<PlayerData>.GetInstance().m_power >= cost;
+    }
+
+    /// <summary>The config id of the level of that number (910000 + number).</summary>
+    public static int GetLevelIdByName(string levelName)
+    {
+        return 910000 + int.Parse(levelName);
+    }
+
     public static bool IsDiamondEnough(int cost)
     {
         return BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond >= cost;

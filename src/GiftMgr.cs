@@ -99,6 +99,18 @@ public class GiftMgr : BaseAllSceneSingleton<GiftMgr>
         return list.Count > 0 ? list : null;
     }
 
+    public bool IsTimeLimitedGiftActived()
+    {
+        return GetActiveTimeLimitedGiftDBList() != null;
+    }
+
+    /// <summary>The gift sells once and has been bought.</summary>
+    public bool IsOneTimeGiftSold(int giftId)
+    {
+        SingleGiftInfo info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(giftId);
+        return info.m_buyTime && BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbSignLib.GetInfoById(SignTable.GIFT, giftId).m_isSigned;
+    }
+
     private void HandlePaySuccess(object data)
     {
         PayData payData = (PayData)data;

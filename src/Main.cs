@@ -707,6 +707,7 @@ public class Main : BaseScene<Main>
                         t_dic.Add("power", t_level.m_power);
                         t_dic.Add("restrict", t_level.m_restrict);
                         BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("fightReadyPanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, t_dic);
+                        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform.parent, "open");
                     }
                 );
             }

@@ -19,9 +19,14 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     /// <summary>The hero a new save owns and fights with (DataMgr gives it its row).</summary>
     internal const int FIRST_HERO_ID = 100001;
 
+    /// <summary>The blood of boss mode's boss when it comes back.</summary>
+    private const float BOSS_BLOOD = 10000f;
+
     // The PlayerPrefs keys of the values kept behind properties.
     private const string KEY_COIN = "coin";
     private const string KEY_CUR_LEVEL_POINT = "curLevelPoint";
+    /// <summary>The id of the chapter holding the current point.</summary>
+    private const string KEY_CUR_LEVEL_MAP = "curLevelMap";
     /// <summary>A level's point id is this plus the level number (910001 is level 1).</summary>
     private const int LEVEL_POINT_BASE = 910000;
     private const string KEY_DIAMOND = "diamond";
@@ -29,6 +34,7 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     private const string KEY_CUR_FIGHTING_HERO_ID = "curFightingHeroId";
     private const string KEY_SIGNED_WEEKLY_DAY_COUNT = "signedWeeklyDayCount";
     private const string KEY_BEST_SCORE_ENDLESS = "bestScoreEndless";
+    private const string KEY_BEST_DIS_ENDLESS = "bestDisEndless";
     private const string KEY_BATTLE_BOSS_CUR_BLOOD = "battleBossCurBlood";
     private const string KEY_BATTLE_BOSS_TOTAL_BLOOD = "battleBossTotalBlood";
     /// <summary>Followed by the hero id: 1 once the hero is unlocked.</summary>
@@ -70,6 +76,17 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     public bool m_openInfoForCurLevel;
     /// <summary>The diamonds spent in the current battle.</summary>
     public int m_costDiamondInBattle;
+    /// <summary>The battle uses m_FightHeroData's hero rather than the fighting hero.</summary>
+    public bool m_useTempHero;
+    /// <summary>m_FightHeroData holds a restricted or trial hero.</summary>
+    public bool m_isCacheTempHero;
+    public FightHeroData m_FightHeroData;
+    /// <summary>The owned weapons, as last read from DataMgr (RefreshWeaponDataList).</summary>
+    public List<DBSingleWeapon> m_weaponDataList;
+    /// <summary>The scores of the cloud's endless ranking, highest first, as last read; empty before.</summary>
+    public List<int> m_endlessRankScoreList = new List<int>();
+
+    private List<int> _toolIdList;
 
     public override void Awake()
     {
@@ -167,6 +184,44 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
         set { PlayerPrefs.SetFloat(KEY_BATTLE_BOSS_TOTAL_BLOOD, value); }
     }
 
+    /// <summary>The best endless distance in metres.</summary>
+    public float m_bestDisEndless
+    {
+        get { return PlayerPrefs.GetFloat(KEY_BEST_DIS_ENDLESS, 0f); }
+        set { PlayerPrefs.SetFloat(KEY_BEST_DIS_ENDLESS, value); }
+    }
+
+    /// <summary>
+    /// The boosts bought for the next battle (tool ids); at the start of a run, the tools held in
+    /// DataMgr's tool table. UpdateBuffDB keeps the ones bought since.
+    /// </summary>
+    public List<int> m_toolIdList
+    {
+        get
+        {
+            if (_toolIdList == null)
+            {
+                _toolIdList = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbToolLib.GetToolIdList();
+            }
+            return _toolIdList;
+        }
+    }
+
+    /// <summary>The chapters of the level map by map index (see libChapterInfo).</summary>
+    public Dictionary<int, SingleChapterInfo> m_mapDataList
+    {
+        get
+        {
+            Dictionary<int, SingleChapterInfo> dic = new Dictionary<int, SingleChapterInfo>();
+            List<SingleChapterInfo> list = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libChapterInfo.m_infoList;
+            for (int i = 0; i < list.Count; i++)
+            {
+                dic.Add(i + 1, list[i]);
+            }
+            return dic;
+        }
+    }
+
     /// <summary>Boss mode is unlocked (Main's "unlockForBoss" flag).</summary>
     public bool m_isBossModelUnlock
     {
@@ -196,7 +251,47 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
         if (GetDataInt(KEY_CUR_LEVEL_POINT) < nextPoint)
         {
             SetData(KEY_CUR_LEVEL_POINT, nextPoint);
+            SingleChapterInfo chapter = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libChapterInfo.GetInfoByLevel(m_curClickPointName + 1);
+            if (chapter != null)
+            {
+                SetData(KEY_CUR_LEVEL_MAP, chapter.m_id);
+            }
         }
+    }
+
+    /// <summary>The level map opens on the chapter of the level just played, with its fight-ready panel.</summary>
+    public void SetJumpToCurLevel()
+    {
+        m_jumpMapId = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libChapterInfo.GetInfoByLevel(m_curClickPointName).m_id;
+        m_openInfoForLevel = true;
+    }
+
+    /// <summary>Keeps the boosts bought and not yet held in DataMgr's tool table.</summary>
+    public void UpdateBuffDB()
+    {
+        List<int> heldList = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbToolLib.GetToolIdList();
+        foreach (int toolId in m_toolIdList)
+        {
+            if (!heldList.Contains(toolId))
+            {
+                BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbToolLib.UpdateToolNum(toolId, 1);
+            }
+        }
+    }
+
+    public void RefreshWeaponDataList()
+    {
+        m_weaponDataList = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbWeaponLib.GetAllInfo();
+    }
+
+    /// <summary>The place of the best endless score in the cloud's ranking; empty with no ranking read.</summary>
+    public string GetRankByType(RankType type)
+    {
+        if (m_endlessRankScoreList.Count == 0)
+        {
+            return string.Empty;
+        }
+        return (m_endlessRankScoreList.FindAll(score => score > m_bestScoreEndless).Count + 1).ToString();
     }
 
     /// <summary>Adds num of the material to DataMgr's material table.</summary>
@@ -272,6 +367,16 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
             return -1;
         }
         return weapon.m_weaponId;
+    }
+
+    /// <summary>Readies the boss fight: a boss with no blood left (a new save's, or one killed) comes back whole.</summary>
+    public void SetTempBossData()
+    {
+        if (m_battleBossCurBlood <= 0)
+        {
+            m_battleBossTotalBlood = BOSS_BLOOD;
+            m_battleBossCurBlood = BOSS_BLOOD;
+        }
     }
 
     /// <summary>Clears what the last boss run left (its rewards).</summary>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A gift pack: its kind, price (m_costType 1 real money, 2 diamonds), whether it sells once, the
-/// seconds a time-limited one lasts and its picture under Prefab/gift/. The two flags are set by
+/// seconds a time-limited one lasts, its picture and its button icon under Prefab/gift/. The two flags are set by
 /// whoever opens the gift box.
 /// </summary>
 public class SingleGiftInfo : BaseSingleInfo
@@ -14,6 +14,7 @@ public class SingleGiftInfo : BaseSingleInfo
     public bool m_buyTime;
     public int m_timeLimit;
     public string m_picture;
+    public string m_icon;
     public bool m_isHidePrePanel;
     public bool m_isQuitBoxCall;
 

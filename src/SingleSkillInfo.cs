@@ -10,4 +10,5 @@ public class SingleSkillInfo : BaseSingleInfo
     public string m_desc;
     public string m_icon;
     public List<int> m_effects;
+    public Attr m_element;
 }

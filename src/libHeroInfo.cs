@@ -3,4 +3,8 @@
 /// </summary>
 public class libHeroInfo : BaseLib<SingleHeroInfo>
 {
+    public string GetHeadIdById(int heroId)
+    {
+        return GetInfoByID(heroId).m_headId;
+    }
 }

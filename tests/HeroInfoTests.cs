@@ -181,9 +181,13 @@ public class HeroInfoTests
         using (var w = new World())
         {
             w.ReachMain();
-            HeroInfo h = Enter(w);
+            BaseSingleSceneSingleton<Main>.GetInstance().OnClickBtLevel();
+            w.RunUntil(() => Host.SceneName == "SelectLevel");
+            BaseSingleSceneSingleton<SelectLevel>.GetInstance().OnClickBtHero();
+            w.RunUntil(() => Host.SceneName == "HeroInfo");
+            Host.Run(1);
+            HeroInfo h = BaseSingleSceneSingleton<HeroInfo>.GetInstance();
             Drag(-300);
-            BaseAllSceneSingleton<SceneMgr>.GetInstance().m_rootScene = "SelectLevel";
             h.OnClickBtBack();
             Assert.NotNull(Ui.GetUIByKe<MsgBox>("msgBox"));
             Host.Run(2);

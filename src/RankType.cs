@@ -1,0 +1,7 @@
+/// <summary>
+/// The rankings of the cloud.
+/// </summary>
+public enum RankType
+{
+    ENDLESS
+}
