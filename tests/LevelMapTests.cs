@@ -165,7 +165,6 @@ public class LevelMapTests
         using (var w = new World())
         {
             w.ReachMain();
-            Data.SetData("unlockForEndless", 1);
             Data.m_bestScoreEndless = 1234;
             Data.m_bestDisEndless = 56.7f;
             BaseSingleSceneSingleton<Main>.GetInstance().OnClickBtEndless();
