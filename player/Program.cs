@@ -1,7 +1,8 @@
 // The start: loads the first scene, OpenAni, and reads the player's commands from standard input,
-// one a line (tap NAME, drag DX DY, back, wait SECONDS, show, quit). After each command it runs one
+// one a line (tap NAME, touch, drag DX DY, back, wait SECONDS, show, quit). After each command it runs one
 // second of frames and prints the screen. It holds no game logic. NAME is a handler as "Script.Method",
-// "Object.Method" (the object's name) or a unique "Method", or the name of a button object.
+// "Object.Method" (the object's name) or a unique "Method", or the name of a button object; touch
+// taps the screen itself, on no button.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,6 +58,11 @@ public static class Program
                 if (w.Length < 3) return "usage: drag DX DY";
                 Drag(float.Parse(w[1]), float.Parse(w[2]));
                 break;
+            case "touch":
+                Input.PressMouse(Input.mousePosition);
+                Host.Frame();
+                Input.ReleaseMouse();
+                break;
             case "back":
                 Input.PressKey(KeyCode.Escape);
                 Host.Frame();
@@ -68,7 +74,7 @@ public static class Program
             case "show":
                 return null;
             default:
-                return "unknown command: " + w[0] + " (tap NAME, drag DX DY, back, wait SECONDS, show, quit)";
+                return "unknown command: " + w[0] + " (tap NAME, touch, drag DX DY, back, wait SECONDS, show, quit)";
         }
         Host.Run(1);
         return error;
@@ -91,7 +97,7 @@ public static class Program
             return "which one? " + string.Join(", ", found.Select(h => h.Key).Distinct());
         KeyValuePair<string, Action> handler = found.Last();
         Vector3 at = Input.mousePosition;
-        Input.PressMouse(at);
+        Input.PressMouse(at, true);
         Host.Frame();
         Input.ReleaseMouse();
         try { handler.Value(); }

@@ -955,8 +955,8 @@ public class BattleManager : MonoBehaviour
                 if (reviveCounter <= 0)
                 {
                     GameOverCaseFail();
-                    ActivityData data = new ActivityData(ActivityType.HERO_MODEL_DISTANCE, (int)BattleData.GetInstance().meter, PlayerData.GetInstance().m_curFightingHeroId, BattleModel.BATTLE_ENDLESS);
-                    MSGCenter.GetInstance().RunListener("updateActivityDB", data);
+                    ActivityData activityData = new ActivityData(ActivityType.HERO_MODEL_DISTANCE, (int)BattleData.GetInstance().meter, PlayerData.GetInstance().m_curFightingHeroId, BattleModel.BATTLE_ENDLESS);
+                    MSGCenter.GetInstance().RunListener("updateActivityDB", activityData);
                     GameOverFailGoTo();
                 }
                 else
@@ -965,8 +965,8 @@ public class BattleManager : MonoBehaviour
                     // still uses up one of the allowed revives.
                     reviveCounter--;
                    MSGCenter.GetInstance().RunListener("ShowRevive", null);
-                    ActivityData data = new ActivityData(ActivityType.HERO_MODEL_DISTANCE, (int)BattleData.GetInstance().meter, PlayerData.GetInstance().m_curFightingHeroId, BattleModel.BATTLE_ENDLESS);
-                    MSGCenter.GetInstance().RunListener("updateActivityDB", data);
+                    ActivityData activityData = new ActivityData(ActivityType.HERO_MODEL_DISTANCE, (int)BattleData.GetInstance().meter, PlayerData.GetInstance().m_curFightingHeroId, BattleModel.BATTLE_ENDLESS);
+                    MSGCenter.GetInstance().RunListener("updateActivityDB", activityData);
                 }
 
 

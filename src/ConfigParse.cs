@@ -25,6 +25,7 @@ public class ConfigParse
     public libRWStoreInfo libRWStoreInfo;
     public libWeaponLevelInfo libWeaponLevelInfo;
     public libChapterInfo libChapterInfo;
+    public libCardGroup libCardGroup;
 
     public void Parse(Dictionary<string, MyJson.JsonNode_Array> tables, Action<int> dgtSingleCfgLoadFinish)
     {
@@ -47,6 +48,7 @@ public class ConfigParse
         libRWStoreInfo = Load<libRWStoreInfo>(tables, "rwStore");
         libWeaponLevelInfo = Load<libWeaponLevelInfo>(tables, "weaponLevel");
         libChapterInfo = Load<libChapterInfo>(tables, "chapter");
+        libCardGroup = Load<libCardGroup>(tables, "cardGroup");
         if (dgtSingleCfgLoadFinish != null)
         {
             dgtSingleCfgLoadFinish(tables.Count);

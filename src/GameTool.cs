@@ -44,6 +44,12 @@ public class GameTool
         return string.Empty;
     }
 
+    /// <summary>The level of that number is passed.</summary>
+    public static bool IsLvelPass(int levelName)
+    {
+        return BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbPointLib.IsPassLevelByName(levelName);
+    }
+
     public static bool IsPowerEnough(int cost)
     {
         return BaseAllSceneSingleton<PlayerData>.GetInstance().m_power >= cost;

@@ -36,6 +36,12 @@ public class GuideManager
         return _instance;
     }
 
+    /// <summary>The guide has reached its end.</summary>
+    public static bool GuideOver
+    {
+        get { return !GetInstance().IsGuideActive(); }
+    }
+
     public static void SetGuideVisible(bool visible)
     {
         _isVisible = visible;
@@ -56,6 +62,19 @@ public class GuideManager
     {
         _curStep = _nextStep;
         PlayerPrefs.SetInt(KEY_GUIDE_STEP, _curStep);
+    }
+
+    /// <summary>Sets and saves the current step.</summary>
+    public void SetCurStep(int step)
+    {
+        _nextStep = step;
+        UpdateGuideStep();
+    }
+
+    /// <summary>The step the guide goes back to when a battle of it is left: its first.</summary>
+    public int GetBackToStep()
+    {
+        return FIRST_STEP;
     }
 
     /// <summary>Applies the current step to the running guide.</summary>

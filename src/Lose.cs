@@ -79,7 +79,7 @@ public class Lose : BaseScene<Lose>
         // current scene root.
         UIMgr.GetInstance().ShowDoor(transform.parent, "close", delegate ()
         {
-            if (PlayerData.GetInstance().m_curBattleModel == BattleModel.BATTLE_CAMPAIN)
+            if (PlayerData.GetInstance().m_curBattleModel == BattleModel.BATTLE_LEVEL)
             {
                 SceneMgr.GetInstance().LoadScene("SelectLevel",false);
             }
@@ -98,7 +98,7 @@ public class Lose : BaseScene<Lose>
     {
         UIMgr.GetInstance().ShowDoor(SceneMgr.GetInstance().m_goCurScene.transform, "close", delegate ()
         {
-            if (PlayerData.GetInstance().m_curBattleModel == BattleModel.BATTLE_CAMPAIN)
+            if (PlayerData.GetInstance().m_curBattleModel == BattleModel.BATTLE_LEVEL)
             {
                 PlayerData.GetInstance().m_openInfoForCurLevel = true;
                 PlayerData.GetInstance().SetJumpToCurLevel();

@@ -6,6 +6,10 @@ public class MissionData
     public MissionType m_type;
     public int m_num;
 
+    public MissionData()
+    {
+    }
+
     public MissionData(MissionType type, int num)
     {
         m_type = type;

@@ -9,7 +9,7 @@ public class PassData
     public BattleModel model;
     public Dictionary<string, object> dic;
 
-    public PassData(ExitBattleReason reason, BattleModel model, Dictionary<string, object> dic)
+    public PassData(ExitBattleReason reason, BattleModel model, Dictionary<string, object> dic = null)
     {
         this.reason = reason;
         this.model = model;

@@ -21,6 +21,8 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
 
     /// <summary>The blood of boss mode's boss when it comes back.</summary>
     private const float BOSS_BLOOD = 10000f;
+    /// <summary>The weapons boss mode's boss gives when it dies.</summary>
+    private static readonly int[] BOSS_REWARD_WEAPON_ID_LIST = { 300001 };
 
     // The PlayerPrefs keys of the values kept behind properties.
     private const string KEY_COIN = "coin";
@@ -35,6 +37,8 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     private const string KEY_SIGNED_WEEKLY_DAY_COUNT = "signedWeeklyDayCount";
     private const string KEY_BEST_SCORE_ENDLESS = "bestScoreEndless";
     private const string KEY_BEST_DIS_ENDLESS = "bestDisEndless";
+    private const string KEY_BEST_SCORE_LIMITE = "bestScoreLimite";
+    private const string KEY_REVIVE_TIMES = "reviveTimes";
     private const string KEY_BATTLE_BOSS_CUR_BLOOD = "battleBossCurBlood";
     private const string KEY_BATTLE_BOSS_TOTAL_BLOOD = "battleBossTotalBlood";
     /// <summary>Followed by the hero id: 1 once the hero is unlocked.</summary>
@@ -76,11 +80,17 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     public bool m_openInfoForCurLevel;
     /// <summary>The diamonds spent in the current battle.</summary>
     public int m_costDiamondInBattle;
-    /// <summary>The battle uses m_FightHeroData's hero rather than the fighting hero.</summary>
+    /// <summary>The battle uses the restricted or trial hero set in m_FightHeroData.</summary>
     public bool m_useTempHero;
-    /// <summary>m_FightHeroData holds a restricted or trial hero.</summary>
+    /// <summary>A restricted or trial hero is set in m_FightHeroData.</summary>
     public bool m_isCacheTempHero;
-    public FightHeroData m_FightHeroData;
+    /// <summary>The trial weapon a battle may offer.</summary>
+    public FightHeroData m_tryWeaponData;
+    /// <summary>The score of the last limit-mode run.</summary>
+    public int m_battleLimitCurScore;
+    /// <summary>The boss of boss mode.</summary>
+    public int m_battleBosCurBossId = 1;
+    private FightHeroData _tempFightHeroData;
     /// <summary>The owned weapons, as last read from DataMgr (RefreshWeaponDataList).</summary>
     public List<DBSingleWeapon> m_weaponDataList;
     /// <summary>The scores of the cloud's endless ranking, highest first, as last read; empty before.</summary>
@@ -182,6 +192,39 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     {
         get { return PlayerPrefs.GetFloat(KEY_BATTLE_BOSS_TOTAL_BLOOD, 0f); }
         set { PlayerPrefs.SetFloat(KEY_BATTLE_BOSS_TOTAL_BLOOD, value); }
+    }
+
+    /// <summary>
+    /// What the next battle's hero takes in: the restricted or trial hero set here while
+    /// m_useTempHero, else the fighting hero at its level with the weapon it wears.
+    /// </summary>
+    public FightHeroData m_FightHeroData
+    {
+        get
+        {
+            if (m_useTempHero)
+            {
+                return _tempFightHeroData;
+            }
+            DataMgr dataMgr = BaseAllSceneSingleton<DataMgr>.GetInstance();
+            DBSingleHero hero = dataMgr.m_dbHeroLib.GetInfoByHeroId(m_curFightingHeroId);
+            DBSingleWeapon weapon = dataMgr.m_dbWeaponLib.GetInfoByUid(hero.m_wearWeaponId);
+            return new FightHeroData(hero.m_id, hero.m_heroLevel, weapon == null ? -1 : weapon.m_weaponId, weapon == null ? -1 : weapon.m_level);
+        }
+        set { _tempFightHeroData = value; }
+    }
+
+    /// <summary>The revive chances bought and not used.</summary>
+    public int m_reviveTimes
+    {
+        get { return PlayerPrefs.GetInt(KEY_REVIVE_TIMES, 0); }
+        set { PlayerPrefs.SetInt(KEY_REVIVE_TIMES, value); }
+    }
+
+    public int m_bestScoreLimite
+    {
+        get { return PlayerPrefs.GetInt(KEY_BEST_SCORE_LIMITE, 0); }
+        set { PlayerPrefs.SetInt(KEY_BEST_SCORE_LIMITE, value); }
     }
 
     /// <summary>The best endless distance in metres.</summary>
@@ -377,6 +420,26 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
             m_battleBossTotalBlood = BOSS_BLOOD;
             m_battleBossCurBlood = BOSS_BLOOD;
         }
+    }
+
+    /// <summary>
+    /// After a boss fight: a boss with no blood left gives its reward weapons (owned at once and
+    /// listed for EndBoss); the next fight brings it back whole (SetTempBossData).
+    /// </summary>
+    public void RefreshBattleBossRewardState()
+    {
+        m_rewardIdListAfterBoss.Clear();
+        if (m_battleBossCurBlood > 0)
+        {
+            return;
+        }
+        foreach (int weaponId in BOSS_REWARD_WEAPON_ID_LIST)
+        {
+            SingleWeaponInfo info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(weaponId);
+            BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbWeaponLib.AddSingleInfo(weaponId, info.m_sLevel, info.m_sStar);
+            m_rewardIdListAfterBoss.Add(weaponId);
+        }
+        RefreshWeaponDataList();
     }
 
     /// <summary>Clears what the last boss run left (its rewards).</summary>

@@ -321,7 +321,7 @@ public class RevivePanel : MonoBehaviour
         int level = SDKManager.GetSDKManager().GetPackageLevelById(14);
         reviveTime.text = BaseAllSceneSingleton<PlayerData>.GetInstance().m_reviveTimes.ToString();
 
-        if (BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel == BattleModel.BATTLE_NORMAL)
+        if (BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel == BattleModel.BATTLE_LEVEL)
         {
             desc.text = "距离终点只有" + ((int)(MapRoot.Instance.LevelLengh - BattleData.GetInstance().meter)).ToString() + "米";
         }

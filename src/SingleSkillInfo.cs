@@ -9,6 +9,6 @@ public class SingleSkillInfo : BaseSingleInfo
     public string m_name;
     public string m_desc;
     public string m_icon;
-    public List<int> m_effects;
+    public List<int> m_effects = new List<int>();
     public Attr m_element;
 }

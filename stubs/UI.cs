@@ -6,6 +6,13 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
+    /// <summary>Answers whether the mouse press is on a UI element, as the start pressed it.</summary>
+    public class EventSystem
+    {
+        public static EventSystem current { get; } = new EventSystem();
+        public bool IsPointerOverGameObject() => Input.OnUI;
+    }
+
     // The base of the UI components. It declares none of the life methods (Awake, Start, ...):
     // the engine finds those by name, and scripts such as MyButton declare their own.
     public class UIBehaviour : MonoBehaviour

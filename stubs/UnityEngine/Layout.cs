@@ -9,7 +9,10 @@
 //                  field.path : Script Script    scripts on the child made for that field
 //                  field.path * N                length of a list field ("a[].b" is every element)
 //                  field.path = VALUE            a plain value set on a field or property
-//                  field.path.parent = NAME      moves that child under the object named NAME
+//                  field.path.parent = A/B       moves that child under B, a child of the object
+//                                                named A (both made when missing)
+//                  new A/B : Script Script       makes B under A (as above) with those scripts
+// The "new" and "parent" lines apply in their order, after the fields are filled.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,6 +30,8 @@ namespace UnityEngine
         public readonly List<KeyValuePair<Regex, int>> Lengths = new List<KeyValuePair<Regex, int>>();
         /// <summary>(path of the owning field, member, value); "active" sets the object's active flag.</summary>
         public readonly List<Tuple<Regex, string, string>> Values = new List<Tuple<Regex, string, string>>();
+        /// <summary>("new", null, "A/B : Scripts") or ("parent", path of the moved field, "A/B"), in order.</summary>
+        public readonly List<Tuple<string, Regex, string>> Ops = new List<Tuple<string, Regex, string>>();
     }
 
     internal static class Layout
@@ -58,6 +63,8 @@ namespace UnityEngine
                     blocks[line.Substring(0, 1) + ":" + line.Substring(line.IndexOf(' ') + 1).Trim()] = cur;
                 }
                 else if (line.StartsWith("+")) cur.RootScripts.AddRange(Words(line.Substring(1)));
+                else if (line.StartsWith("new ")) cur.Ops.Add(Tuple.Create("new", (Regex)null, line.Substring(4).Trim()));
+                else if (line.Contains(".parent = ")) cur.Ops.Add(Tuple.Create("parent", Key(Before(line, ".parent = ")), After(line, ".parent = ")));
                 else if (line.Contains(" : ")) cur.Scripts.Add(new KeyValuePair<Regex, string[]>(Key(Before(line, " : ")), Words(After(line, " : "))));
                 else if (line.Contains(" * ")) cur.Lengths.Add(new KeyValuePair<Regex, int>(Key(Before(line, " * ")), int.Parse(After(line, " * "))));
                 else if (line.Contains(" = "))
@@ -121,14 +128,44 @@ namespace UnityEngine
             finally { Host.BuildingAsset = was; }
         }
 
-        static readonly List<KeyValuePair<GameObject, string>> _moves = new List<KeyValuePair<GameObject, string>>();
+        /// <summary>The objects made for fields while a block is built, by field path.</summary>
+        static readonly List<KeyValuePair<string, GameObject>> _made = new List<KeyValuePair<string, GameObject>>();
 
         static void Populate(GameObject root, LayoutBlock block)
         {
-            _moves.Clear();
+            _made.Clear();
             foreach (string s in block.RootScripts) root.AddComponent(FindType(s));
             foreach (Component c in root._components.ToList()) Fill(root, c, "", block, 0);
-            foreach (var kv in _moves) kv.Key.transform.SetParent(FindDeep(root.transform, kv.Value), false);
+            foreach (var op in block.Ops)
+            {
+                if (op.Item1 == "new")
+                {
+                    string[] parts = op.Item3.Split(new[] { " : " }, StringSplitOptions.None);
+                    GameObject go = Resolve(root.transform, parts[0].Trim()).gameObject;
+                    if (parts.Length > 1) foreach (string s in Words(parts[1])) go.AddComponent(FindType(s));
+                    foreach (Component c in go._components.ToList()) Fill(go, c, go.name + ".", block, 1);
+                }
+                else
+                    foreach (var kv in _made.Where(kv => op.Item2.IsMatch(kv.Key)).ToList())
+                        kv.Value.transform.SetParent(Resolve(root.transform, op.Item3), false);
+            }
+        }
+
+        /// <summary>"A/B/C": A is found anywhere under root, then each next one among the children; any missing is made.</summary>
+        static Transform Resolve(Transform root, string path)
+        {
+            string[] names = path.Split('/');
+            Transform t = FindDeep(root, names[0]) ?? MakeChild(root, names[0]);
+            for (int i = 1; i < names.Length; i++)
+                t = t._children.FirstOrDefault(c => c.gameObject.name == names[i]) ?? MakeChild(t, names[i]);
+            return t;
+        }
+
+        static Transform MakeChild(Transform parent, string name)
+        {
+            GameObject go = new GameObject(name, parent.gameObject._isAsset);
+            go.transform.SetParent(parent, false);
+            return go.transform;
         }
 
         static Transform FindDeep(Transform t, string name)
@@ -190,7 +227,6 @@ namespace UnityEngine
                 if (v.Item1.IsMatch(prefix.TrimEnd('.')))
                 {
                     if (v.Item2 == "active") go._activeSelf = bool.Parse(v.Item3);
-                    else if (v.Item2 == "parent") _moves.Add(new KeyValuePair<GameObject, string>(go, v.Item3));
                     else SetValue(comp, v.Item2, v.Item3);
                 }
         }
@@ -204,6 +240,7 @@ namespace UnityEngine
             }
             GameObject go = new GameObject(name, parent._isAsset);
             go.transform.SetParent(parent.transform, false);
+            _made.Add(new KeyValuePair<string, GameObject>(path, go));
             foreach (var kv in block.Scripts.Where(kv => kv.Key.IsMatch(path)))
                 foreach (string s in kv.Value) go.AddComponent(FindType(s));
             if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type) && go.GetComponent(type) == null) go.AddComponent(type);

@@ -56,13 +56,16 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode k) => _keysUp.Contains(k);
 
         /// <summary>For the start: the events take effect at the start of the next frame.</summary>
-        public static void PressMouse(Vector3 at) => _queued.Add(() => { mousePosition = at; _held = _down = true; });
+        public static void PressMouse(Vector3 at) => PressMouse(at, false);
+        /// <summary>onUI: the press lands on a UI element (EventSystem.IsPointerOverGameObject).</summary>
+        public static void PressMouse(Vector3 at, bool onUI) => _queued.Add(() => { mousePosition = at; _held = _down = true; OnUI = onUI; });
+        internal static bool OnUI;
         public static void MoveMouse(Vector3 to) => _queued.Add(() => mousePosition = to);
         public static void ReleaseMouse() => _queued.Add(() => { _held = false; _up = true; });
         public static void PressKey(KeyCode k) => _queued.Add(() => { _keysDown.Add(k); _keysHeld.Add(k); });
         public static void ReleaseKey(KeyCode k) => _queued.Add(() => { _keysHeld.Remove(k); _keysUp.Add(k); });
 
-        internal static void Reset() { _queued.Clear(); _held = _down = _up = false; _keysDown.Clear(); _keysHeld.Clear(); _keysUp.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { _queued.Clear(); _held = _down = _up = OnUI = false; _keysDown.Clear(); _keysHeld.Clear(); _keysUp.Clear(); mousePosition = Vector3.zero; }
         internal static void BeginFrame()
         {
             foreach (Action a in _queued.ToList()) a();

@@ -1,0 +1,6 @@
+/// <summary>
+/// The card group table.
+/// </summary>
+public class libCardGroup : BaseLib<SingleCardGroupInfo>
+{
+}
