@@ -63,6 +63,9 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
             => Host.AllObjects().SelectMany(g => g._components).OfType<T>().FirstOrDefault();
+        /// <summary>The components of that type on active objects.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+            => Host.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g._components).OfType<T>().ToArray();
     }
 
     public class Component : Object
@@ -346,12 +349,13 @@ namespace UnityEngine
             if (go._isAsset || Host.Building) return;
             bool now = go.activeInHierarchy;
             if (now == wasActive) return;
-            Walk(go, now);
+            Walk(go, now, true);
         }
 
-        static void Walk(GameObject go, bool activate)
+        /// <summary>The object whose flag changed is walked whatever its own flag; below it, inactive objects are skipped.</summary>
+        static void Walk(GameObject go, bool activate, bool isRoot = false)
         {
-            if (!go._activeSelf) return;
+            if (!isRoot && !go._activeSelf) return;
             foreach (Component c in go._components.ToList())
             {
                 if (c._destroyed || !(c is MonoBehaviour mb)) continue;
