@@ -98,8 +98,9 @@ public class BattleTests
             Host.Frame();
             Assert.True(move.IsSuper);
             Assert.Equal(75, Data.m_diamond);
-            // Monsters met in these states die.
-            w.RunUntil(() => Battle.GetTotalScore() > 0, 5);
+            // Monsters met in these states die, two close ones a combo.
+            w.RunUntil(() => Ui.Combo.transform.parent.gameObject.activeSelf, 5);
+            Assert.Equal("2", Ui.Combo.text);
             Assert.Equal(3, Life.HeroCurLife);
 
             Data.m_diamond = 4;
