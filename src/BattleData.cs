@@ -12,6 +12,8 @@ public class BattleData
     /// <summary>Metres a unit of height is worth.</summary>
     public const float METRES_PER_UNIT = 10f;
     private const float MAX_ENERGY = 100f;
+    private const float POWER_CHACLA = 100f;
+    private const float POWER_LOSE_CHACLA = 10f;
 
     private static BattleData _instance;
 
@@ -73,10 +75,20 @@ public class BattleData
     public int superSkillId = 700103;
     public int feverSkillId = 700104;
 
+    /// <summary>Limit mode: the seconds left (the run's time, from LimitModelInfoPanel).</summary>
     public float lastTime;
-    public float chacla;
-    public float loseChacla;
+    /// <summary>Power mode: the stamina left, draining by loseChacla a second.</summary>
+    public float chacla = POWER_CHACLA;
+    public float loseChacla = POWER_LOSE_CHACLA;
+    /// <summary>Limit mode: the materials taken (item ids, and their icons for the end screen).</summary>
     public List<int> MaterialIDList = new List<int>();
+    public List<string> MaterialList = new List<string>();
+    /// <summary>Endless mode: the metres toward the next fever, and the metres a fever needs.</summary>
+    public float FeverCounter;
+    public float TotalMeter;
+    public bool IsInFever;
+    /// <summary>Boss fights: the damage done to the boss.</summary>
+    public float damg;
 
     public static BattleData GetInstance()
     {
@@ -96,6 +108,8 @@ public class BattleData
         _instance = new BattleData();
         _instance.Bg = bg;
         _instance.preDiePosY = -10f;
+        _instance.lastTime = BaseAllSceneSingleton<PlayerData>.GetInstance().m_limitTime;
+        _instance.TotalMeter = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libFever.GetInfoByID(1).m_totalMeter;
     }
 
     public void SetHero(Hero h)

@@ -883,10 +883,16 @@ public class BattleManager : MonoBehaviour
             poolRoot.Destory();
             BattleData.GetInstance().State = BattleState.Over;
 
-            // Only the limit, boss and level modes load a scene on a win. Any other mode sets the
-            // state to Over and stays in this scene.
+            // The limit, power, boss and level modes each load their end scene on a win; endless
+            // ends only with a death.
             switch (PlayerData.GetInstance().m_curBattleModel)
             {
+                case BattleModel.BATTLE_POWER:
+                    UIMgr.GetInstance().ShowDoor(canvas, "close", () =>
+                    {
+                        SceneManager.LoadScene("EndPower");
+                    });
+                    break;
                 case BattleModel.BATTLE_LIMIT:
                     PassData pd = new PassData(ExitBattleReason.WIN, PlayerData.GetInstance().m_curBattleModel);
 

@@ -4,11 +4,15 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// The hero's run. The hero goes up the run at its RunSpeed (a hundredth of a unit of height a
-/// second per point; BattleData.meter follows), takes the coins it passes and meets the monsters it
-/// reaches. A tap on the screen (not on a button) attacks: the nearest monsters within reach die,
-/// as many as the weapon's tap skill shoots (bulletNum; one without). A monster met while rushing,
-/// shielded or super dies; met otherwise, it hurts the hero and goes. Rush (twice the speed),
-/// Shield and Super last their effect's time. A level ends at its length: SHOW_WINREWARD.
+/// second per point; BattleData.meter follows), takes the coins and materials it passes and meets
+/// the monsters it reaches. A tap on the screen (not on a button) attacks: the nearest monsters
+/// within reach die, as many as the weapon's tap skill shoots (bulletNum; one without), and a boss
+/// in reach is hurt. A monster met while rushing, shielded, super or in a fever dies; met
+/// otherwise, it hurts the hero and goes. Rush (twice the speed), Shield and Super last their
+/// effect's time. A level ends at its length (SHOW_WINREWARD); the other modes' maps go on
+/// (CREATE_MAP) until their time or stamina runs out (OVER_PAUSE_CAMERA, then GameOverBack true).
+/// In endless mode the metres fill the fever (FEVER_CASE) and each kill counts toward a speed-up
+/// (ENDLESS_SPEEDUP). The hero stops before a boss, which hurts it every few seconds.
 /// </summary>
 public class HeroMove : MonoBehaviour
 {
@@ -20,6 +24,13 @@ public class HeroMove : MonoBehaviour
     private const float RUSH_SPEED_RATIO = 2f;
     private const int COIN_VALUE = 1;
     private const float ENERGY_PER_KILL = 10f;
+    /// <summary>The maps are made longer when the hero is this close to their end.</summary>
+    private const float MAP_AHEAD = 12f;
+    /// <summary>A boss shows when the hero is this close, and the hero stops this close.</summary>
+    private const float BOSS_SHOW_DISTANCE = 6f;
+    private const float BOSS_STOP_DISTANCE = 2f;
+    private const float BOSS_ATTACK_TIME = 3f;
+    private const float BOSS_DAMAGE = 500f;
 
     private Hero _hero;
     private HeroLife _life;
@@ -29,6 +40,7 @@ public class HeroMove : MonoBehaviour
     private float _superTime;
     private int _jumpLevel;
     private bool _started;
+    private float _bossAttackCounter;
 
     public bool IsRush
     {
@@ -45,11 +57,13 @@ public class HeroMove : MonoBehaviour
         _hero = GetComponent<Hero>();
         _life = GetComponent<HeroLife>();
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("HeroRush", HandleHeroRush);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("OVER_PAUSE_CAMERA", HandleOverPauseCamera);
     }
 
     void OnDestroy()
     {
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("HeroRush", HandleHeroRush);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("OVER_PAUSE_CAMERA", HandleOverPauseCamera);
     }
 
     /// <summary>The run starts this many metres ahead.</summary>
@@ -94,12 +108,53 @@ public class HeroMove : MonoBehaviour
             transform.position += new Vector3(0, _jumpLevel / BattleData.METRES_PER_UNIT, 0);
         }
         UpdateSkillTime();
+        BattleModel model = PlayerData.GetInstance().m_curBattleModel;
+        Boss boss = data.boss;
+        bool atBoss = boss != null && boss.IsFighting && transform.position.y >= boss.transform.position.y - BOSS_STOP_DISTANCE;
 
-        float speed = _hero.RunSpeed / SPEED_UNIT * (IsRush ? RUSH_SPEED_RATIO : 1f);
+        float speed = atBoss ? 0 : _hero.RunSpeed / SPEED_UNIT * (IsRush ? RUSH_SPEED_RATIO : 1f);
         transform.position += new Vector3(0, speed * Time.deltaTime, 0);
         float y = transform.position.y;
-        data.meter = y * BattleData.METRES_PER_UNIT;
+        float meter = y * BattleData.METRES_PER_UNIT;
+        if (model == BattleModel.BATTLE_ENDLESS && !data.IsInFever)
+        {
+            data.FeverCounter += meter - data.meter;
+            if (data.FeverCounter >= data.TotalMeter)
+            {
+                data.FeverCounter = 0;
+                data.IsInFever = true;
+                BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("FEVER_CASE", false);
+            }
+        }
+        data.meter = meter;
         data.AddEnergy(data.energyByTime * Time.deltaTime);
+        // Once the battle has laid its first maps, the other modes' runs go on with more.
+        if (model != BattleModel.BATTLE_LEVEL && MapRoot.Instance.MapEndY > 0 && y > MapRoot.Instance.MapEndY - MAP_AHEAD)
+        {
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("CREATE_MAP", null);
+        }
+
+        if (boss != null && boss.IsCreated && !boss.IsShown && y >= boss.transform.position.y - BOSS_SHOW_DISTANCE)
+        {
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("SHOW_BOSS", null);
+        }
+        bool invincible = IsRush || IsSuper || _shieldTime > 0 || data.IsInFever;
+        if (atBoss)
+        {
+            _bossAttackCounter += Time.deltaTime;
+            if (_bossAttackCounter >= BOSS_ATTACK_TIME)
+            {
+                _bossAttackCounter = 0;
+                if (!invincible)
+                {
+                    _life.Hurt();
+                    if (_life.IsDie)
+                    {
+                        return;
+                    }
+                }
+            }
+        }
 
         PoolRoot pool = PoolRoot.GetInstance();
         foreach (GameObject coin in pool.m_coinList.FindAll(c => c.transform.position.y <= y))
@@ -107,9 +162,14 @@ public class HeroMove : MonoBehaviour
             data.AddCoin(COIN_VALUE);
             pool.Remove(coin);
         }
+        foreach (GameObject material in pool.m_materialList.FindAll(c => c.transform.position.y <= y))
+        {
+            TakeMaterial();
+            pool.Remove(material);
+        }
         foreach (GameObject monster in pool.m_monsterList.FindAll(m => m.transform.position.y <= y + CONTACT))
         {
-            if (IsRush || IsSuper || _shieldTime > 0)
+            if (invincible)
             {
                 Kill(monster);
             }
@@ -150,6 +210,11 @@ public class HeroMove : MonoBehaviour
             }
         }
         float y = transform.position.y;
+        Boss boss = BattleData.GetInstance().boss;
+        if (boss != null && boss.IsFighting && boss.transform.position.y - y <= REACH)
+        {
+            boss.Hurt(BOSS_DAMAGE * shots);
+        }
         List<GameObject> inReach = PoolRoot.GetInstance().m_monsterList.FindAll(m => m.transform.position.y <= y + REACH);
         inReach.Sort((a, b) => a.transform.position.y.CompareTo(b.transform.position.y));
         for (int i = 0; i < inReach.Count && i < shots; i++)
@@ -164,6 +229,30 @@ public class HeroMove : MonoBehaviour
         BattleData.GetInstance().AddEnergy(ENERGY_PER_KILL);
         PoolRoot.GetInstance().Remove(monster);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("ComboOne", null);
+        if (PlayerData.GetInstance().m_curBattleModel == BattleModel.BATTLE_ENDLESS)
+        {
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("ENDLESS_SPEEDUP", null);
+        }
+    }
+
+    /// <summary>A material passed: one of the limit run's materials, at random.</summary>
+    private void TakeMaterial()
+    {
+        List<int> idList = PlayerData.GetInstance().m_limitRewardIdList;
+        if (idList.Count == 0)
+        {
+            return;
+        }
+        int itemId = idList[Random.Range(0, idList.Count)];
+        BattleData.GetInstance().MaterialIDList.Add(itemId);
+        BattleData.GetInstance().MaterialList.Add(BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libItemInfo.GetInfoByID(itemId).m_icon);
+    }
+
+    /// <summary>The time or the stamina ran out: the run is over.</summary>
+    private void HandleOverPauseCamera(object data)
+    {
+        BattleData.GetInstance().GameOver = true;
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("GameOverBack", true);
     }
 
     /// <summary>The rush button's rush: its m_value's "time".</summary>
@@ -181,6 +270,11 @@ public class HeroMove : MonoBehaviour
 
     private void UpdateSkillTime()
     {
+        BattleData data = BattleData.GetInstance();
+        if (data.IsInFever && !IsRush && !data.NoOption)
+        {
+            data.IsInFever = false;
+        }
         if (IsRush)
         {
             _rushTime -= Time.deltaTime;

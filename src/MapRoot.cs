@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// The level the next battle runs: chosen while loading, read by the battle. CreateMap lays the
 /// parsed maps one after another up the run from the base height: each map's "length" (in units
-/// of height) and its "monster" (with its "score") and "coin" items at their "y" within it.
+/// of height) and its "monster" (with its "score"), "coin" and "material" items at their "y"
+/// within it; MapEndY is where the maps laid so far end.
 /// </summary>
 public class MapRoot
 {
@@ -18,6 +19,11 @@ public class MapRoot
     public Transform obstacles;
     public bool FeverOut;
     private float _baseY;
+
+    public float MapEndY
+    {
+        get { return _baseY; }
+    }
 
     public int LevelLengh;
     public LevelSpecial LevelConfig;
@@ -69,6 +75,10 @@ public class MapRoot
                 {
                     PoolRoot.GetInstance().AddCoin(y);
                 }
+                else if (item.Name == "material")
+                {
+                    PoolRoot.GetInstance().AddMaterial(y);
+                }
             }
             _baseY += float.Parse(map.GetAttribute("length"), System.Globalization.CultureInfo.InvariantCulture);
         }
@@ -76,6 +86,7 @@ public class MapRoot
 
     public void Reset()
     {
+        _baseY = 0;
         LevelCardId = 0;
         LevelGiftId = 0;
         LevelGiftImg = null;

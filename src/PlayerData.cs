@@ -56,6 +56,8 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     public int m_curClickPointName;
     /// <summary>The reward item ids of the current limit-mode run.</summary>
     public List<int> m_limitRewardIdList = new List<int>();
+    /// <summary>The seconds of the current limit-mode run.</summary>
+    public float m_limitTime;
     /// <summary>The weapon ids the boss gave in the last boss run.</summary>
     public List<int> m_rewardIdListAfterBoss = new List<int>();
 

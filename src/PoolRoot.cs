@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The monsters and coins of the battle, laid out by MapRoot.CreateMap under MapRoot.obstacles:
-/// one object each, named "monster" or "coin", at its height along the run. The hero's moves
-/// take them out.
+/// The monsters, coins and materials of the battle, laid out by MapRoot.CreateMap under
+/// MapRoot.obstacles: one object each, named "monster", "coin" or "material", at its height along
+/// the run. The hero's moves take them out.
 /// </summary>
 public class PoolRoot
 {
@@ -12,6 +12,7 @@ public class PoolRoot
 
     public List<GameObject> m_monsterList = new List<GameObject>();
     public List<GameObject> m_coinList = new List<GameObject>();
+    public List<GameObject> m_materialList = new List<GameObject>();
     private Dictionary<GameObject, int> _scoreDic = new Dictionary<GameObject, int>();
 
     public static PoolRoot GetInstance()
@@ -41,6 +42,11 @@ public class PoolRoot
         m_coinList.Add(Add("coin", y));
     }
 
+    public void AddMaterial(float y)
+    {
+        m_materialList.Add(Add("material", y));
+    }
+
     /// <summary>The score a monster is worth.</summary>
     public int GetScore(GameObject monster)
     {
@@ -52,6 +58,7 @@ public class PoolRoot
     {
         m_monsterList.Remove(go);
         m_coinList.Remove(go);
+        m_materialList.Remove(go);
         _scoreDic.Remove(go);
         Object.Destroy(go);
     }
@@ -67,8 +74,13 @@ public class PoolRoot
         {
             Object.Destroy(go);
         }
+        foreach (GameObject go in m_materialList)
+        {
+            Object.Destroy(go);
+        }
         m_monsterList.Clear();
         m_coinList.Clear();
+        m_materialList.Clear();
         _scoreDic.Clear();
     }
 

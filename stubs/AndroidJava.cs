@@ -37,6 +37,8 @@ namespace UnityEngine
                 case "dianxinpay":
                 case "liantongpay": SdkMainThread.SendMessage(Receiver, "payCallBackUnity", "fail"); break;
                 case "gameExit": Application.Quit(); break;
+                // The share is not available here: it answers Fail (1).
+                case "shareToWeChat": SdkMainThread.SendMessage(Receiver, "ShareToWeChatCallBack", "1"); break;
                 default: break; // notifications, phone view, config and agent calls: nothing on this machine
             }
         }
