@@ -95,10 +95,11 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     private FightHeroData _tempFightHeroData;
     /// <summary>The owned weapons, as last read from DataMgr (RefreshWeaponDataList).</summary>
     public List<DBSingleWeapon> m_weaponDataList;
-    /// <summary>The scores of the cloud's endless ranking, highest first, as last read; empty before.</summary>
-    public List<int> m_endlessRankScoreList = new List<int>();
+    /// <summary>The rows of the cloud's endless ranking, best first, as last read (RefreshRankList); empty before.</summary>
+    public List<RankInfo> m_endlessRankList = new List<RankInfo>();
 
     private List<int> _toolIdList;
+    private bool _rankAsked;
 
     public override void Awake()
     {
@@ -329,14 +330,41 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
         m_weaponDataList = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbWeaponLib.GetAllInfo();
     }
 
-    /// <summary>The place of the best endless score in the cloud's ranking; empty with no ranking read.</summary>
+    /// <summary>
+    /// The place of the best endless score in the cloud's ranking; empty with no ranking rows. The
+    /// first call asks the cloud for the ranking, which later calls then read.
+    /// </summary>
     public string GetRankByType(RankType type)
     {
-        if (m_endlessRankScoreList.Count == 0)
+        if (!_rankAsked)
+        {
+            _rankAsked = true;
+            RefreshRankList(null);
+        }
+        if (m_endlessRankList.Count == 0)
         {
             return string.Empty;
         }
-        return (m_endlessRankScoreList.FindAll(score => score > m_bestScoreEndless).Count + 1).ToString();
+        return (m_endlessRankList.FindAll(row => row.score > m_bestScoreEndless).Count + 1).ToString();
+    }
+
+    /// <summary>Reads the cloud's endless ranking into m_endlessRankList, then runs dgtDone.</summary>
+    public void RefreshRankList(System.Action dgtDone)
+    {
+        SDKManager.GetBmobUnity().FindAll<RankInfo>(RankInfo.TABLE_NAME, (rows, exception) =>
+        {
+            if (exception != null)
+            {
+                GameLog.GLogWarning(this, "rank list: " + exception.Message);
+                return;
+            }
+            rows.Sort((a, b) => b.score.CompareTo(a.score));
+            m_endlessRankList = rows;
+            if (dgtDone != null)
+            {
+                dgtDone();
+            }
+        });
     }
 
     /// <summary>Adds num of the material to DataMgr's material table.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for the Bmob cloud SDK (cn.bmob.*: BmobUnity, BmobTable, BmobUser, BmobInt, the
 // callback data and BmobException). There is no cloud: the rows of each table are kept in a local
-// JSON file, <save folder>/bmob/<table>.json, an object of rows by objectId. Each call is answered
+// JSON file, <save folder>/bmob/<table>.json, an object of rows by objectId (FindAll reads them all). Each call is answered
 // on a later frame through its callback; an unknown row (Get or Update of an objectId that is not
 // there), an unknown login or a taken user name answers with a BmobException.
 // A table class's stored fields are its public fields and read/write properties (string, numbers,
@@ -99,6 +99,10 @@ namespace cn.bmob.api
 
         public void Get<T>(string tableName, string objectId, BmobCallback<T> callback) where T : BmobTable
             => Answer(callback, () => BmobStore.FromRow<T>(BmobStore.Find(tableName, objectId), objectId));
+
+        /// <summary>Every row of the table; none when it has none.</summary>
+        public void FindAll<T>(string tableName, BmobCallback<List<T>> callback) where T : BmobTable
+            => Answer(callback, () => BmobStore.Rows(tableName).Select(r => BmobStore.FromRow<T>(r.Value.AsObject(), r.Key)).ToList());
 
         public void Update(string tableName, string objectId, BmobTable data, BmobCallback<UpdateCallbackData> callback)
             => Answer(callback, () => new UpdateCallbackData { updatedAt = BmobStore.Merge(tableName, objectId, BmobStore.ToRow(data)) });
