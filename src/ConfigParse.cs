@@ -26,6 +26,8 @@ public class ConfigParse
     public libWeaponLevelInfo libWeaponLevelInfo;
     public libChapterInfo libChapterInfo;
     public libCardGroup libCardGroup;
+    public libBoxRewardInfo libBoxRewardInfo;
+    public libProbabilityInfo libProbabilityInfo;
 
     public void Parse(Dictionary<string, MyJson.JsonNode_Array> tables, Action<int> dgtSingleCfgLoadFinish)
     {
@@ -49,6 +51,8 @@ public class ConfigParse
         libWeaponLevelInfo = Load<libWeaponLevelInfo>(tables, "weaponLevel");
         libChapterInfo = Load<libChapterInfo>(tables, "chapter");
         libCardGroup = Load<libCardGroup>(tables, "cardGroup");
+        libBoxRewardInfo = Load<libBoxRewardInfo>(tables, "boxReward");
+        libProbabilityInfo = Load<libProbabilityInfo>(tables, "probability");
         if (dgtSingleCfgLoadFinish != null)
         {
             dgtSingleCfgLoadFinish(tables.Count);

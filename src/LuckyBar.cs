@@ -146,9 +146,6 @@ public class LuckyBar : MonoBehaviour {
 			_list = new List<SingleWeaponInfo>() { weaponInfo };
 			BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("weaponGetPanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, _list);
 			BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("updateTip", ButtonType.bt_lucky);
-			// Setting this also arms the delayed show in Update, so the same panel is asked for a
-			// second time 0.8 seconds later.
-			_canShow = true;
 		}
 	}
 

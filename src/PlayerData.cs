@@ -39,6 +39,9 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     private const string KEY_BEST_DIS_ENDLESS = "bestDisEndless";
     private const string KEY_BEST_SCORE_LIMITE = "bestScoreLimite";
     private const string KEY_REVIVE_TIMES = "reviveTimes";
+    private const string KEY_CUR_FREE_TIMES = "curFreeTimes";
+    private const string KEY_CUR_SHARE_FOR_W_TIMES = "curShareForWTimes";
+    private const string KEY_GETTED_UNI_WEAPON_LIST = "gettedUniWeaponList";
     private const string KEY_BATTLE_BOSS_CUR_BLOOD = "battleBossCurBlood";
     private const string KEY_BATTLE_BOSS_TOTAL_BLOOD = "battleBossTotalBlood";
     /// <summary>Followed by the hero id: 1 once the hero is unlocked.</summary>
@@ -90,6 +93,12 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     public FightHeroData m_tryWeaponData;
     /// <summary>The score of the last limit-mode run.</summary>
     public int m_battleLimitCurScore;
+    /// <summary>A free lucky draw was taken in this run.</summary>
+    public bool m_hasGetFreeWeapon;
+    /// <summary>A weapon was shared in this run.</summary>
+    public bool m_hasShareForW;
+    /// <summary>The weapon shares a reset allows.</summary>
+    public int m_sharForWLimit = 3;
     /// <summary>The boss of boss mode.</summary>
     public int m_battleBosCurBossId = 1;
     private FightHeroData _tempFightHeroData;
@@ -215,6 +224,36 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
             return new FightHeroData(hero.m_id, hero.m_heroLevel, weapon == null ? -1 : weapon.m_weaponId, weapon == null ? -1 : weapon.m_level);
         }
         set { _tempFightHeroData = value; }
+    }
+
+    /// <summary>The free lucky draws used since the last reset.</summary>
+    public int m_curFreeTimes
+    {
+        get { return PlayerPrefs.GetInt(KEY_CUR_FREE_TIMES, 0); }
+        set { PlayerPrefs.SetInt(KEY_CUR_FREE_TIMES, value); }
+    }
+
+    /// <summary>The weapon shares used since the last reset.</summary>
+    public int m_curShareForWTimes
+    {
+        get { return PlayerPrefs.GetInt(KEY_CUR_SHARE_FOR_W_TIMES, 0); }
+        set { PlayerPrefs.SetInt(KEY_CUR_SHARE_FOR_W_TIMES, value); }
+    }
+
+    /// <summary>The weapons that can be drawn only once (m_unique in the weapon table).</summary>
+    public List<int> m_uniWeaponIdList
+    {
+        get
+        {
+            return BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libWeaponInfo.m_infoList.FindAll(info => info.m_unique).ConvertAll(info => info.m_id);
+        }
+    }
+
+    /// <summary>The "|"-joined ids of the once-only weapons drawn; setting an id adds it.</summary>
+    public string m_gettedUniWeaponList
+    {
+        get { return PlayerPrefs.GetString(KEY_GETTED_UNI_WEAPON_LIST, string.Empty); }
+        set { PlayerPrefs.SetString(KEY_GETTED_UNI_WEAPON_LIST, m_gettedUniWeaponList + "|" + value); }
     }
 
     /// <summary>The revive chances bought and not used.</summary>

@@ -11,6 +11,8 @@ public class SceneMgr : BaseAllSceneSingleton<SceneMgr>
     public GameObject m_goCurScene;
     public string m_nextScene;
     public string m_rootScene;
+    /// <summary>The scene the last LoadScene left.</summary>
+    public string m_lastScene;
     public List<LoadRequest> m_loadRequest = new List<LoadRequest>();
 
     /// <summary>
@@ -18,6 +20,7 @@ public class SceneMgr : BaseAllSceneSingleton<SceneMgr>
     /// </summary>
     public void LoadScene(string name, bool isShowDoor = false)
     {
+        m_lastScene = SceneManager.GetActiveScene().name;
         m_nextScene = name;
         m_loadRequest = GameTool.GetLoadRequestList(name);
         if (isShowDoor && m_goCurScene != null)

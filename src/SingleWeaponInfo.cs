@@ -1,6 +1,6 @@
 /// <summary>
-/// A weapon; its prefab under Prefab/weapon/, its texts, its start and top level and stars, and
-/// its skill.
+/// A weapon; its prefab under Prefab/weapon/, its texts, its start and top level and stars, its
+/// skill, and whether it can be drawn only once (m_unique).
 /// </summary>
 public class SingleWeaponInfo : BaseSingleInfo
 {
@@ -12,4 +12,5 @@ public class SingleWeaponInfo : BaseSingleInfo
     public int m_sStar;
     public int m_eStar;
     public int m_skillId;
+    public bool m_unique;
 }

@@ -133,6 +133,12 @@ public class UIMgr : BaseAllSceneSingleton<UIMgr>
 
     public void ShowPreIcon(LoadRequest req, Transform parent, Action dgtFinish, Action<GameObject> dgtCreated)
     {
+        ShowPreIcon(req, parent, (GameObject go) => { if (dgtFinish != null) dgtFinish(); }, dgtCreated);
+    }
+
+    /// <summary>dgtCreated gets the new icon first, then dgtFinish.</summary>
+    public void ShowPreIcon(LoadRequest req, Transform parent, Action<GameObject> dgtFinish, Action<GameObject> dgtCreated)
+    {
         GameObject go = Instantiate(Resources.Load(req.m_url), parent) as GameObject;
         go.name = req.m_id;
         if (dgtCreated != null)
@@ -141,7 +147,7 @@ public class UIMgr : BaseAllSceneSingleton<UIMgr>
         }
         if (dgtFinish != null)
         {
-            dgtFinish();
+            dgtFinish(go);
         }
     }
 

@@ -225,6 +225,7 @@ public class WeaponGetPanel : BasePanel {
     /// so taps cannot land mid-animation.
     /// </summary>
     public void PlayBtAni(GameObject mask) {
+        m_btShare.gameObject.SetActive(true);
         Sequence st = DOTween.Sequence();
         st.Append(m_btShare.transform.DOScale(1.4f, 0.2f)).SetEase(Ease.OutBack);
         st.Append(m_btShare.transform.DOScale(1, 0.4f)).SetEase(Ease.OutBack);
