@@ -406,6 +406,7 @@ public class BattleUITxt : MonoBehaviour {
                         if (BaseAllSceneSingleton<PlayerData>.GetInstance().GetDataInt("firstLogon") == 0 && BaseAllSceneSingleton<PlayerData>.GetInstance().m_curClickPointName == 3) {
                             BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("signWeeklyPanel", canvas.transform,null,null);
                             BaseAllSceneSingleton<PlayerData>.GetInstance().SetData("firstLogonTime", BaseAllSceneSingleton<TimeMgr>.GetInstance().m_curServerTime.ToShortDateString());
+                            BaseAllSceneSingleton<PlayerData>.GetInstance().SetData("firstLogon", 1);
                         }
                     }
                 }else {
@@ -414,6 +415,7 @@ public class BattleUITxt : MonoBehaviour {
                     if (BaseAllSceneSingleton<PlayerData>.GetInstance().GetDataInt("firstLogon") == 0 && BaseAllSceneSingleton<PlayerData>.GetInstance().m_curClickPointName == 3) {
                         BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("signWeeklyPanel", canvas.transform,null,null);
                         BaseAllSceneSingleton<PlayerData>.GetInstance().SetData("firstLogonTime", BaseAllSceneSingleton<TimeMgr>.GetInstance().m_curServerTime.ToShortDateString());
+                        BaseAllSceneSingleton<PlayerData>.GetInstance().SetData("firstLogon", 1);
                     }
                 }
             }else {

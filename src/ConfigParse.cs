@@ -28,6 +28,7 @@ public class ConfigParse
     public libCardGroup libCardGroup;
     public libBoxRewardInfo libBoxRewardInfo;
     public libProbabilityInfo libProbabilityInfo;
+    public libActivityInfo libActivityInfo;
 
     public void Parse(Dictionary<string, MyJson.JsonNode_Array> tables, Action<int> dgtSingleCfgLoadFinish)
     {
@@ -53,6 +54,7 @@ public class ConfigParse
         libCardGroup = Load<libCardGroup>(tables, "cardGroup");
         libBoxRewardInfo = Load<libBoxRewardInfo>(tables, "boxReward");
         libProbabilityInfo = Load<libProbabilityInfo>(tables, "probability");
+        libActivityInfo = Load<libActivityInfo>(tables, "activity");
         if (dgtSingleCfgLoadFinish != null)
         {
             dgtSingleCfgLoadFinish(tables.Count);

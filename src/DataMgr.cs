@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The local database: one SQLite file in the save folder, opened when the manager wakes (m_db), with a
 /// table for each kind of record (owned heroes, weapons, tools, materials, signs, gifts, passed
-/// levels) and a lib over each table the scripts read. A save without the file is a new save: the
+/// levels, activities) and a lib over each table the scripts read. A save without the file is a new save: the
 /// file is made with its tables and the first hero owned.
 /// </summary>
 public class DataMgr : BaseAllSceneSingleton<DataMgr>
@@ -26,7 +26,9 @@ public class DataMgr : BaseAllSceneSingleton<DataMgr>
         // Active time-limited gifts and when each started.
         "CREATE TABLE IF NOT EXISTS gift (giftId INTEGER PRIMARY KEY, startTime TEXT NOT NULL)",
         // Passed levels by number, with the stars won.
-        "CREATE TABLE IF NOT EXISTS point (levelName INTEGER PRIMARY KEY, star INTEGER NOT NULL)"
+        "CREATE TABLE IF NOT EXISTS point (levelName INTEGER PRIMARY KEY, star INTEGER NOT NULL)",
+        // The progress of each activity, by activity id.
+        "CREATE TABLE IF NOT EXISTS activity (activityId INTEGER PRIMARY KEY, value INTEGER NOT NULL)"
     };
 
     public DBHeroLib m_dbHeroLib;
@@ -36,6 +38,7 @@ public class DataMgr : BaseAllSceneSingleton<DataMgr>
     public DBPointLib m_dbPointLib;
     public DBToolLib m_dbToolLib;
     public DBMaterialLib m_dbMaterialLib;
+    public DBActivityLib m_dbActivityLib;
     public DBAccess m_db;
 
     public override void Awake()
@@ -61,12 +64,21 @@ public class DataMgr : BaseAllSceneSingleton<DataMgr>
         m_dbPointLib = new DBPointLib(this);
         m_dbToolLib = new DBToolLib(this);
         m_dbMaterialLib = new DBMaterialLib(this);
+        m_dbActivityLib = new DBActivityLib(this);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("updateActivityDB", HandleUpdateActivityDB);
 
         if (isNewSave)
         {
             m_dbHeroLib.AddSingleInfo(PlayerData.FIRST_HERO_ID, 1, 0);
             GameLog.Glog(this, "new save: " + path);
         }
+    }
+
+    /// <summary>Counts the activity progress sent, and the home screen's activity red dot follows.</summary>
+    private void HandleUpdateActivityDB(object data)
+    {
+        m_dbActivityLib.UpdateActivity((ActivityData)data);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("updateTip", ButtonType.bt_activity);
     }
 
     void OnDestroy()

@@ -66,6 +66,11 @@ public class GameTool
         return BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond >= cost;
     }
 
+    public static LoadRequest GetLoadRequest(string id, string url, string belong = null)
+    {
+        return new LoadRequest(id, url, belong);
+    }
+
     /// <summary>
     /// The resources a scene reads from ResMgr's memory: the level maps of SelectLevel.
     /// </summary>

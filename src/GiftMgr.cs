@@ -51,7 +51,7 @@ public class GiftMgr : BaseAllSceneSingleton<GiftMgr>
         AddReward((RewardType)System.Enum.Parse(typeof(RewardType), info.m_type.ToString()), info.m_typeId, info.m_number);
     }
 
-    private void AddReward(RewardType type, int id, int num)
+    internal void AddReward(RewardType type, int id, int num)
     {
         switch (type)
         {

@@ -10,6 +10,11 @@ public class TipMgr : BaseAllSceneSingleton<TipMgr>
     public bool m_needTipForLimit;
     public bool m_needTipForLucky;
 
+    public bool m_needTipForActivity
+    {
+        get { return BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbActivityLib.HasRewardWaiting(); }
+    }
+
     /// <summary>
     /// Shows the button's red dot when its tip is wanted; tip may be null.
     /// </summary>
@@ -29,6 +34,9 @@ public class TipMgr : BaseAllSceneSingleton<TipMgr>
                 break;
             case ButtonType.bt_lucky:
                 tip.SetActive(m_needTipForLucky);
+                break;
+            case ButtonType.bt_activity:
+                tip.SetActive(m_needTipForActivity);
                 break;
             default:
                 tip.SetActive(false);

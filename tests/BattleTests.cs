@@ -11,7 +11,7 @@ public class BattleTests
     static float HeroY => Battle.hero.transform.position.y;
     static HeroLife Life => Battle.hero.GetComponent<HeroLife>();
 
-    static void StartLevel(World w, int level = 1)
+    internal static void StartLevel(World w, int level = 1)
     {
         w.ReachMain();
         for (int i = 1; i < level; i++)
@@ -47,7 +47,7 @@ public class BattleTests
     }
 
     /// <summary>Taps whenever a monster is in reach and takes the free pop-ups.</summary>
-    static void Play()
+    internal static void Play()
     {
         if (MonsterInReach(2f))
         {

@@ -48,7 +48,8 @@ public class LuckyTests
                     Assert.True(TimeMgr.GetInstance().m_starFreeTimer);
                     bar.OnClickBtFree();
                     Assert.Equal(i, Weapons.Count);
-                    Assert.StartsWith("领取时间 00:09:", bar.m_tfFreeTime.text);
+                    // The clock may take the time service's answer (wall time) meanwhile, a little behind the frames run.
+                    Assert.InRange(TimeSpan.Parse(bar.m_tfFreeTime.text.Substring("领取时间 ".Length)), TimeSpan.FromMinutes(9), TimeSpan.FromMinutes(10.1));
                     TimeMgr.GetInstance().m_curServerTime += TimeSpan.FromMinutes(11);
                     Host.Frame();
                     Assert.False(TimeMgr.GetInstance().m_starFreeTimer);

@@ -1,0 +1,6 @@
+/// <summary>
+/// The activity table.
+/// </summary>
+public class libActivityInfo : BaseLib<SingleActivityInfo>
+{
+}
