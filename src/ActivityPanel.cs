@@ -63,6 +63,11 @@ public class ActivityPanel : BasePanel
 
     public void OnClickBtClose()
     {
+        // The reward box stopped the home screen's scrolling.
+        if (!PanelMgr.GetInstance().m_havePrePanel)
+        {
+            PlayerData.GetInstance().m_canScroll = true;
+        }
         UIMgr.GetInstance().DestroyPanel("activityPanel");
     }
 }

@@ -111,6 +111,8 @@ public class ShopActivityTests
             Tap(panel, "activity_1");
             Assert.Null(Ui.GetUIByKe<RewardBox>("rewardBox"));
             Assert.Equal(6000, Data.m_coin);
+            panel.OnClickBtClose();
+            Assert.True(Data.m_canScroll);
         }
     }
 
