@@ -30,7 +30,8 @@ public class BasePanel : BaseUI
         }
         else
         {
-            EnterOver();
+            // Once the panel has started, so that a StartEndCallback set in its own Start runs too.
+            Invoke("EnterOver", 0);
         }
     }
 

@@ -4,8 +4,6 @@
 public enum BattleModel
 {
     NULL,
-    BATTLE_NORMAL,
-    BATTLE_CAMPAIN,
     BATTLE_LEVEL,
     BATTLE_ENDLESS,
     BATTLE_BOSS,

@@ -374,7 +374,12 @@ public class BattleUITxt : MonoBehaviour {
             PlayerPrefs.SetInt("EndBuyReward", 1);
         }
         else if (BaseAllSceneSingleton<PlayerData>.GetInstance().m_curClickPointName == 3 || BaseAllSceneSingleton<PlayerData>.GetInstance().m_curClickPointName == 4 || BaseAllSceneSingleton<PlayerData>.GetInstance().m_curClickPointName == 8) {
-            singleReward3.SetActive(true);
+            // A gift roll's own step in WinRewardOver shows singleReward3, so it is shown once.
+            if (RewardCount == 1 && MapRoot.Instance.LevelCardId == 0) {
+                WinRewardOver(null);
+            }else {
+                singleReward3.SetActive(true);
+            }
         }else {
             BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform.parent, "close", delegate(){
                 BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("GameOverBack", true);

@@ -19,9 +19,8 @@ public class EndPower : BaseScene<EndPower>
         // The third figure is always zero on this screen.
         jiesuan3.GetComponent<NumberScroll>().Play(0, 0, 0.4f);
         jiesuan1.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().meter, 0.4f);
-        // Unlike the other result screens, this one shows coins but never adds them to
-        // PlayerData.m_coin.
         jiesuan2.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().GetTotalCoinWithRatio(), 0.4f);
+        PlayerData.GetInstance().m_coin += BattleData.GetInstance().GetTotalCoinWithRatio();
         // A null count list and false flag go to ShowBar, unlike the material screen, which passes
         // counts of 1.
         showBar.Refresh(MapRoot.Instance.rewardIdList, "Prefab/material/", 1, null, false, 0.3f);

@@ -124,7 +124,7 @@ public class FastBuyBox : BasePanel
             // The cost icon is set only for diamond or gold prices; an RMB price hides the icon
             // and shows the "￥ " prefix instead.
             if (strIconPath != null)
-                GameTool.AddPrefab(info.m_icon, "Prefab/com/", p.m_icon);
+                GameTool.AddPrefab(strIconPath, "Prefab/com/", p.m_costIcon.transform);
             else
                 p.m_costIcon.gameObject.SetActive(false);
             // Example: a GOLD cost of 500 shows as "  500", and an RMB cost of 6 shows as "￥ 6".
@@ -206,6 +206,8 @@ public class FastBuyBox : BasePanel
                 if (isPlayerPayByType((BaseItemBar.CostType)_info.m_costType, _info.m_cost))
                 {
                     BaseAllSceneSingleton<PlayerData>.GetInstance().m_power += _info.m_number;
+                    // The fight-ready panel's start waits for this to start the battle.
+                    BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("msgBuySuccessful", null);
                     BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_EFFECT", new MicData(AudioDefine.ui_GetHeart, true));
 
                     //TDGA统计事件

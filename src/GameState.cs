@@ -23,19 +23,16 @@ public class GameState
         return _instance;
     }
 
+    /// <summary>Sets the scale; the one in force before it comes back with its RemoveTimeScale.</summary>
     public void ApplyTimeScale(float scale)
     {
-        _scales.Push(scale);
+        _scales.Push(Time.timeScale);
         Time.timeScale = scale;
     }
 
     public void RemoveTimeScale()
     {
-        if (_scales.Count > 0)
-        {
-            _scales.Pop();
-        }
-        Time.timeScale = _scales.Count > 0 ? _scales.Peek() : 1;
+        Time.timeScale = _scales.Count > 0 ? _scales.Pop() : 1;
     }
 
     public bool IsPause()

@@ -1064,6 +1064,14 @@ public class HeroInfo : BaseScene<HeroInfo>
     public void OnClickBtCall()
     {
         PlayerData.GetInstance().m_canScroll = false;
+        // Hero 100003, when not owned, opens gift 5 and nothing else, as HeroItem's call does.
+        if (_curItem.m_heroInfo.m_id == 100003 && _curItem.m_dbHeroInfo == null)
+        {
+            SingleGiftInfo info = ConfigMgr.GetInstance().m_configParse.libGiftInfo.GetInfoByID(5);
+            info.m_isHidePrePanel = false;
+            MSGCenter.GetInstance().RunListener("openGiftBox", info);
+            return;
+        }
         switch (_curItem.m_heroInfo.m_unlockType)
         {
             case HeroUnlockType.unlock_gift:
@@ -1088,15 +1096,6 @@ public class HeroInfo : BaseScene<HeroInfo>
 
             default:
                 break;
-        }
-
-        // Hero 100003, when not owned, always opens gift 5 after the switch, possibly on top of
-        // whatever the switch already opened.
-        if (_curItem.m_heroInfo.m_id == 100003 && _curItem.m_dbHeroInfo == null)
-        {
-            SingleGiftInfo info = ConfigMgr.GetInstance().m_configParse.libGiftInfo.GetInfoByID(5);
-            info.m_isHidePrePanel = false;
-            MSGCenter.GetInstance().RunListener("openGiftBox", info);
         }
     }
 

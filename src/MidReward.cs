@@ -125,20 +125,23 @@ public class MidReward : PopPanelBase
     {
         SDKManager.GetSDKManager().TDGAAddEvent("关卡结束礼包的弹出和购买", "礼包ID",
             ConfigMgr.GetInstance().m_configParse.libGiftInfo.GetInfoByID(MapRoot.Instance.LevelGiftId).m_name, "类型", "购买成功");
+        Time.timeScale = 1;
         PlayOutAct(false, root);
     }
 
     /// <summary>
-    /// Fail and cancel only hide the panel, so timeScale stays at 0 and the end callback is not
-    /// run.
+    /// Fail and cancel only hide the panel and lift its pause, as its close does; the end callback
+    /// is not run.
     /// </summary>
     public void OnPayFail(object data)
     {
+        Time.timeScale = 1;
         gameObject.SetActive(false);
     }
 
     public void OnPayCancel(object data)
     {
+        Time.timeScale = 1;
         gameObject.SetActive(false);
     }
 }

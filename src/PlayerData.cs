@@ -107,15 +107,13 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     /// <summary>The rows of the cloud's endless ranking, best first, as last read (RefreshRankList); empty before.</summary>
     public List<RankInfo> m_endlessRankList = new List<RankInfo>();
 
-    private List<int> _toolIdList;
-    private bool _rankAsked;
-
     public override void Awake()
     {
         base.Awake();
         // HeroInfo sends these when a hero reaches the level or the stars that unlock another hero.
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("unlockHeroByLevel", obj => SetHeroIsUnlock(m_heroInfoByLevel.m_id, true));
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("unlockHeroByHeroStar", obj => SetHeroIsUnlock(m_heroInfoByHeroStar.m_id, true));
+        RefreshRankList(null);
     }
 
     /// <summary>The hero of the hero table unlocked by a hero's level (its m_unlockValue), or null.</summary>
@@ -276,20 +274,10 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
         set { PlayerPrefs.SetFloat(KEY_BEST_DIS_ENDLESS, value); }
     }
 
-    /// <summary>
-    /// The boosts bought for the next battle (tool ids); at the start of a run, the tools held in
-    /// DataMgr's tool table. UpdateBuffDB keeps the ones bought since.
-    /// </summary>
+    /// <summary>The boosts held for the next battle (tool ids): the tools held in DataMgr's tool table.</summary>
     public List<int> m_toolIdList
     {
-        get
-        {
-            if (_toolIdList == null)
-            {
-                _toolIdList = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbToolLib.GetToolIdList();
-            }
-            return _toolIdList;
-        }
+        get { return BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbToolLib.GetToolIdList(); }
     }
 
     /// <summary>The chapters of the level map by map index (see libChapterInfo).</summary>
@@ -351,17 +339,9 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
         m_openInfoForLevel = true;
     }
 
-    /// <summary>Keeps the boosts bought and not yet held in DataMgr's tool table.</summary>
+    /// <summary>The boosts bought are held in DataMgr's tool table from the buy on; nothing is left to keep.</summary>
     public void UpdateBuffDB()
     {
-        List<int> heldList = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbToolLib.GetToolIdList();
-        foreach (int toolId in m_toolIdList)
-        {
-            if (!heldList.Contains(toolId))
-            {
-                BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbToolLib.UpdateToolNum(toolId, 1);
-            }
-        }
     }
 
     public void RefreshWeaponDataList()
@@ -370,16 +350,11 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     }
 
     /// <summary>
-    /// The place of the best endless score in the cloud's ranking; empty with no ranking rows. The
-    /// first call asks the cloud for the ranking, which later calls then read.
+    /// The place of the best endless score in the cloud's ranking, read when the game starts (Awake);
+    /// empty with no ranking rows.
     /// </summary>
     public string GetRankByType(RankType type)
     {
-        if (!_rankAsked)
-        {
-            _rankAsked = true;
-            RefreshRankList(null);
-        }
         if (m_endlessRankList.Count == 0)
         {
             return string.Empty;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A boost row of the fight-ready panel: its name and price, its buy button and, once bought, the
-/// bought mark. A bought boost goes into PlayerData.m_toolIdList for the next battle.
+/// bought mark. A bought boost goes into DataMgr's tool table, held until a battle uses it.
 /// </summary>
 public class ReadyBar : MonoBehaviour
 {
@@ -50,7 +50,7 @@ public class ReadyBar : MonoBehaviour
             }
             playerData.m_coin -= _info.m_price;
         }
-        playerData.m_toolIdList.Add(_info.m_toolId);
+        BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbToolLib.UpdateToolNum(_info.m_toolId, 1);
         RefreshView();
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Bmob cloud SDK (cn.bmob.*: BmobUnity, BmobTable, BmobUser, BmobInt, the
 // callback data and BmobException). There is no cloud: the rows of each table are kept in a local
-// JSON file, <save folder>/bmob/<table>.json, an object of rows by objectId (FindAll reads them all). Each call is answered
+// JSON file, <save folder>/bmob/<table>.json, an object of rows by objectId (FindAll reads them all); a table with no file
+// there starts from the cloud's rows shipped in stubs/bmob/<table>.json (the BroadMsg row). Each call is answered
 // on a later frame through its callback; an unknown row (Get or Update of an objectId that is not
 // there), an unknown login or a taken user name answers with a BmobException.
 // A table class's stored fields are its public fields and read/write properties (string, numbers,
@@ -152,6 +153,7 @@ namespace cn.bmob.api
         static JsonObject Load(string table)
         {
             string file = PathOf(table);
+            if (!File.Exists(file)) file = Path.Combine(AppContext.BaseDirectory, "bmob", table + ".json");
             return File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : new JsonObject();
         }
 

@@ -33,6 +33,8 @@ public class LuckyTests
         using (var w = new World())
         {
             save = w.Save;
+            // Out of the time service's reach, so that no wall-clock answer undoes the clock's moves below.
+            Host.HostMap.Remove(LocalServices.TimeHost);
             LuckyBar bar = OpenBoxes(w).m_luckyBar;
             Assert.Equal("剩余免费次数：3/3", bar.m_tfResidueNum.text);
             for (int i = 1; i <= 3; i++)
@@ -48,7 +50,6 @@ public class LuckyTests
                     Assert.True(TimeMgr.GetInstance().m_starFreeTimer);
                     bar.OnClickBtFree();
                     Assert.Equal(i, Weapons.Count);
-                    // The clock may take the time service's answer (wall time) meanwhile, a little behind the frames run.
                     Assert.InRange(TimeSpan.Parse(bar.m_tfFreeTime.text.Substring("领取时间 ".Length)), TimeSpan.FromMinutes(9), TimeSpan.FromMinutes(10.1));
                     TimeMgr.GetInstance().m_curServerTime += TimeSpan.FromMinutes(11);
                     Host.Frame();
