@@ -105,8 +105,16 @@ public class BattleTests
 
             Data.m_diamond = 4;
             Ui.OnClickShield();
-            Assert.NotNull(BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<FastBuyBox>("diamondBuyBox"));
+            FastBuyBox box = BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<FastBuyBox>("diamondBuyBox");
+            Assert.NotNull(box);
             Assert.Equal(4, Data.m_diamond);
+            // The quick buy holds the run until it closes.
+            Host.Run(1);
+            float meter = Battle.meter;
+            Host.Run(1);
+            Assert.Equal(meter, Battle.meter);
+            box.OnClickBtClose();
+            w.RunUntil(() => Battle.meter > meter, 2);
         }
     }
 
@@ -129,6 +137,18 @@ public class BattleTests
             Assert.Equal(meter, Battle.meter);
             w.RunUntil(() => Battle.meter > meter, 2);
             Assert.False(Ui.CounterLayer.activeSelf);
+
+            // A pause and resume give back the stop of the gold pop-up that is still open.
+            w.RunUntil(() => Ui.RewardGood.activeSelf && Time.timeScale == 0, 30, () => { if (MonsterInReach(2f)) TapScreen(); });
+            Object.FindObjectOfType<BattleManager>().PauseGameWithoutParam();
+            Host.Run(1);
+            Ui.ShowCountDown();
+            Host.Run(4);
+            meter = Battle.meter;
+            Host.Run(1);
+            Assert.Equal(meter, Battle.meter);
+            Ui.RewardGood.GetComponent<RewardGold>().OnclickBuy();
+            w.RunUntil(() => Battle.meter > meter, 2);
         }
     }
 
@@ -195,6 +215,24 @@ public class BattleTests
         {
             w.ReachMain();
             Assert.True(DataMgr.GetInstance().m_dbPointLib.IsPassLevelByName(1));
+        }
+    }
+
+    [Fact]
+    public void ALevel3GiftRollShowsTheLevelsGiftOnceWithTheFirstSignInAndItsCloseEndsOnTheWin()
+    {
+        using (var w = new World())
+        {
+            StartLevel(w, 3);
+            // The end roll falls on the gift.
+            MapRoot.Instance.LevelNoneWeight = 0;
+            w.RunUntil(() => Ui.singleReward3.activeSelf, 90, Play);
+            Host.Run(1);
+            BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<SignedWeeklyPanel>("signWeeklyPanel").OnClickBtSure();
+            Host.Run(1);
+            BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<AnnouncementPanel>("announcementPanel").OnClickBtClose();
+            Ui.singleReward3.GetComponent<EndBuyPop>().OnclickClose();
+            w.RunUntil(() => Host.SceneName == "Win", 10);
         }
     }
 

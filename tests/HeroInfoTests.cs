@@ -159,7 +159,14 @@ public class HeroInfoTests
             Host.Frame();
             Assert.Null(Ui.GetUIByKe<HeroInfoPanel>("heroInfoPanel"));
 
+            // Hero 100003's call opens one gift box, which the back key closes.
             Drag(-300);
+            Assert.Equal(100003, h.m_curItem.m_heroInfo.m_id);
+            h.OnClickBtCall();
+            Assert.Equal(5, Assert.Single(Object.FindObjectsOfType<GiftBox>()).m_info.m_id);
+            Back();
+            Assert.Empty(Object.FindObjectsOfType<GiftBox>());
+
             Drag(-300);
             Assert.Equal(100004, h.m_curItem.m_heroInfo.m_id);
             h.OnClickBtCall();
@@ -172,6 +179,8 @@ public class HeroInfoTests
             Assert.Equal("任一英雄达到3级解锁", Ui.GetUIByKe<HeroCallPanel>("heroCallPanel").m_tfDes.text);
             Back();
             Assert.Null(Ui.GetUIByKe<HeroCallPanel>("heroCallPanel"));
+            Back();
+            w.RunUntil(() => Host.SceneName == "Main", 5);
         }
     }
 

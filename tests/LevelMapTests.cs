@@ -81,8 +81,10 @@ public class LevelMapTests
     [Fact]
     public void AReachedLevelOpensTheReadyPanelWhereBoostsAreBoughtOnceAndStartLoadsTheLevelBattle()
     {
+        string save;
         using (var w = new World())
         {
+            save = w.Save;
             w.ReachMain();
             EnterMap(w);
             Point(1).OnPointerClick(null);
@@ -102,6 +104,24 @@ public class LevelMapTests
             w.RunUntil(() => Host.SceneName == "test");
             Assert.Equal(BattleModel.BATTLE_LEVEL, Data.m_curBattleModel);
             Assert.Equal(1, Data.m_curClickPointName);
+        }
+        // Started without back, the boost is still held at the next start, until a battle uses it.
+        using (var w = new World(save))
+        {
+            w.ReachMain();
+            EnterMap(w);
+            Point(1).OnPointerClick(null);
+            Assert.True(GameObject.Find("itemBar_0").GetComponent<ReadyBar>().m_goBought.activeSelf);
+            Ready.OnClickBtGameStart();
+            w.RunUntil(() => Host.SceneName == "test" && Object.FindObjectOfType<BattleUITxt>().RushBtn.activeSelf);
+            Object.FindObjectOfType<RushButton>().OnClick();
+            Object.FindObjectOfType<BattleManager>().GameOver();
+            w.RunUntil(() => Host.SceneName == "Main");
+            Host.Run(1);
+            EnterMap(w);
+            Point(1).OnPointerClick(null);
+            Assert.False(GameObject.Find("itemBar_0").GetComponent<ReadyBar>().m_goBought.activeSelf);
+            Assert.Empty(Data.m_toolIdList);
         }
     }
 
@@ -130,19 +150,13 @@ public class LevelMapTests
     }
 
     [Fact]
-    public void ShortStaminaOrDiamondsOpenTheQuickBuyAndBackKeepsTheBoostsBought()
+    public void ShortStaminaOrDiamondsOpenTheQuickBuyWhoseStaminaStartsTheBattleAndBackKeepsTheBoostsBought()
     {
         using (var w = new World())
         {
             w.ReachMain();
             EnterMap(w);
             Point(1).OnPointerClick(null);
-            Data.m_power = 0;
-            Ready.OnClickBtGameStart();
-            Assert.NotNull(Ui.GetUIByKe<FastBuyBox>("fastBuyBox"));
-            Ui.GetUIByKe<FastBuyBox>("fastBuyBox").OnClickBtClose();
-            Host.Run(1);
-            Data.m_power = 30;
             Data.m_diamond = 20;
             Ready.OnClickBtWearStart();
             Assert.NotNull(Ui.GetUIByKe<FastBuyBox>("diamondBuyBox"));
@@ -156,6 +170,14 @@ public class LevelMapTests
             Input.ReleaseKey(KeyCode.Escape);
             w.RunUntil(() => Ready == null);
             Assert.Equal(new[] { 500005 }, DataMgr.GetInstance().m_dbToolLib.GetToolIdList());
+
+            Point(1).OnPointerClick(null);
+            Data.m_power = 0;
+            Data.m_diamond = 20;
+            Ready.OnClickBtGameStart();
+            Ui.GetUIByKe<FastBuyBox>("fastBuyBox").OnClickBtBuy();
+            Assert.Equal(15, Data.m_power);
+            w.RunUntil(() => Host.SceneName == "test");
         }
     }
 

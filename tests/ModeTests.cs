@@ -56,6 +56,8 @@ public class ModeTests
             w.RunUntil(() => Ui.GetUIByKe<FightReadyPanel>("fightReadyPanel") != null);
             Ui.GetUIByKe<FightReadyPanel>("fightReadyPanel").OnClickBtGameStart();
             w.RunUntil(() => InBattle);
+            // Every map of the run is found, the special endless maps too.
+            Assert.Equal(MapDataParser.Instance.maps.Count, MapDataParser.Instance.m_mapDataList.Count);
             w.RunUntil(() => Battle.IsInFever, 30, Play);
             w.RunUntil(() => Battle.hero.RunSpeed > 100, 60, Play);
 
@@ -135,6 +137,9 @@ public class ModeTests
             Assert.Equal(BattleModel.BATTLE_POWER, Data.m_curBattleModel);
             w.RunUntil(() => Host.SceneName == "EndPower", 20, Play);
             Host.Run(1);
+            int coins = Battle.GetTotalCoinWithRatio();
+            Assert.True(coins > 0);
+            Assert.Equal(1000 + coins, Data.m_coin);
             BaseSingleSceneSingleton<EndPower>.GetInstance().NextLevel();
             w.RunUntil(() => Host.SceneName == "BattlePower");
             Host.Run(1);

@@ -181,14 +181,21 @@ public class ShopActivityTests
         }
         Directory.CreateDirectory(Path.Combine(save, "bmob"));
         File.WriteAllText(Path.Combine(save, "bmob", "RankInfo.json"), "{\"a\": {\"userName\": \"A\", \"score\": 900}, \"b\": {\"userName\": \"B\", \"score\": 100}}");
-        File.WriteAllText(Path.Combine(save, "bmob", "BroadMsg.json"), "{\"NeLEJJJW\": {\"txt\": \"维护公告\", \"desc\": \"\", \"title\": \"\", \"url\": \"\", \"cd\": 0, \"limit\": 0}}");
         using (var w = new World(save))
         {
             w.ReachMain();
             Ui.GetUIByKe<SignedWeeklyPanel>("signWeeklyPanel").OnClickBtSure();
             w.RunUntil(() => Ui.GetUIByKe<AnnouncementPanel>("announcementPanel") != null, 5);
-            Assert.Equal("维护公告", Ui.GetUIByKe<AnnouncementPanel>("announcementPanel").m_txContent.text);
+            // The cloud's own BroadMsg row.
+            Assert.Equal("欢迎来到游戏！每天签到都有奖励，祝你玩得开心。", Ui.GetUIByKe<AnnouncementPanel>("announcementPanel").m_txContent.text);
             Ui.GetUIByKe<AnnouncementPanel>("announcementPanel").OnClickBtClose();
+
+            // The ranking was read at the start: the endless ready panel shows the place on its first open.
+            Home.OnClickBtEndless();
+            w.RunUntil(() => Ui.GetUIByKe<FightReadyPanel>("fightReadyPanel") != null);
+            Assert.Equal("2", Ui.GetUIByKe<FightReadyPanel>("fightReadyPanel").m_tfRanking.text);
+            Ui.GetUIByKe<FightReadyPanel>("fightReadyPanel").OnClickBtBack();
+            w.RunUntil(() => Ui.GetUIByKe<FightReadyPanel>("fightReadyPanel") == null);
 
             RankListPanel rank = Open<RankListPanel>(w, Home.OnClickBtRank, "rankListPanel");
             Assert.Equal(new[] { "1. A 900", "2. 我 500", "3. B 100" }, rank.GetComponentsInChildren<Text>().Select(t => t.text));

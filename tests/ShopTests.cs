@@ -114,7 +114,11 @@ public class ShopTests
             Assert.Equal(80, PlayerData.GetInstance().m_diamond);
 
             main.OnClickBtPlusGold();
-            Panel<FastBuyBox>("fastBuyBox").OnClickBtBuy();
+            FastBuyBox coins = Panel<FastBuyBox>("fastBuyBox");
+            // The coins cost diamonds: the cost icon is the diamond's, and the dark close stays off.
+            Assert.StartsWith("public_icon_diamond", coins.m_costIcon.transform.GetChild(0).name);
+            Assert.False(coins.m_btCloseBlack.gameObject.activeSelf);
+            coins.OnClickBtBuy();
             Host.Run(1);
             Assert.Equal(6500, PlayerData.GetInstance().m_coin);
             Assert.Equal(30, PlayerData.GetInstance().m_diamond);
