@@ -275,7 +275,7 @@ public class BattleManager : MonoBehaviour
 
         createHero = true;
 
-        AttchBuffToHeroCreate();
+        AttchBuffToHeroChange();
 
         MSGCenter.GetInstance().RunListener("CtrlSpeedEff", false);
 

@@ -206,9 +206,7 @@ public class EndBuyReward : PopPanelBase
 
     public void OnPaySuccess(object data)
     {
-        // Analytics on success log the name for MapRoot.Instance.LevelGiftId, not the local id
-        // that was paid for.
-        SDKManager.GetSDKManager().TDGAAddEvent("关卡结束礼包的弹出和购买", "礼包ID", ConfigMgr.GetInstance().m_configParse.libGiftInfo.GetInfoByID(MapRoot.Instance.LevelGiftId).m_name, "类型", "购买成功");
+        SDKManager.GetSDKManager().TDGAAddEvent("关卡结束礼包的弹出和购买", "礼包ID", ConfigMgr.GetInstance().m_configParse.libGiftInfo.GetInfoByID(id).m_name, "类型", "购买成功");
         PlayOutAct(false, root);
     }
     public void OnPayFail(object data)

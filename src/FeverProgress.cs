@@ -67,9 +67,9 @@ public class FeverProgress : MonoBehaviour
 
     public void SetFeverCounter(object data)
     {
-        // Setting isLock without resetting lockCounter means it keeps counting from its last
-        // value, so later locks may end early.
+        // Each lock gets its own full 0.6 s window.
         isLock = true;
+        lockCounter = 0;
         ProgressNum.text = "0/" + ((int)BattleData.GetInstance().TotalMeter).ToString() + "m";
         // The bar drains from full to empty over the same 0.6 s as the lock window.
         DOTween.To(x => fillBar.fillAmount = (float)x, 1, 0, 0.6f).SetEase(Ease.Linear);

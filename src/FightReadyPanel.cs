@@ -44,8 +44,8 @@ public class FightReadyPanel : BasePanel
     private bool _playingAni;
     private float _tipTimer;
     /// <summary>
-    /// Stays true until the wear-and-start button is pressed, and is never reset. After that, every
-    /// later purchase success goes through the weapon-buying branch of HandleBuySuccessful.
+    /// True after the start button is pressed, false after the wear-and-start button: it tells
+    /// HandleBuySuccessful which of the two the purchase was made for.
     /// </summary>
     private bool _isGoFromStart = true;
     /// <summary>
@@ -139,7 +139,8 @@ public class FightReadyPanel : BasePanel
             _infoList = m_sendData["list"] as List<SingleToolStoreInfo>;
             _costPower = (int)m_sendData["power"];
             // Endless entry may carry a trial hero. It is applied by SetFightHeroData when the
-            // start animation finishes.
+            // start animation finishes, or when stamina bought from the start button starts the
+            // battle.
             _tryHeroId = (int)m_sendData["restrict"];
         }
         else
@@ -307,6 +308,7 @@ public class FightReadyPanel : BasePanel
     {
         // When stamina is short, the panel subscribes to purchase success so the battle can start
         // straight after buying. Each failed press registers the handler again.
+        _isGoFromStart = true;
         if (GameTool.IsPowerEnough(_costPower) == false)
         {
             MSGCenter.GetInstance().Register("msgBuySuccessful",HandleBuySuccessful);
@@ -482,6 +484,10 @@ public class FightReadyPanel : BasePanel
                 if (SceneMgr.GetInstance().m_nextScene == "Main")
                 {
                     PlayerData.GetInstance().m_curBattleModel = BattleModel.BATTLE_ENDLESS;
+                    if (_tryHeroId!=-1)
+                    {
+                        SetFightHeroData();
+                    }
                     SceneMgr.GetInstance().LoadScene("test", true);
                 }
                 else if (SceneMgr.GetInstance().m_nextScene == "SelectLevel")
@@ -586,7 +592,8 @@ public class FightReadyPanel : BasePanel
     /// </summary>
     public void OnClickBtWearStart()
     {
-        // Switches all later purchase callbacks to the weapon branch, even if this press fails.
+        // Switches the purchase callback to the weapon branch until the start button is pressed,
+        // even if this press fails.
         _isGoFromStart = false;
         SDKManager.GetSDKManager().TDGAAddEvent("玩家点击“立即装备开始挑战”");
         // This path does not register msgBuySuccessful, so a purchase made here reaches

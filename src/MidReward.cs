@@ -118,30 +118,28 @@ public class MidReward : PopPanelBase
 		MSGCenter.GetInstance().RunListener("BATTLE_BEGIN_REWARD_OVER", null);
 	}
 
-    /// <summary>
-    /// The success event is logged under MapRoot's LevelGiftId, not this popup's id.
-    /// </summary>
     public void OnPaySuccess(object data)
     {
         SDKManager.GetSDKManager().TDGAAddEvent("关卡结束礼包的弹出和购买", "礼包ID",
-            ConfigMgr.GetInstance().m_configParse.libGiftInfo.GetInfoByID(MapRoot.Instance.LevelGiftId).m_name, "类型", "购买成功");
+            ConfigMgr.GetInstance().m_configParse.libGiftInfo.GetInfoByID(id).m_name, "类型", "购买成功");
         Time.timeScale = 1;
         PlayOutAct(false, root);
     }
 
     /// <summary>
-    /// Fail and cancel only hide the panel and lift its pause, as its close does; the end callback
-    /// is not run.
+    /// Fail and cancel hide the panel, lift its pause and run the end callback, as its close does.
     /// </summary>
     public void OnPayFail(object data)
     {
         Time.timeScale = 1;
         gameObject.SetActive(false);
+        Endcb();
     }
 
     public void OnPayCancel(object data)
     {
         Time.timeScale = 1;
         gameObject.SetActive(false);
+        Endcb();
     }
 }

@@ -56,6 +56,11 @@ public class PlotBar : BaseUI
         _pos = dic["pos"];
         m_tfContent.text = dic["content"];
         LoadRequest request = GameTool.GetLoadRequest(_iconId, "Texture/" + _iconId);
+        Image icon = _pos == "left" ? m_leftIcon : m_rightIcon;
+        BaseAllSceneSingleton<ResMgr>.GetInstance().LoadSingleRes(request, () =>
+        {
+            icon.sprite = BaseAllSceneSingleton<ResMgr>.GetInstance().GetResFromMemory(_iconId) as Sprite;
+        });
         // The bar starts 720 units off screen on its side; any pos other than "left" or "right"
         // leaves its position unchanged.
         if (_pos == "left")

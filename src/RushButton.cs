@@ -85,6 +85,7 @@ public class RushButton : MonoBehaviour
     public void ShowRushButton(int num)
     {
         counter = 0;
+        image.color = new Color(image.color.r, image.color.g, image.color.b, 1f);
         rushType = num;
         if (num == 0)//加速
         {

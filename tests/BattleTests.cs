@@ -246,10 +246,13 @@ public class BattleTests
             MidReward begin = Ui.beginReward.GetComponent<MidReward>();
             w.RunUntil(() => Time.timeScale == 0, 2);
             Assert.True(Ui.beginReward.activeSelf);
+            int over = 0;
+            MSGCenter.GetInstance().Register("BATTLE_BEGIN_REWARD_OVER", data => over++);
             begin.OnclickBuy();
             Host.Run(1);
-            // Billing answers unpaid: the offer goes and the game goes on.
+            // Billing answers unpaid: the offer goes, ends as its close does, and the game goes on.
             Assert.False(Ui.beginReward.activeSelf);
+            Assert.Equal(1, over);
             Assert.Equal(1f, Time.timeScale);
 
             // Each offer is closed once, a frame after it shows; the order they came in is kept.

@@ -171,13 +171,37 @@ public class LevelMapTests
             w.RunUntil(() => Ready == null);
             Assert.Equal(new[] { 500005 }, DataMgr.GetInstance().m_dbToolLib.GetToolIdList());
 
+            // A wear-and-start pressed before does not make the start's stamina buy a weapon.
             Point(1).OnPointerClick(null);
             Data.m_power = 0;
             Data.m_diamond = 20;
+            Ready.OnClickBtWearStart();
+            Ui.GetUIByKe<FastBuyBox>("fastBuyBox").OnClickBtClose();
+            Host.Run(1);
             Ready.OnClickBtGameStart();
             Ui.GetUIByKe<FastBuyBox>("fastBuyBox").OnClickBtBuy();
             Assert.Equal(15, Data.m_power);
             w.RunUntil(() => Host.SceneName == "test");
+            Assert.Equal(0, Data.m_diamond);
+            Assert.Null(DataMgr.GetInstance().m_dbWeaponLib.GetLaseInfo());
+        }
+    }
+
+    [Fact]
+    public void StaminaBoughtFromTheEndlessStartTakesTheTrialHeroIn()
+    {
+        using (var w = new World())
+        {
+            w.ReachMain();
+            ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(4).m_restrict = 100003;
+            Data.m_power = 0;
+            BaseSingleSceneSingleton<Main>.GetInstance().OnClickBtEndless();
+            w.RunUntil(() => Ready != null);
+            Ready.OnClickBtGameStart();
+            Ui.GetUIByKe<FastBuyBox>("fastBuyBox").OnClickBtBuy();
+            w.RunUntil(() => Host.SceneName == "test");
+            Assert.True(Data.m_useTempHero);
+            Assert.Equal(100003, Data.m_FightHeroData.m_heroId);
         }
     }
 
