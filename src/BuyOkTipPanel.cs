@@ -34,4 +34,11 @@ public class BuyOkTipPanel : BasePanel
 
         GameObject.Destroy(m_goMask);
     }
+
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+        // Closed without a click on the mask.
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("screenMaskClick", OnClickScreenMask);
+    }
 }

@@ -144,9 +144,7 @@ public class FastBuyBox : BasePanel
                     break;
             }
         }, false, false, key);
-        // This always looks up "fastBuyBox", so for the diamond variant, or before the show
-        // callback has run, it may not return the panel that was opened.
-        return BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<FastBuyBox>("fastBuyBox");
+        return BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<FastBuyBox>(key);
     }
 
     public void OnClickBtBuy()

@@ -32,9 +32,7 @@ public class FlyTip : MonoBehaviour
         s.AppendCallback(() =>
         {
             img.DOColor(new Color(img.color.r, img.color.g, img.color.b, 0), 1);
-            // Built from img's RGB, not txt's, so the text fades toward the image colour as well
-            // as to transparent.
-            txt.DOColor(new Color(img.color.r, img.color.g, img.color.b, 0), 1);
+            txt.DOColor(new Color(txt.color.r, txt.color.g, txt.color.b, 0), 1);
         });
         // The fades run on their own tweens, so this interval keeps the object alive until they
         // finish before it is destroyed.

@@ -32,6 +32,11 @@ public class LoadEngine : BaseSingleSceneSingleton<LoadEngine>
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register(MsgID.MapDataParsed, MapDataPased);
     }
 
+    void OnDestroy()
+    {
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove(MsgID.MapDataParsed, MapDataPased);
+    }
+
     public override void Update()
     {
         base.Update();

@@ -48,6 +48,7 @@ public class Main : BaseScene<Main>
     Vector3 _curBt1Scale, _curBt2Scale;
 
     bool _showSign = false;
+    Action<object> _dgtCloseMsgBox; // shows the next unlock tip; removed at destroy
 
     public GameObject about;
 
@@ -500,16 +501,16 @@ public class Main : BaseScene<Main>
             t_tips.RemoveAt(0);
 
             // The handler keeps a reference to t_tips after FuncUnlock returns. Once the list is
-            // empty, further close events do nothing.
-            BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("closeMsgBox",
-                delegate (object obj)
+            // empty, further close events do nothing; OnDestroy removes it.
+            _dgtCloseMsgBox = delegate (object obj)
                 {
                     if (t_tips.Count > 0)
                     {
                         MsgBox.Create(t_tips[0], _fontSize, MsgBtType.bt_sure);
                         t_tips.RemoveAt(0);
                     }
-                });
+                };
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("closeMsgBox", _dgtCloseMsgBox);
         }
         else if (t_tips.Count == 1)
         {
@@ -1150,11 +1151,12 @@ public class Main : BaseScene<Main>
     }
 
     /// <summary>
-    /// Removes the three handlers registered in InitListener, so that MSGCenter does not call into
-    /// a destroyed scene.
+    /// Removes the three handlers registered in InitListener and the unlock tips' one, so that
+    /// MSGCenter does not call into a destroyed scene.
     /// </summary>
     void OnDestroy()
     {
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("closeMsgBox", _dgtCloseMsgBox);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("updateTip", HandleUpdateTip);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("gotoUnlockHero", HandleGoToUnlockHero);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("PAY_SUCCESS", HandlePaySuccess);

@@ -19,6 +19,7 @@ public class MyButton : Button
     private float counter;
     private bool isDealing;
     private Image img;
+    private Material _grayMat;
 
     private PointerEventData pData;
     private BaseEventData bData;
@@ -208,8 +209,12 @@ public class MyButton : Button
         {
             if (img != null)
             {
-                Shader shader = Shader.Find("Hidden/Gray");
-                img.material = new Material(shader);
+                // One gray material per button, made the first time and used again after.
+                if (_grayMat == null)
+                {
+                    _grayMat = new Material(Shader.Find("Hidden/Gray"));
+                }
+                img.material = _grayMat;
             }
         }
         else

@@ -17,6 +17,7 @@ public class NewButton : EventTrigger
     private float counter;
     private bool isDealing;
     private Image img;
+    private Material _grayMat;
 
     private PointerEventData pData;
     private BaseEventData bData;
@@ -151,8 +152,12 @@ public class NewButton : EventTrigger
         {
             if (img != null && gray)
             {
-                Shader shader = Shader.Find("Hidden/Gray");
-                img.material = new Material(shader);
+                // One gray material per button, made the first time and used again after.
+                if (_grayMat == null)
+                {
+                    _grayMat = new Material(Shader.Find("Hidden/Gray"));
+                }
+                img.material = _grayMat;
             }
         }
         else

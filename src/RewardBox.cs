@@ -132,9 +132,8 @@ public class RewardBox : BasePanel
     void InitView(SingleActivityInfo info)
     {
         int count = info.m_rewardType.Count;
-        // Unlike the mission views there is no REWARD_COUNT_MAX limit here, so more than four
-        // reward types would index past the slot arrays.
-        for (int i = 0; i < count; i++)
+        // As in the mission views, slots stop at REWARD_COUNT_MAX even when the list is longer.
+        for (int i = 0; i < count && i < REWARD_COUNT_MAX; i++)
         {
             ActivityRewardType rewardType = info.m_rewardType[i];
             int rewardId = 0;
@@ -174,7 +173,7 @@ public class RewardBox : BasePanel
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("redeemCodeReward", new RedeemCodeData(lists[0], lists[1], lists[2]));
 
         length = lists[0].Count;
-        for (int i = 0; i < length; i++)
+        for (int i = 0; i < length && i < REWARD_COUNT_MAX; i++)
         {
             ActivityRewardType rewardType = (ActivityRewardType)lists[0][i];
             int rewardId = lists[1][i];

@@ -655,7 +655,9 @@ public class SDKManager : MonoBehaviour {
 
             BmobUser bmobUser = new BmobUser();
             bmobUser.username = user;
-            bmobUser.password = user;
+            // A password of its own, kept on the device: the id alone must not log in.
+            bmobUser.password = Guid.NewGuid().ToString("N");
+            PlayerPrefs.SetString("password", bmobUser.password);
             _bmob.Signup(bmobUser, (resp1, exception1) =>
             {
                 if (exception1 != null)
@@ -669,7 +671,8 @@ public class SDKManager : MonoBehaviour {
 
     private void Login()
     {
-        _bmob.Login(user, user, (resp, exception) =>
+        // An account signed up before it had a password of its own has its id as password.
+        _bmob.Login(user, PlayerPrefs.GetString("password", user), (resp, exception) =>
         {
 
             if (exception != null)
@@ -1023,6 +1026,7 @@ public class SDKManager : MonoBehaviour {
 		{
 			if (www.error != null)
 			{
+				BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("USE_CDKEY", "null");
 				yield break;
 			}
 

@@ -84,8 +84,8 @@ public class SignedWeeklyPanel : BasePanel
             }
         } while (reloop);
 
-        // Builds exactly 7 entries; reading i + WEEK_DAYS requires at least one further block of 7
-        // beyond infoIndex in the config list.
+        // Builds exactly 7 entries; i + WEEK_DAYS reads the next block, back to block 0 past the end
+        // of the config list.
         for (int i = infoIndex; i < infoIndexEnd; i++) {
             // 如果拥有大雕，就给特殊的签到
             if (BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbHeroLib.hasOwnHero(100002)) {
@@ -94,12 +94,12 @@ public class SignedWeeklyPanel : BasePanel
                 // week read the base block.
                 if (weekCount == 0) { // 如果是第一个7天
                     if (dayCount == 0) {
-                        _infoList.Add(listAll[i + WEEK_DAYS]);
+                        _infoList.Add(listAll[(i + WEEK_DAYS) % listAll.Count]);
                     } else {
                         _infoList.Add(listAll[i]);
                     }
                 } else {
-                    _infoList.Add(listAll[i + WEEK_DAYS]);
+                    _infoList.Add(listAll[(i + WEEK_DAYS) % listAll.Count]);
                 }
             } else {
                 _infoList.Add(listAll[i]);
@@ -126,14 +126,17 @@ public class SignedWeeklyPanel : BasePanel
 
         int todayIndex = 0;
         // On the last day (dayCount 6), or when nothing is due, the highlight sits on the previous
-        // day, which keeps the index under 6. With dayCount 0 and no sign this gives -1.
+        // day, which keeps the index under 6. With dayCount 0 and no sign (a finished week whose
+        // next one starts tomorrow) this gives -1 and no day is highlighted.
         if (hasSign && dayCount < WEEK_DAYS - 1) {
             todayIndex = dayCount;
         } else {
             todayIndex = dayCount - 1;
         }
 
-        imgToday[todayIndex].gameObject.SetActive(true);
+        if (todayIndex >= 0) {
+            imgToday[todayIndex].gameObject.SetActive(true);
+        }
         if (hasSign) {
             imgMark[dayCount].gameObject.SetActive(true);
             imgMark[dayCount].GetComponent<Animator>().enabled = true;
@@ -146,17 +149,23 @@ public class SignedWeeklyPanel : BasePanel
             dayCount = (dayCount + 1) % WEEK_DAYS;
             if (dayCount == 0) {
                 weekCount = (weekCount + 1) % (listAll.Count / WEEK_DAYS);
+                // The next week starts tomorrow, so a visit later today finds nothing due.
+                BaseAllSceneSingleton<PlayerData>.GetInstance().SetData("signedWeeklyFirstDay", dt.AddDays(1).ToShortDateString());
             }
 
             BaseAllSceneSingleton<PlayerData>.GetInstance().m_signedWeeklyDayCount = dayCount;
             BaseAllSceneSingleton<PlayerData>.GetInstance().SetData("signedWeeklyWeekCount", weekCount);
         } 
-        // dayCount here is the count after this sign-in; the just-claimed day's mark and mask stay
-        // hidden until OnClickLinqu shows them. _dayCount is only set when dayCount is above 0.
-        if (dayCount > 0 && dayCount <= WEEK_DAYS) {
-            imgMark[dayCount - 1].gameObject.SetActive(false);
-            imgMask[dayCount - 1].gameObject.SetActive(false);
-            _dayCount = dayCount;
+        // dayCount here is the count after this sign-in, back to 0 once day seven is claimed; the
+        // just-claimed day's mark and mask (day seven has none) stay hidden until OnClickLinqu
+        // shows them. _dayCount stays 0 only for a finished week whose next one starts tomorrow.
+        int claimedCount = hasSign && dayCount == 0 ? WEEK_DAYS : dayCount;
+        if (claimedCount > 0 && claimedCount <= WEEK_DAYS) {
+            imgMark[claimedCount - 1].gameObject.SetActive(false);
+            if (claimedCount < WEEK_DAYS) {
+                imgMask[claimedCount - 1].gameObject.SetActive(false);
+            }
+            _dayCount = claimedCount;
             _weekCount = weekCount;
         }
         // 签到 在进入这个界面的时候 算一次进度
@@ -173,9 +182,14 @@ public class SignedWeeklyPanel : BasePanel
     public void OnClickLinqu() {
         btLinqu.SetActive(false);
         btSure.SetActive(true);
-        // Relies on _dayCount set in InitView; a zero value would index -1.
-        imgMark[_dayCount - 1].gameObject.SetActive(true);
-        imgMask[_dayCount - 1].gameObject.SetActive(true);
+        // _dayCount is the day claimed in InitView, 0 when none of this week is; day seven has no
+        // mask.
+        if (_dayCount > 0) {
+            imgMark[_dayCount - 1].gameObject.SetActive(true);
+            if (_dayCount < WEEK_DAYS) {
+                imgMask[_dayCount - 1].gameObject.SetActive(true);
+            }
+        }
         // Runs only after the first claim of the first week.
         if (_weekCount == 0 && _dayCount == 1) {
             Invoke("showOneDayTip", 1);

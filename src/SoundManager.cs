@@ -147,7 +147,7 @@ public class SoundManager
         {
             AudioClip clip = GetAudioClip(path);
 
-            s.PlayOneShot(clip);
+            s.PlayOneShot(clip, volumScale);
             s.loop = loop;
         }
     }
@@ -167,7 +167,8 @@ public class SoundManager
 
     public void PlayPreBGM()
     {
-        if (music ==1 && bgmStack.Count > 0)
+        // The top clip is the music playing; only a clip under it can be gone back to.
+        if (music ==1 && bgmStack.Count > 1)
         {
             bgmStack.Pop();
             AudioClip clip = bgmStack.Peek();

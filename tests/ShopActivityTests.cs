@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -113,6 +114,13 @@ public class ShopActivityTests
             Assert.Equal(6000, Data.m_coin);
             panel.OnClickBtClose();
             Assert.True(Data.m_canScroll);
+
+            // Five rewards, of an activity or of a redeem code, fill the box's four slots.
+            var five = new SingleActivityInfo { m_rewardType = Enumerable.Repeat(ActivityRewardType.GOLD, 5).ToList(), m_rewardId = new List<int>(), m_rewardNumber = new List<int> { 1, 2, 3, 4, 5 } };
+            RewardBox.Create(RewardType.ACTIVITY, five).OnClickBtSure();
+            Host.Run(1);
+            box = RewardBox.Create(RewardType.REDEEM_CODE, null, "3|3|3|3|4:0|0|0|0|0:1|2|3|4|5");
+            Assert.Equal("数量: 4", box.m_txNum[3].text);
         }
     }
 

@@ -31,6 +31,12 @@ public class SoundTests
             Assert.False(BGMPlayer.GetAudioSource().isPlaying);
             SoundManager.GetInstance().OpenBGM();
             Assert.True(SoundManager.GetInstance().isBGMOpen());
+
+            // Music switched off and on holds one clip: going back to the one before keeps it playing.
+            SoundManager.GetInstance().CloseBGM();
+            SoundManager.GetInstance().OpenBGM();
+            SoundManager.GetInstance().PlayPreBGM();
+            Assert.True(BGMPlayer.GetAudioSource().isPlaying);
         }
     }
 }
