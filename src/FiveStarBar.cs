@@ -199,8 +199,9 @@ public class FiveStarBar : MonoBehaviour {
 		List<int> fiveIdList = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libProbabilityInfo.GetFiveStarWeaponIdList();
 		int minIndex = 0;
 		int maxIndex = fiveIdList.Count;
-		bool isGetWeapon = true;
-		int firstId = 0;
+		// When every five-star weapon is a unique one already drawn, the first pull is an ordinary one.
+		bool isGetWeapon = fiveIdList.Exists(x => !BaseAllSceneSingleton<PlayerData>.GetInstance().m_uniWeaponIdList.Contains(x) || BaseAllSceneSingleton<PlayerData>.GetInstance().m_gettedUniWeaponList.LastIndexOf(x.ToString()) == -1);
+		int firstId = isGetWeapon ? 0 : GetWeaponByOnce();
 		while (isGetWeapon) {
 			int index = Random.Range(minIndex, maxIndex);
 			firstId = fiveIdList[index];

@@ -862,11 +862,11 @@ public class HeroInfo : BaseScene<HeroInfo>
                     _curItem.ResetView();
                 }
 
-                // RefreshViewForUp runs before coins are taken, so its "not enough coins" tip
-                // check compares against the balance before the deduction.
-                RefreshViewForUp();
-
+                // Coins are taken before RefreshViewForUp, so its "not enough coins" tip check
+                // compares against the balance after the deduction.
                 PlayerData.GetInstance().m_coin -= tempCost;
+
+                RefreshViewForUp();
 
                 SDKManager.GetSDKManager().TDGAAddConsumeCoinEvent("角色升级", tempCost);
 
@@ -943,9 +943,9 @@ public class HeroInfo : BaseScene<HeroInfo>
                 m_bar.Reset();
                 m_bar.gameObject.SetActive(false);
 
-                RefreshViewForUp();
-
                 PlayerData.GetInstance().m_coin -= tempCost;
+
+                RefreshViewForUp();
 
                 SDKManager.GetSDKManager().TDGAAddConsumeCoinEvent("角色升星", tempCost);
 
@@ -1155,16 +1155,13 @@ public class HeroInfo : BaseScene<HeroInfo>
         DataMgr.GetInstance().m_db.CloseDB();
         PlayerData.GetInstance().m_curFightingHeroId = _curItem.m_heroInfo.m_id;
 
-        // m_heroInfoByHeroStar is dereferenced with no null check, unlike in OnClickLevelUp. The
-        // id added to the star list here is m_heroLevel.m_id, not m_heroInfo.m_id as used in the
-        // level-up paths.
-        if (!PlayerData.GetInstance().IsHeroUnlock(PlayerData.GetInstance().m_heroInfoByHeroStar.m_id))
+        if (PlayerData.GetInstance().m_heroInfoByHeroStar != null && !PlayerData.GetInstance().IsHeroUnlock(PlayerData.GetInstance().m_heroInfoByHeroStar.m_id))
         {
             if (_curItem.m_heroLevel.m_star >= PlayerData.GetInstance().m_starNumForUnlockByHeroStar)
             {
-                if (PlayerData.GetInstance().m_hero3StarIdList.IndexOf(_curItem.m_heroLevel.m_id.ToString()) == -1)
+                if (PlayerData.GetInstance().m_hero3StarIdList.IndexOf(_curItem.m_heroInfo.m_id.ToString()) == -1)
                 {
-                    PlayerData.GetInstance().m_hero3StarIdList += "|" + _curItem.m_heroLevel.m_id;
+                    PlayerData.GetInstance().m_hero3StarIdList += "|" + _curItem.m_heroInfo.m_id;
                     MSGCenter.GetInstance().RunListener("unlockHeroByHeroStar", null);
                 }
             }
@@ -1189,13 +1186,13 @@ public class HeroInfo : BaseScene<HeroInfo>
         DataMgr.GetInstance().m_db.CloseDB();
         PlayerData.GetInstance().SetHeroIsUnlock(_curItem.m_heroInfo.m_id, true);
         PlayerData.GetInstance().m_curFightingHeroId = _curItem.m_heroInfo.m_id;
-        if (!PlayerData.GetInstance().IsHeroUnlock(PlayerData.GetInstance().m_heroInfoByHeroStar.m_id))
+        if (PlayerData.GetInstance().m_heroInfoByHeroStar != null && !PlayerData.GetInstance().IsHeroUnlock(PlayerData.GetInstance().m_heroInfoByHeroStar.m_id))
         {
             if (_curItem.m_heroLevel.m_star >= PlayerData.GetInstance().m_starNumForUnlockByHeroStar)
             {
-                if (PlayerData.GetInstance().m_hero3StarIdList.IndexOf(_curItem.m_heroLevel.m_id.ToString()) == -1)
+                if (PlayerData.GetInstance().m_hero3StarIdList.IndexOf(_curItem.m_heroInfo.m_id.ToString()) == -1)
                 {
-                    PlayerData.GetInstance().m_hero3StarIdList += "|" + _curItem.m_heroLevel.m_id;
+                    PlayerData.GetInstance().m_hero3StarIdList += "|" + _curItem.m_heroInfo.m_id;
                     MSGCenter.GetInstance().RunListener("unlockHeroByHeroStar", null);
                 }
             }

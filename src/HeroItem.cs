@@ -216,6 +216,7 @@ public class HeroItem : MonoBehaviour
                     GetInfoByIdAndLevel(_heroinfo.m_id, 2);
             }
             m_goLock.SetActive(false);
+            m_goCall.SetActive(false);
         }
         else
         {
@@ -235,9 +236,6 @@ public class HeroItem : MonoBehaviour
                 m_goLockOther.SetActive(true);
             }
         }
-        // Runs after both branches, so the call button always ends up hidden, including the case
-        // where the unlock_login check above hides it.
-        m_goCall.SetActive(false);
     }
 
     public bool IsHeroUnlock()

@@ -51,13 +51,18 @@ public class ThreeStarBar : MonoBehaviour {
 				//统计兑换和十连抽
 				SDKManager.GetSDKManager().TDGAAddEvent("玩家在抽奖界面点击兑换和十连抽", "宝箱ID", "青铜宝箱", "按钮ID", "兑换");
 
-				BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond -= _info.m_onceCost; //减少SDK砖石 
-				SDKManager.GetSDKManager().TDGAAddConsumeDiamondEvent("武器抽奖", _info.m_onceCost); //统计消耗砖石
+				// Only the guide's draw comes here with too few diamonds, and it is free.
+				if (BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond >= _info.m_onceCost) {
+					BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond -= _info.m_onceCost; //减少SDK砖石 
+					SDKManager.GetSDKManager().TDGAAddConsumeDiamondEvent("武器抽奖", _info.m_onceCost); //统计消耗砖石
+				}
 
-				int id = GetWeaponByOnce();
-				// Replaces the rolled id after it has already been recorded as a unique weapon.
+				int id;
+				// The guide's draw gives its fixed weapon without a roll, so no unique weapon is recorded.
 				if (GuideManager.GetInstance().IsGuideActive() && GuideManager.GetInstance().GetCurStep() == 54) {
 					id = 300015; //金骆驼
+				} else {
+					id = GetWeaponByOnce();
 				}
 				SingleWeaponInfo weaponInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(id);
 				BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.OpenDB();
@@ -157,8 +162,9 @@ public class ThreeStarBar : MonoBehaviour {
 		List<int> threeIdList = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libProbabilityInfo.GetThreeStarWeaponIdList();
 		int minIndex = 0;
 		int maxIndex = threeIdList.Count;
-		bool isGetWeapon = true;
-		int firstId = 0;
+		// When every three-star weapon is a unique one already drawn, the first pull is an ordinary one.
+		bool isGetWeapon = threeIdList.Exists(x => !BaseAllSceneSingleton<PlayerData>.GetInstance().m_uniWeaponIdList.Contains(x) || BaseAllSceneSingleton<PlayerData>.GetInstance().m_gettedUniWeaponList.LastIndexOf(x.ToString()) == -1);
+		int firstId = isGetWeapon ? 0 : GetWeaponByOnce();
 		while (isGetWeapon) {
 			int index = Random.Range(minIndex, maxIndex);
 			firstId = threeIdList[index];

@@ -145,11 +145,33 @@ public class HeroInfoTests
     }
 
     [Fact]
+    public void ABuyWithNoHeroUnlockedByStarsInTheTableShowsTheBoughtHero()
+    {
+        using (var w = new World())
+        {
+            w.ReachMain();
+            ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetInfoByID(100006).m_unlockType = HeroUnlockType.unlock_level;
+            PlayerData.GetInstance().SetHeroIsUnlock(100005, true);
+            PlayerData.GetInstance().m_curFightingHeroId = 100005;
+            HeroInfo h = Enter(w);
+            Assert.False(h.m_ctHaveHero.activeSelf);
+            h.OnClickBtUnlockBuy();
+            Assert.Equal(700, PlayerData.GetInstance().m_coin);
+            Assert.True(h.m_ctHaveHero.activeSelf);
+            Assert.Equal("LV.1/3", h.m_heroScroll.m_tfLevel.text);
+        }
+    }
+
+    [Fact]
     public void TheInfoPanelClosesByATapOutsideAndTheCallButtonsOpenTheGiftOrTheCallPanel()
     {
         using (var w = new World())
         {
             w.ReachMain();
+            // On the home screen a locked hero's card shows its call button; an owned one's doesn't.
+            HeroItem[] cards = Object.FindObjectsOfType<HeroItem>();
+            Assert.True(System.Array.Find(cards, c => c.m_heroInfo.m_id == 100005).m_goCall.activeSelf);
+            Assert.False(System.Array.Find(cards, c => c.m_heroInfo.m_id == 100001).m_goCall.activeSelf);
             HeroInfo h = Enter(w);
             h.OnClickBtInfo();
             HeroInfoPanel info = Ui.GetUIByKe<HeroInfoPanel>("heroInfoPanel");

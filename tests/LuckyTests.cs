@@ -26,6 +26,14 @@ public class LuckyTests
         return Ui.GetUIByKe<WeaponGetPanel>("weaponGetPanel");
     }
 
+    /// <summary>Runs a draw off the game's thread, so that an endless reroll fails the test instead of hanging it.</summary>
+    static void Ends(Action draw)
+    {
+        var task = System.Threading.Tasks.Task.Run(draw);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => task.IsCompleted, TimeSpan.FromMinutes(1)), "the draw never ends");
+        Assert.Null(task.Exception);
+    }
+
     [Fact]
     public void FreeDrawsGiveAWeaponStartTheTimerAndAfterThreeWaitForTheReset()
     {
@@ -102,6 +110,54 @@ public class LuckyTests
             Assert.Equal(0, Data.m_diamond);
             Assert.Contains(Weapons[10].m_weaponId, panel.m_fiveIdList);
             Assert.True(Weapons.Skip(10).All(x => !panel.m_oneIdList.Contains(x.m_weaponId) && !panel.m_twoIdList.Contains(x.m_weaponId)));
+        }
+    }
+
+    [Fact]
+    public void ATenDrawWhoseSureWeaponsAreAllUniqueAndDrawnEndsWithAnOrdinaryFirstPull()
+    {
+        using (var w = new World())
+        {
+            LuckyBoxPanel panel = OpenBoxes(w);
+            var lib = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libWeaponInfo;
+            foreach (int id in new[] { 300005, 300006, 300008, 300009 })
+            {
+                lib.GetInfoByID(id).m_unique = true;
+                Data.m_gettedUniWeaponList = id.ToString();
+            }
+            Data.m_diamond = 280;
+            Ends(panel.m_fiveStarBar.OnClickBtTen);
+            Assert.Equal(0, Data.m_diamond);
+            Assert.Equal(10, Weapons.Count);
+            WeaponGetPanel shown = ShownWeapons(w);
+            w.RunUntil(() => shown.m_btOk.gameObject.activeSelf, 10);
+            Assert.True(shown.m_btShare.gameObject.activeSelf);
+            shown.OnClickBtSure();
+            Host.Run(1);
+
+            Data.m_diamond = 45;
+            Ends(panel.m_threeStarBar.OnClickBtTen);
+            Assert.Equal(20, Weapons.Count);
+            Assert.True(Weapons.All(x => x.m_weaponId != 300005 && x.m_weaponId != 300006 && x.m_weaponId != 300008 && x.m_weaponId != 300009));
+        }
+    }
+
+    [Fact]
+    public void TheGuideDrawGivesTheGoldenCamelFreeAndRecordsNoRolledUniqueWeapon()
+    {
+        using (var w = new World())
+        {
+            LuckyBoxPanel panel = OpenBoxes(w);
+            var lib = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libWeaponInfo;
+            lib.m_infoList.ForEach(x => x.m_unique = true);
+            lib.m_infoList.Add(new SingleWeaponInfo { m_id = 300015, m_resId = "weapon_300015", m_name = "金骆驼", m_des = string.Empty, m_sLevel = 1, m_eLevel = 5, m_sStar = 3, m_eStar = 5 });
+            GuideManager.GetInstance().SetCurStep(54);
+            Data.m_diamond = 0;
+            panel.m_threeStarBar.OnClickBtExchange();
+            Assert.Equal(0, Data.m_diamond);
+            Assert.Equal(300015, Assert.Single(Weapons).m_weaponId);
+            Assert.Equal(string.Empty, Data.m_gettedUniWeaponList);
+            Assert.Equal("金骆驼", ShownWeapons(w).m_tfName.text);
         }
     }
 
