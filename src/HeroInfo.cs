@@ -1188,7 +1188,7 @@ public class HeroInfo : BaseScene<HeroInfo>
         PlayerData.GetInstance().m_curFightingHeroId = _curItem.m_heroInfo.m_id;
         if (PlayerData.GetInstance().m_heroInfoByHeroStar != null && !PlayerData.GetInstance().IsHeroUnlock(PlayerData.GetInstance().m_heroInfoByHeroStar.m_id))
         {
-            if (_curItem.m_heroLevel.m_star >= PlayerData.GetInstance().m_starNumForUnlockByHeroStar)
+            if (_curItem.m_heroInfo.m_estar >= PlayerData.GetInstance().m_starNumForUnlockByHeroStar)
             {
                 if (PlayerData.GetInstance().m_hero3StarIdList.IndexOf(_curItem.m_heroInfo.m_id.ToString()) == -1)
                 {

@@ -163,6 +163,21 @@ public class HeroInfoTests
     }
 
     [Fact]
+    public void AHeroBoughtAtItsCapUnlocksTheHeroCalledForByItsStars()
+    {
+        using (var w = new World())
+        {
+            w.ReachMain();
+            PlayerData.GetInstance().m_curFightingHeroId = 100005;
+            HeroInfo h = Enter(w);
+            Assert.False(PlayerData.GetInstance().IsHeroUnlock(100006));
+            h.OnClickBtLockBuy();
+            Assert.Equal(9, Hero(100005).m_heroLevel);
+            Assert.True(PlayerData.GetInstance().IsHeroUnlock(100006));
+        }
+    }
+
+    [Fact]
     public void TheInfoPanelClosesByATapOutsideAndTheCallButtonsOpenTheGiftOrTheCallPanel()
     {
         using (var w = new World())
