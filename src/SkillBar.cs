@@ -27,8 +27,9 @@ public class SkillBar : MonoBehaviour
 	                int nextId = -1;
 	                for (int j = 0; j < nextIdList.Count; ++j)
 	                {
-	                    // The next level's skill of the same name (an upgraded skill may have another id).
-	                    if (ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(nextIdList[j]).m_name == ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(idList[i]).m_name)
+	                    // nextId is set only when the same id appears in nextIdList, so it is
+	                    // either idList[i] or -1.
+	                    if (nextIdList[j] == idList[i])
 	                    {
 	                        nextId = nextIdList[j];
 	                        break;
