@@ -95,8 +95,8 @@ public class BattleManager : MonoBehaviour
 
         BattleData.GetInstance().State = state;
 
-        MicData data = new MicData("bgGame", true);
-        MSGCenter.GetInstance().RunListener("PLAY_BGM", data);
+        MicData bgm = new MicData("bgGame", true);
+        MSGCenter.GetInstance().RunListener("PLAY_BGM", bgm);
 
         this.data = PlayerData.GetInstance().m_FightHeroData;
 
@@ -207,7 +207,7 @@ public class BattleManager : MonoBehaviour
     private void CreateHero()
     {
         BattleData.GetInstance().InitMaxHeart = false;
-        SingleHeroInfo hero = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libHeroInfo.GetInfoByID(data.m_heroId);
+        SingleHeroInfo heroInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libHeroInfo.GetInfoByID(data.m_heroId);
         int skillid = this.data.m_weaponSkillId;
         List<int> skillList = new List<int>();
         skillList.AddRange(data.m_roleSkillIdList);
@@ -233,7 +233,7 @@ public class BattleManager : MonoBehaviour
         this.hero.transform.position = new Vector3(3.14f, 0f, -1f);
 
 
-        this.hero.CreateMainHero(hero);
+        this.hero.CreateMainHero(heroInfo);
 
 
         createHero = true;
@@ -263,14 +263,14 @@ public class BattleManager : MonoBehaviour
         BattleData.GetInstance().InitMaxHeart = false;
         BattleData.GetInstance().ChangeHeroState();
         FightHeroData data = this.trydata;
-        SingleHeroInfo hero = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libHeroInfo.GetInfoByID(data.m_heroId);
+        SingleHeroInfo heroInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libHeroInfo.GetInfoByID(data.m_heroId);
         List<int> skillList = new List<int>();
         skillList.AddRange(data.m_roleSkillIdList);
         skillList.AddRange(data.m_toolSkillIdList);
 
         EnumrateBuffSkils(skillList);
 
-        this.hero.CreateMainHero(hero);
+        this.hero.CreateMainHero(heroInfo);
 
 
         createHero = true;
@@ -634,10 +634,10 @@ public class BattleManager : MonoBehaviour
         string rightStr = valueStr[1].Trim();
 
         int rushId = int.Parse(rightStr);
-        SingleSkillEffectInfo e =
+        SingleSkillEffectInfo rushSkill =
             BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libSKillEffectInfo.GetInfoByID(rushId);
 
-        BattleData.GetInstance().HurtSkillList.Add(e);
+        BattleData.GetInstance().HurtSkillList.Add(rushSkill);
     }
 
 
@@ -663,12 +663,12 @@ public class BattleManager : MonoBehaviour
         string leftStr = valueStr[0].Trim();
 
         string rightStr = valueStr[1].Trim();
-        string[] leftStr1 = leftStr.Split(':');
+        string[] leftParts = leftStr.Split(':');
 
-        string leftStr2 = leftStr1[1].Trim();
-        string[] leftStr3 = leftStr2.Split('|');
+        string idsStr = leftParts[1].Trim();
+        string[] ids = idsStr.Split('|');
 
-        foreach (string typeId in leftStr3)
+        foreach (string typeId in ids)
         {
             SkillEffectType type =
                 BaseAllSceneSingleton<ConfigMgr>.GetInstance()
@@ -692,9 +692,9 @@ public class BattleManager : MonoBehaviour
         HeroLife life = hero.GetHero().GetComponent<HeroLife>();
         life.DefendElement.Clear();
 
-        string rightStr_1 = value.Split(':')[1].Trim();
-        string[] leftStr2 = rightStr_1.Split('|');
-        foreach (string typeId in leftStr2)
+        string rightStr = value.Split(':')[1].Trim();
+        string[] elementIds = rightStr.Split('|');
+        foreach (string typeId in elementIds)
         {
             int type = int.Parse(typeId.Trim());
             // Each number is cast straight to the Attr enum.
@@ -742,8 +742,8 @@ public class BattleManager : MonoBehaviour
     private void InitExtraSpeed(string value)
     {
         string rightStr = value.Split(':')[1].Trim();
-        string[] leftStr2 = rightStr.Split('|');
-        foreach (string typeId in leftStr2)
+        string[] speedTypes = rightStr.Split('|');
+        foreach (string typeId in speedTypes)
         {
             if (typeId.Trim().ToLower() == "ice")
             {
@@ -758,8 +758,8 @@ public class BattleManager : MonoBehaviour
 
     private void InitNoHazy(string value)
     {
-        string rightStr_2 = value.Split(':')[1].Trim();
-        int noHazyValue = int.Parse(rightStr_2);
+        string rightStr = value.Split(':')[1].Trim();
+        int noHazyValue = int.Parse(rightStr);
         hero.SetFogDefend(true);
         if (noHazyValue == 1)
         {
@@ -876,8 +876,8 @@ public class BattleManager : MonoBehaviour
     /// </summary>
     public void GameOverClear(object data = null)
     {
-        bool b = (bool) data;
-        if (b)
+        bool isWin = (bool) data;
+        if (isWin)
         {
             GameOverCase();
             poolRoot.Destory();
@@ -1131,19 +1131,19 @@ public class BattleManager : MonoBehaviour
 
             ConfigParse configParse = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse;
 
-            // h and w are only looked up when the player owns the fighting hero. Otherwise the
-            // text falls back to fixed "no hero" and "no weapon" strings, so h is never read as
-            // null.
+            // heroInfo and weaponInfo are only looked up when the player owns the fighting hero.
+            // Otherwise the text falls back to fixed "no hero" and "no weapon" strings, so heroInfo
+            // is never read as null.
             var selectedHero = DataMgr.GetInstance().m_dbHeroLib.GetInfoByHeroId(
                             playerData.m_curFightingHeroId);
 
-            SingleWeaponInfo w = null;
-            SingleHeroInfo h = null;
+            SingleWeaponInfo weaponInfo = null;
+            SingleHeroInfo heroInfo = null;
 
             if (selectedHero != null)
             {
-                w = configParse.libWeaponInfo.GetInfoByID(playerData.GetCurWeaponId());
-                h = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libHeroInfo.GetInfoByID(playerData.m_curFightingHeroId);
+                weaponInfo = configParse.libWeaponInfo.GetInfoByID(playerData.GetCurWeaponId());
+                heroInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libHeroInfo.GetInfoByID(playerData.m_curFightingHeroId);
             }
 
             // The keys and values are each joined with "-" into one string, so the event carries a
@@ -1155,11 +1155,11 @@ public class BattleManager : MonoBehaviour
             key += "-";
             value += "-";
             key += "英雄ID";
-            value += selectedHero == null ? "没有英雄" : h.m_name;
+            value += selectedHero == null ? "没有英雄" : heroInfo.m_name;
             key += "-";
             value += "-";
             key += "武器ID";
-            value += w == null ? "未装备武器" : w.m_name;
+            value += weaponInfo == null ? "未装备武器" : weaponInfo.m_name;
             key += "-";
             value += "-";
             key += "米数";
@@ -1426,9 +1426,9 @@ public class BattleManager : MonoBehaviour
 
         if (PlayerData.GetInstance().m_curBattleModel == BattleModel.BATTLE_ENDLESS)
         {
-            var o2 = Resources.Load("Prefab/battle/cloud");
-            GameObject go2 = Instantiate(o2) as GameObject;
-            animCloud = go2.GetComponent<SkeletonAnimation>();
+            var cloudPrefab = Resources.Load("Prefab/battle/cloud");
+            GameObject cloud = Instantiate(cloudPrefab) as GameObject;
+            animCloud = cloud.GetComponent<SkeletonAnimation>();
         }
     }
 
@@ -1487,12 +1487,12 @@ public class BattleManager : MonoBehaviour
     /// </summary>
     public void FeverCase(object data)
     {
-        bool b = (bool)data;
+        bool showReward = (bool)data;
         MSGCenter.GetInstance().RunListener("LOCK_CAMERA", true);
         float y = hero.transform.position.y;
         BattleData.GetInstance().NoOption = true;
 
-        StartCoroutine(FeverOutScreenDtec(y, b));
+        StartCoroutine(FeverOutScreenDtec(y, showReward));
 
 
         MSGCenter.GetInstance().RunListener("POST_SKILL", BattleData.GetInstance().feverSkillId);
@@ -1506,14 +1506,14 @@ public class BattleManager : MonoBehaviour
     /// units, gives control back, and jumps the camera up 9 and the hero up 4.67. It polls every
     /// 0.1 s, so each threshold can be overshot by up to one poll of movement.
     /// </summary>
-    IEnumerator FeverOutScreenDtec(float y, bool b)
+    IEnumerator FeverOutScreenDtec(float y, bool showReward)
     {
         while (hero.transform.position.y - y < 3)
         {
             yield return new WaitForSeconds(0.1f);
         }
 
-        rewardMode.SetActive(b);
+        rewardMode.SetActive(showReward);
         // animCloud is only created by CreateBg in endless mode. FEVER_CASE therefore expects to
         // arrive only during an endless battle.
         animCloud.Reset();
