@@ -313,8 +313,8 @@ public class BattleUITxt : MonoBehaviour {
     }
 
     public void ShowHeroInfo(object data) {
-        Object go = Resources.Load("Prefab/battle/heroinfo/heroInfo");
-        GameObject info = Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
+        Object infoPd = Resources.Load("Prefab/battle/heroinfo/heroInfo");
+        GameObject info = Instantiate(infoPd, Vector3.zero, Quaternion.identity) as GameObject;
         info.transform.parent = transform;
         info.GetComponent<RectTransform>().localPosition = new Vector3(-200f, 544f, 0);
         info.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -621,17 +621,17 @@ public class BattleUITxt : MonoBehaviour {
 
     public void HandleLifeTipEvent(object data)
     {
-        HeroLife hl = BattleData.GetInstance().hero.GetHero().GetComponent<HeroLife>();
+        HeroLife heroLife = BattleData.GetInstance().hero.GetHero().GetComponent<HeroLife>();
         // The left hand tip is shown only when exactly one life is left. The left-up tip is shown
         // after exactly one life has been lost, and it hides itself 8 seconds later.
-        if(hl.HeroCurLife == 1)
+        if(heroLife.HeroCurLife == 1)
         {
             leftHandlerTip.SetActive(true);
         }else
         {
             leftHandlerTip.SetActive(false);
         }
-        if(hl.totalLife - hl.HeroCurLife == 1)
+        if(heroLife.totalLife - heroLife.HeroCurLife == 1)
         {
             leftUpHandlerTip.SetActive(true);
             Invoke("hideLeftUpHand",8f);
