@@ -52,14 +52,14 @@ public class FeverProgress : MonoBehaviour
         }
         if (!BattleData.GetInstance().IsInFever && !isLock)
         {
-            int ss = (int)BattleData.GetInstance().FeverCounter;
+            int shownMeter = (int)BattleData.GetInstance().FeverCounter;
             // The label is clamped to TotalMeter, e.g. 130 of 120 reads "120/120m"; the fill
             // amount is clamped by Image itself.
-            if (ss >= (int)BattleData.GetInstance().TotalMeter)
+            if (shownMeter >= (int)BattleData.GetInstance().TotalMeter)
             {
-                ss = (int)BattleData.GetInstance().TotalMeter;
+                shownMeter = (int)BattleData.GetInstance().TotalMeter;
             }
-            ProgressNum.text = ss.ToString() + "/" + ((int)BattleData.GetInstance().TotalMeter).ToString() + "m";
+            ProgressNum.text = shownMeter.ToString() + "/" + ((int)BattleData.GetInstance().TotalMeter).ToString() + "m";
             // Fill is a ratio; a TotalMeter of 0 makes this a float division by zero.
             fillBar.fillAmount = BattleData.GetInstance().FeverCounter / BattleData.GetInstance().TotalMeter;
         }
