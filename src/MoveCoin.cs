@@ -15,7 +15,7 @@ public class MoveCoin : MonoBehaviour
 
     public float t = 0.5f;
 
-    private int v = 10;
+    private int coinValue = 10;
 
     public Vector3 pos { get; set; }
 
@@ -35,26 +35,26 @@ public class MoveCoin : MonoBehaviour
 
         // Random scatter of up to 80 units on each axis around pos before the 0.01 world scale is
         // applied.
-        float ftmp = Random.Range(-80, 80);
-        float ftmp2 = Random.Range(-80, 80);
+        float offsetX = Random.Range(-80, 80);
+        float offsetY = Random.Range(-80, 80);
 
-        myTransform.position = new Vector3(pos.x + ftmp, pos.y + ftmp2, pos.z) * 0.01f;
+        myTransform.position = new Vector3(pos.x + offsetX, pos.y + offsetY, pos.z) * 0.01f;
 
         // Adds 0 to 1 second to the flight so coins spawned together arrive one after another.
-        float a = Random.Range(0f, 1f);
+        float extraTime = Random.Range(0f, 1f);
 
-        Sequence s = DOTween.Sequence();
-        s.Append(myTransform.DOLocalMove(new Vector3(-250, 600, 0), t + a, false).SetEase(Ease.InSine));
-        s.AppendCallback(() =>
+        Sequence sequence = DOTween.Sequence();
+        sequence.Append(myTransform.DOLocalMove(new Vector3(-250, 600, 0), t + extraTime, false).SetEase(Ease.InSine));
+        sequence.AppendCallback(() =>
         {
             SoundManager.GetInstance().PlayEffect(audioSource, AudioDefine.ui_GetGold);
-            BattleData.GetInstance().AddCoin(v);
+            BattleData.GetInstance().AddCoin(coinValue);
             Destroy(gameObject);
         });
 
 
-        s.SetAutoKill(true);
-        s.Play();
+        sequence.SetAutoKill(true);
+        sequence.Play();
     }
 
     void OnDestroy()
