@@ -82,12 +82,12 @@ public class RushButton : MonoBehaviour
         }
     }
 
-    public void ShowRushButton(int num)
+    public void ShowRushButton(int type)
     {
         counter = 0;
         image.color = new Color(image.color.r, image.color.g, image.color.b, 1f);
-        rushType = num;
-        if (num == 0)//加速
+        rushType = type;
+        if (type == 0)//加速
         {
             acelerate.SetActive(true);
         }
