@@ -930,7 +930,7 @@ public class BattleManager : MonoBehaviour
 
                     // The level id sent to analytics is a fixed base plus the clicked point name.
                     // The score sent includes all score ratios.
-                    SDKManager.GetSDKManager().TDGAAddEventWithAccountInfo("关卡结束及关卡成绩", "关卡ID", ((int)910000 + PlayerData.GetInstance().m_curClickPointName).ToString(),
+                    SDKManager.GetSDKManager().TDGAAddEventWithAccountInfo("关卡结束及关卡成绩", "关卡ID", (910000 + PlayerData.GetInstance().m_curClickPointName).ToString(),
                         "成绩", BattleData.GetInstance().GetTotalScoreWithRatio());
 
                     MSGCenter.GetInstance().RunListener("updateMissionDB", new MissionData(MissionType.LEVEL, 1));

@@ -72,6 +72,6 @@ public class FeverProgress : MonoBehaviour
         lockCounter = 0;
         ProgressNum.text = "0/" + ((int)BattleData.GetInstance().TotalMeter).ToString() + "m";
         // The bar drains from full to empty over the same 0.6 s as the lock window.
-        DOTween.To(x => fillBar.fillAmount = (float)x, 1, 0, 0.6f).SetEase(Ease.Linear);
+        DOTween.To(x => fillBar.fillAmount = x, 1, 0, 0.6f).SetEase(Ease.Linear);
     }
 }

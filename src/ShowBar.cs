@@ -22,7 +22,7 @@ public class ShowBar : MonoBehaviour
     {
         for (int i = 0; i < resIdList.Count; i++)
         {
-            Text item = Instantiate(m_itemTemplate, transform) as Text;
+            Text item = Instantiate(m_itemTemplate, transform);
             item.gameObject.SetActive(true);
             item.text = countList == null ? string.Empty : "x" + countList[i];
             item.color = isGot ? Color.white : Color.gray;
