@@ -12,7 +12,6 @@ public class LifeHeart : MonoBehaviour
     public void SetHeartVisible(int num, bool changeTextPos = false)
     {
         int count = m_heratList.Count;
-        int n = num <= count ? num : count;
         if (changeTextPos)
         {
             SetTitleVisible(num);
