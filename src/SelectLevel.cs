@@ -156,7 +156,7 @@ public class SelectLevel : BaseScene<SelectLevel> {
         }
 
         //判断新手礼包是否显示
-        SingleGiftInfo info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(1);
+        SingleGiftInfo info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(FRESH_GIFT_ID);
         DBSingleSign signDB = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbSignLib.GetInfoById(SignTable.GIFT, info.m_id);
         //新手礼包如果已经开通, 则下面不显示新手礼包
         if ((!info.m_buyTime) || (!signDB.m_isSigned))
