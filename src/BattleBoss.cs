@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class BattleBoss : BaseScene<BattleBoss>
 {
-    private const int BOSS_LEVEL_ID = 1;
+    internal const int BOSS_LEVEL_ID = 1;
 
     public override void Awake()
     {

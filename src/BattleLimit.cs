@@ -4,7 +4,7 @@
 /// </summary>
 public class BattleLimit : BaseScene<BattleLimit>
 {
-    private const int LIMIT_LEVEL_ID = 2;
+    internal const int LIMIT_LEVEL_ID = 2;
 
     public override void Awake()
     {

@@ -4,7 +4,7 @@
 /// </summary>
 public class BattlePower : BaseScene<BattlePower>
 {
-    private const int POWER_LEVEL_ID = 3;
+    internal const int POWER_LEVEL_ID = 3;
 
     public override void Awake()
     {

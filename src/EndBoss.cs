@@ -27,7 +27,7 @@ public class EndBoss : BaseScene<EndBoss>
         base.Start();
         MicData _musicData = new MicData(AudioDefine.bgm_Win, false);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", _musicData);
-        powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(1).m_power.ToString();
+        powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(BattleBoss.BOSS_LEVEL_ID).m_power.ToString();
         jiesuan1.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().damg, 0.4f);
         // Shows damage dealt as total minus remaining boss blood, e.g. 1000 total and 350 left
         // gives 650.

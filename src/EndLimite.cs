@@ -31,7 +31,7 @@ public class EndLimite : BaseScene<EndLimite>
         //播放主题音乐
         MicData _musicData = new MicData(AudioDefine.bgm_Win, false);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", _musicData);
-        powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(2).m_power.ToString();
+        powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(BattleLimit.LIMIT_LEVEL_ID).m_power.ToString();
         // The third figure is the number of collected materials, one per list entry.
         jiesuan3.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().MaterialList.Count, 0.4f);
         jiesuan1.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().meter, 0.4f);

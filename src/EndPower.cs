@@ -15,7 +15,7 @@ public class EndPower : BaseScene<EndPower>
     public override void Start()
     {
         base.Start();
-        powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(3).m_power.ToString();
+        powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(BattlePower.POWER_LEVEL_ID).m_power.ToString();
         // The third figure is always zero on this screen.
         jiesuan3.GetComponent<NumberScroll>().Play(0, 0, 0.4f);
         jiesuan1.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().meter, 0.4f);
