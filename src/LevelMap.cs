@@ -35,7 +35,7 @@ public class LevelMap : MonoBehaviour
         for (int i = 0; i < data.m_levelList.Count; i++)
         {
             int levelName = data.m_levelList[i];
-            Button point = Instantiate(m_btPointTemplate, transform) as Button;
+            Button point = Instantiate(m_btPointTemplate, transform);
             point.gameObject.name = "point_" + levelName;
             point.gameObject.SetActive(true);
             point.transform.localPosition = new Vector3(0, i * POINT_GAP, 0);

@@ -255,7 +255,7 @@ public class SelectLevel : BaseScene<SelectLevel> {
 			}
 
 			if (obj != null) {
-				LevelMap map = (UnityEngine.Object.Instantiate(obj as GameObject) as GameObject).GetComponent<LevelMap>();
+				LevelMap map = UnityEngine.Object.Instantiate(obj as GameObject).GetComponent<LevelMap>();
 				map.InitMap(BaseAllSceneSingleton<PlayerData>.GetInstance().m_mapDataList[i]);
 				m_mapList.Add(map);
 				map.transform.SetParent(m_trfCtMap, false);
@@ -317,7 +317,7 @@ public class SelectLevel : BaseScene<SelectLevel> {
 		UnityEngine.Object obj = BaseAllSceneSingleton<ResMgr>.GetInstance().GetResFromMemory( id);
 		int len = m_mapList.Count - 1;
 		if (obj != null) {
-			LevelMap map = (UnityEngine.Object.Instantiate(obj as GameObject) as GameObject).GetComponent<LevelMap>();
+			LevelMap map = UnityEngine.Object.Instantiate(obj as GameObject).GetComponent<LevelMap>();
 
 			if (isInsertTop) {
 				if (m_mapList[len] != null) {
