@@ -176,9 +176,6 @@ public class FightReadyPanel : BasePanel
 
             SingleWeaponLevelInfo weaponLevelInfo = ConfigMgr.GetInstance().m_configParse.libWeaponLevelInfo.GetInfoByIdAndLevel(_rwInfo.m_weaponId, _rwInfo.m_level);
             _wInfo = ConfigMgr.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(_rwInfo.m_weaponId);
-            // skillId is fetched but not used further here; the skill is looked up again through
-            // _wInfo.m_skillId.
-            int skillId = ConfigMgr.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(_wInfo.m_id).m_skillId;
             SingleSkillInfo skill = ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(_wInfo.m_skillId);
             // Only the skill's first effect feeds the stat rows, so m_effects needs at least one
             // entry.
