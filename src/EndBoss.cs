@@ -25,8 +25,7 @@ public class EndBoss : BaseScene<EndBoss>
     public override void Start()
     {
         base.Start();
-        MicData _musicData = new MicData(AudioDefine.bgm_Win, false);
-        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", _musicData);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", new MicData(AudioDefine.bgm_Win, false));
         powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(BattleBoss.BOSS_LEVEL_ID).m_power.ToString();
         jiesuan1.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().damg, 0.4f);
         // Shows damage dealt as total minus remaining boss blood, e.g. 1000 total and 350 left

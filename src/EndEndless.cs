@@ -28,8 +28,7 @@ public class EndEndless : BaseScene<EndEndless>
         // includes this run.
         RecordBest();
         //播放主题音乐     
-        MicData _musicData = new MicData(AudioDefine.bgm_Win, false);
-        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", _musicData);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", new MicData(AudioDefine.bgm_Win, false));
         powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(4).m_power.ToString();
         jiesuan1.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().meter, 0.4f);
         // Distance is shown twice: plain in jiesuan1 and with a " m" suffix in jiesuan3.

@@ -29,8 +29,7 @@ public class EndLimite : BaseScene<EndLimite>
     {
         base.Start();
         //播放主题音乐
-        MicData _musicData = new MicData(AudioDefine.bgm_Win, false);
-        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", _musicData);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", new MicData(AudioDefine.bgm_Win, false));
         powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(BattleLimit.LIMIT_LEVEL_ID).m_power.ToString();
         // The third figure is the number of collected materials, one per list entry.
         jiesuan3.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().MaterialList.Count, 0.4f);
