@@ -32,21 +32,21 @@ public class EndBoss : BaseScene<EndBoss>
         // gives 650.
         jiesuan3.GetComponent<NumberScroll>().Play(0, PlayerData.GetInstance().m_battleBossTotalBlood - PlayerData.GetInstance().m_battleBossCurBlood, 0.4f);
         jiesuan2.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().GetTotalCoinWithRatio(), 0.4f);
-        List<string> _strList = new List<string>();
+        List<string> resIdList = new List<string>();
         // Each rewarded weapon id is mapped to its prefab resource id, keeping the same order as
         // the reward list.
-        foreach (var _weaponid in PlayerData.GetInstance().m_rewardIdListAfterBoss)
+        foreach (var weaponId in PlayerData.GetInstance().m_rewardIdListAfterBoss)
         {
-            _strList.Add(ConfigMgr.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(_weaponid).m_resId);
+            resIdList.Add(ConfigMgr.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(weaponId).m_resId);
         }
-        List<int> _countList = new List<int>();
-        // Every weapon reward is shown with a count of 1, so _countList always matches _strList in
+        List<int> countList = new List<int>();
+        // Every weapon reward is shown with a count of 1, so countList always matches resIdList in
         // length.
-        foreach (var _sing in _strList)
+        foreach (var resId in resIdList)
         {
-            _countList.Add(1);
+            countList.Add(1);
         }
-        showBar.Refresh(_strList, "Prefab/weapon/", 0.25f,_countList,true, 0.3f);
+        showBar.Refresh(resIdList, "Prefab/weapon/", 0.25f,countList,true, 0.3f);
         // Coins are credited on every Start of this screen, so showing it twice credits twice.
         PlayerData.GetInstance().m_coin += BattleData.GetInstance().GetTotalCoinWithRatio();
         RecordBest();

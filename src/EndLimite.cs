@@ -37,13 +37,13 @@ public class EndLimite : BaseScene<EndLimite>
         jiesuan2.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().GetTotalCoinWithRatio(), 0.4f);
         PlayerData.GetInstance().m_coin += BattleData.GetInstance().GetTotalCoinWithRatio();
 
-        List<int> _countList = new List<int>();
+        List<int> countList = new List<int>();
         // Each material is shown with a count of 1, so duplicates appear as separate items.
-        foreach (var _sing in BattleData.GetInstance().MaterialList)
+        foreach (var materialId in BattleData.GetInstance().MaterialList)
         {
-            _countList.Add(1);
+            countList.Add(1);
         }
-        showBar.Refresh(BattleData.GetInstance().MaterialList, "Prefab/material/", 1,_countList, true, 0.3f);
+        showBar.Refresh(BattleData.GetInstance().MaterialList, "Prefab/material/", 1,countList, true, 0.3f);
         RecordBest();
     }
 
