@@ -185,15 +185,15 @@ public class SelectLevel : BaseScene<SelectLevel> {
             //显示对应图片
             if (_lastGift2_ID != _curGift2_ID)
             {
-                SingleGiftInfo info2 = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(_curGift2_ID);
+                SingleGiftInfo gift2Info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(_curGift2_ID);
                 if (m_bt2.transform.childCount > 0)
                 {
                     // The old icon is found by Unity's default instance name, which is the prefab
                     // name plus "(Clone)". If AddPrefab renamed instances, this lookup would fail.
                     Destroy(m_bt2.transform.FindChild(_lastIcon + "(Clone)").gameObject);
                 }
-                GameTool.AddPrefab(info2.m_icon, "Prefab/gift/", m_bt2.transform);
-                _lastIcon = info2.m_icon;
+                GameTool.AddPrefab(gift2Info.m_icon, "Prefab/gift/", m_bt2.transform);
+                _lastIcon = gift2Info.m_icon;
                 _lastGift2_ID = _curGift2_ID;
             }
         }
@@ -232,8 +232,8 @@ public class SelectLevel : BaseScene<SelectLevel> {
 		if (weaponId != -1) {
 			m_goAdd.SetActive (false);
 			SingleWeaponInfo info = BaseAllSceneSingleton<ConfigMgr>.GetInstance ().m_configParse.libWeaponInfo.GetInfoByID (weaponId);
-			LoadRequest req2 = new LoadRequest (info.m_resId, "Prefab/weapon/" + info.m_resId);
-			BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(req2,m_ctWeapon,null,1f);
+			LoadRequest weaponReq = new LoadRequest (info.m_resId, "Prefab/weapon/" + info.m_resId);
+			BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(weaponReq,m_ctWeapon,null,1f);
 		}
 
 		// Called directly once so the hero and weapon tips are correct before the first update
@@ -244,18 +244,18 @@ public class SelectLevel : BaseScene<SelectLevel> {
 		//地图生成
 		for (int i = _jumpIndex - 1; i < _jumpIndex + 4; i++) {
 
-			UnityEngine.Object obj;
+			UnityEngine.Object mapPrefab;
 
 			// Resource names are zero-padded to three digits: 7 gives "levelMap007" and 12 gives
 			// "levelMap012".
 			if (i < 10) {
-				obj = BaseAllSceneSingleton<ResMgr>.GetInstance().GetResFromMemory( "levelMap00" + i);
+				mapPrefab = BaseAllSceneSingleton<ResMgr>.GetInstance().GetResFromMemory( "levelMap00" + i);
 			} else {
-				obj = BaseAllSceneSingleton<ResMgr>.GetInstance().GetResFromMemory( "levelMap0" + i);
+				mapPrefab = BaseAllSceneSingleton<ResMgr>.GetInstance().GetResFromMemory( "levelMap0" + i);
 			}
 
-			if (obj != null) {
-				LevelMap map = UnityEngine.Object.Instantiate(obj as GameObject).GetComponent<LevelMap>();
+			if (mapPrefab != null) {
+				LevelMap map = UnityEngine.Object.Instantiate(mapPrefab as GameObject).GetComponent<LevelMap>();
 				map.InitMap(BaseAllSceneSingleton<PlayerData>.GetInstance().m_mapDataList[i]);
 				m_mapList.Add(map);
 				map.transform.SetParent(m_trfCtMap, false);
@@ -285,8 +285,8 @@ public class SelectLevel : BaseScene<SelectLevel> {
 			AutoOpenReadyPanel();
 		}
 
-        SingleGiftInfo info2 = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(WEAPON_GIFT_ID);
-        GameTool.AddPrefab(info2.m_icon, "Prefab/gift/", m_bt1.transform);
+        SingleGiftInfo weaponGiftInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(WEAPON_GIFT_ID);
+        GameTool.AddPrefab(weaponGiftInfo.m_icon, "Prefab/gift/", m_bt1.transform);
 
 
 
@@ -314,10 +314,10 @@ public class SelectLevel : BaseScene<SelectLevel> {
 
 	//预加载地图
 	public void LoadMap(string id, bool isInsertTop, Action<LevelMap> dgtAfterLoad) {
-		UnityEngine.Object obj = BaseAllSceneSingleton<ResMgr>.GetInstance().GetResFromMemory( id);
+		UnityEngine.Object mapPrefab = BaseAllSceneSingleton<ResMgr>.GetInstance().GetResFromMemory( id);
 		int len = m_mapList.Count - 1;
-		if (obj != null) {
-			LevelMap map = UnityEngine.Object.Instantiate(obj as GameObject).GetComponent<LevelMap>();
+		if (mapPrefab != null) {
+			LevelMap map = UnityEngine.Object.Instantiate(mapPrefab as GameObject).GetComponent<LevelMap>();
 
 			if (isInsertTop) {
 				if (m_mapList[len] != null) {
