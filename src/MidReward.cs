@@ -44,20 +44,20 @@ public class MidReward : PopPanelBase
         {
             path += "_bl";
         }
-        UnityEngine.Object tmp = Resources.Load(path);
-        if (tmp != null)
+        UnityEngine.Object picturePrefab = Resources.Load(path);
+        if (picturePrefab != null)
         {
-            GameObject giftObj = Instantiate(tmp) as GameObject;
-            GiftPicture script = giftObj.GetComponent<GiftPicture>();
-            script.InitView(packageLevel);
+            GameObject giftObj = Instantiate(picturePrefab) as GameObject;
+            GiftPicture giftPicture = giftObj.GetComponent<GiftPicture>();
+            giftPicture.InitView(packageLevel);
             if (giftInfo.m_type == GiftType.WEAPON)
             {
                 // Cost type 1 is shown as a two-decimal yuan price and hides the diamond price.
                 if (giftInfo.m_costType == 1)
                 {
-                    script.m_priceBlack.text = "￥" + giftInfo.m_cost.ToString("0.00");
-					script.m_diamondPrice.gameObject.SetActive(false);
-                    script.m_priceWhite.text += "  ￥" + giftInfo.m_cost.ToString("0.00");
+                    giftPicture.m_priceBlack.text = "￥" + giftInfo.m_cost.ToString("0.00");
+					giftPicture.m_diamondPrice.gameObject.SetActive(false);
+                    giftPicture.m_priceWhite.text += "  ￥" + giftInfo.m_cost.ToString("0.00");
                 }
             }
             giftObj.transform.SetParent(gift);
