@@ -353,8 +353,8 @@ public class RevivePanel : MonoBehaviour
             revive1Tr.FindChild("first").gameObject.SetActive(firstRevive);
             revive1Tr.FindChild("price").gameObject.SetActive(!firstRevive);
         }
-        Transform revive2Tr = btnRevive10.transform.FindChild(level.ToString());
-        revive2Tr.gameObject.SetActive(true);
+        Transform revive10Tr = btnRevive10.transform.FindChild(level.ToString());
+        revive10Tr.gameObject.SetActive(true);
 
         inited = true;
     }
