@@ -124,29 +124,29 @@ public class FightReadyPanel : BasePanel
 
         // _data must be a Dictionary. The casts below throw if a required key is missing or the
         // boxed value is not an int.
-        Dictionary<string, object> m_sendData = _data as Dictionary<string, object>;
+        Dictionary<string, object> sendData = _data as Dictionary<string, object>;
 
         if (SceneMgr.GetInstance().m_nextScene == "SelectLevel")
         {
             // Level entry takes its boosts, stamina cost and restricted hero from the point data.
             // The other entries pass "list" and "power" directly.
-            _pointData = m_sendData["pointData"] as PointData;
+            _pointData = sendData["pointData"] as PointData;
             _infoList = _pointData.m_toolStoreList;
             _costPower = _pointData.m_power;
         }
         else if(SceneMgr.GetInstance().m_nextScene == "Main")
         {
-            _infoList = m_sendData["list"] as List<SingleToolStoreInfo>;
-            _costPower = (int)m_sendData["power"];
+            _infoList = sendData["list"] as List<SingleToolStoreInfo>;
+            _costPower = (int)sendData["power"];
             // Endless entry may carry a trial hero. It is applied by SetFightHeroData when the
             // start animation finishes, or when stamina bought from the start button starts the
             // battle.
-            _tryHeroId = (int)m_sendData["restrict"];
+            _tryHeroId = (int)sendData["restrict"];
         }
         else
         {
-            _infoList = m_sendData["list"] as List<SingleToolStoreInfo>;
-            _costPower = (int)m_sendData["power"];
+            _infoList = sendData["list"] as List<SingleToolStoreInfo>;
+            _costPower = (int)sendData["power"];
         }
 
         InitView();
