@@ -334,10 +334,10 @@ public class FightReadyPanel : BasePanel
             m_spHeart.state.Complete += State_Complete;
             tw.Kill();
         });
-        Tweener tw1 = m_goHeart.GetComponent<Image>().DOFade(0, 2f);
-        tw1.OnComplete(() =>
+        Tweener fadeTween = m_goHeart.GetComponent<Image>().DOFade(0, 2f);
+        fadeTween.OnComplete(() =>
         {
-            tw1.Kill();
+            fadeTween.Kill();
         });
 
     }
