@@ -29,22 +29,21 @@ public class EndLimite : BaseScene<EndLimite>
     {
         base.Start();
         //播放主题音乐
-        MicData _musicData = new MicData(AudioDefine.bgm_Win, false);
-        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", _musicData);
-        powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(2).m_power.ToString();
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", new MicData(AudioDefine.bgm_Win, false));
+        powerTxt.text = ConfigMgr.GetInstance().m_configParse.libLevelInfo.GetInfoByID(BattleLimit.LIMIT_LEVEL_ID).m_power.ToString();
         // The third figure is the number of collected materials, one per list entry.
         jiesuan3.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().MaterialList.Count, 0.4f);
         jiesuan1.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().meter, 0.4f);
         jiesuan2.GetComponent<NumberScroll>().Play(0, BattleData.GetInstance().GetTotalCoinWithRatio(), 0.4f);
         PlayerData.GetInstance().m_coin += BattleData.GetInstance().GetTotalCoinWithRatio();
 
-        List<int> _countList = new List<int>();
+        List<int> countList = new List<int>();
         // Each material is shown with a count of 1, so duplicates appear as separate items.
-        foreach (var _sing in BattleData.GetInstance().MaterialList)
+        foreach (var materialId in BattleData.GetInstance().MaterialList)
         {
-            _countList.Add(1);
+            countList.Add(1);
         }
-        showBar.Refresh(BattleData.GetInstance().MaterialList, "Prefab/material/", 1,_countList, true, 0.3f);
+        showBar.Refresh(BattleData.GetInstance().MaterialList, "Prefab/material/", 1,countList, true, 0.3f);
         RecordBest();
     }
 
