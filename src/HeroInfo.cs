@@ -454,7 +454,7 @@ public class HeroInfo : BaseScene<HeroInfo>
                 m_btList[1].SetActive(true);
                 m_bar.gameObject.SetActive(true);
 
-                List<HeroUpData> list2 = new List<HeroUpData>();
+                List<HeroUpData> upDataList = new List<HeroUpData>();
                 foreach (var item in list)
                 {
                     HeroUpData data = new HeroUpData();
@@ -465,9 +465,9 @@ public class HeroInfo : BaseScene<HeroInfo>
                         data.m_itemId = int.Parse(key);
                         data.m_needNum = item[key];
                     }
-                    list2.Add(data);
+                    upDataList.Add(data);
                 }
-                m_bar.InitView(list2);
+                m_bar.InitView(upDataList);
             }
             else
             {
@@ -477,7 +477,7 @@ public class HeroInfo : BaseScene<HeroInfo>
                 if (list.Count > 0)
                 {
                     m_bar.gameObject.SetActive(true);
-                    List<HeroUpData> list2 = new List<HeroUpData>();
+                    List<HeroUpData> upDataList = new List<HeroUpData>();
                     foreach (var item in list)
                     {
                         HeroUpData data = new HeroUpData();
@@ -486,9 +486,9 @@ public class HeroInfo : BaseScene<HeroInfo>
                             data.m_itemId = int.Parse(key);
                             data.m_needNum = item[key];
                         }
-                        list2.Add(data);
+                        upDataList.Add(data);
                     }
-                    m_bar.InitView(list2);
+                    m_bar.InitView(upDataList);
                 }
                 else
                 {
@@ -651,7 +651,7 @@ public class HeroInfo : BaseScene<HeroInfo>
                 m_btList[1].SetActive(true);
                 m_bar.gameObject.SetActive(true);
 
-                List<HeroUpData> list2 = new List<HeroUpData>();
+                List<HeroUpData> upDataList = new List<HeroUpData>();
                 foreach (var item in list)
                 {
                     HeroUpData data = new HeroUpData();
@@ -660,9 +660,9 @@ public class HeroInfo : BaseScene<HeroInfo>
                         data.m_itemId = int.Parse(key);
                         data.m_needNum = item[key];
                     }
-                    list2.Add(data);
+                    upDataList.Add(data);
                 }
-                m_bar.InitView(list2);
+                m_bar.InitView(upDataList);
             }
             else
             {
@@ -672,7 +672,7 @@ public class HeroInfo : BaseScene<HeroInfo>
                 if (list.Count > 0)
                 {
                     m_bar.gameObject.SetActive(true);
-                    List<HeroUpData> list2 = new List<HeroUpData>();
+                    List<HeroUpData> upDataList = new List<HeroUpData>();
                     foreach (var item in list)
                     {
                         HeroUpData data = new HeroUpData();
@@ -681,9 +681,9 @@ public class HeroInfo : BaseScene<HeroInfo>
                             data.m_itemId = int.Parse(key);
                             data.m_needNum = item[key];
                         }
-                        list2.Add(data);
+                        upDataList.Add(data);
                     }
-                    m_bar.InitView(list2);
+                    m_bar.InitView(upDataList);
                 }
                 else
                 {
