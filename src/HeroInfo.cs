@@ -437,18 +437,18 @@ public class HeroInfo : BaseScene<HeroInfo>
         // m_upStarList means the star-up button (m_btList[1]) replaces the level-up button.
         if (m_curItem.m_dbHeroInfo != null && m_curItem.m_dbHeroInfo.m_heroLevel < m_curItem.m_heroInfo.m_elevel)
         {
-            bool isLevelUp = false;
+            bool isStarUp = false;
 
             foreach (int num in m_curItem.m_heroInfo.m_upStarList)
             {
                 if (num == m_curItem.m_level)
                 {
-                    isLevelUp = true;
+                    isStarUp = true;
                     break;
                 }
             }
 
-            if (isLevelUp)
+            if (isStarUp)
             {
                 m_btList[0].SetActive(false);
                 m_btList[1].SetActive(true);
@@ -634,18 +634,18 @@ public class HeroInfo : BaseScene<HeroInfo>
         List<Dictionary<string, int>> list = _curItem.m_itemList;
         if (m_curItem.m_dbHeroInfo.m_heroLevel < m_curItem.m_heroInfo.m_elevel)
         {
-            bool isLevelUp = false;
+            bool isStarUp = false;
 
             foreach (int num in m_curItem.m_heroInfo.m_upStarList)
             {
                 if (num == m_curItem.m_level)
                 {
-                    isLevelUp = true;
+                    isStarUp = true;
                     break;
                 }
             }
 
-            if (isLevelUp)
+            if (isStarUp)
             {
                 m_btList[0].SetActive(false);
                 m_btList[1].SetActive(true);
