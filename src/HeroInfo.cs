@@ -407,12 +407,12 @@ public class HeroInfo : BaseScene<HeroInfo>
         {
             m_ctNextCoin.SetActive(true);
             m_ctNextScore.SetActive(true);
-            List<int> addSkillIdList2 = curItem.m_nextHeroLevel.m_additionSkillIdList;
+            List<int> nextAddSkillIdList = curItem.m_nextHeroLevel.m_additionSkillIdList;
             m_tfNextBuffCoin.text = "0";
             m_tfNextBuffScore.text = "0";
-            for (int i = 0; i < addSkillIdList2.Count; i++)
+            for (int i = 0; i < nextAddSkillIdList.Count; i++)
             {
-                SingleSkillInfo addSkill = ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(addSkillIdList2[i]);
+                SingleSkillInfo addSkill = ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(nextAddSkillIdList[i]);
                 SingleSkillEffectInfo addEffect = ConfigMgr.GetInstance()
                     .m_configParse.libSKillEffectInfo.GetInfoByID(addSkill.m_effects[0]);
                 if (i == 0)
@@ -498,14 +498,14 @@ public class HeroInfo : BaseScene<HeroInfo>
             SetTipVisible();
         }
 
-        List<int> skillList01 = _curItem.m_heroLevel.m_tooleHeightenSkillIdList;
-        List<int> skillList02 = null;
+        List<int> toolSkillIdList = _curItem.m_heroLevel.m_tooleHeightenSkillIdList;
+        List<int> nextToolSkillIdList = null;
         if (_curItem.m_nextHeroLevel != null)
         {
-            skillList02 = _curItem.m_nextHeroLevel.m_tooleHeightenSkillIdList;
+            nextToolSkillIdList = _curItem.m_nextHeroLevel.m_tooleHeightenSkillIdList;
         }
 
-        m_skillBar.InitView(skillList01, skillList02);
+        m_skillBar.InitView(toolSkillIdList, nextToolSkillIdList);
 
         m_btAishiBuy.gameObject.SetActive(false);
 
@@ -761,12 +761,12 @@ public class HeroInfo : BaseScene<HeroInfo>
         {
             m_ctNextCoin.SetActive(true);
             m_ctNextScore.SetActive(true);
-            List<int> addSkillIdList2 = _curItem.m_nextHeroLevel.m_additionSkillIdList;
+            List<int> nextAddSkillIdList = _curItem.m_nextHeroLevel.m_additionSkillIdList;
             m_tfNextBuffCoin.text = "0";
             m_tfNextBuffScore.text = "0";
-            for (int i = 0; i < addSkillIdList2.Count; i++)
+            for (int i = 0; i < nextAddSkillIdList.Count; i++)
             {
-                SingleSkillInfo addSkill = ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(addSkillIdList2[i]);
+                SingleSkillInfo addSkill = ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(nextAddSkillIdList[i]);
                 SingleSkillEffectInfo addEffect = ConfigMgr.GetInstance()
                     .m_configParse.libSKillEffectInfo.GetInfoByID(addSkill.m_effects[0]);
                 if (i == 0)
@@ -786,14 +786,14 @@ public class HeroInfo : BaseScene<HeroInfo>
         }
 
 
-        List<int> skillList01 = _curItem.m_heroLevel.m_tooleHeightenSkillIdList;
-        List<int> skillList02 = null;
+        List<int> toolSkillIdList = _curItem.m_heroLevel.m_tooleHeightenSkillIdList;
+        List<int> nextToolSkillIdList = null;
         if (_curItem.m_nextHeroLevel != null)
         {
-            skillList02 = _curItem.m_nextHeroLevel.m_tooleHeightenSkillIdList;
+            nextToolSkillIdList = _curItem.m_nextHeroLevel.m_tooleHeightenSkillIdList;
         }
 
-        m_skillBar.InitView(skillList01, skillList02);
+        m_skillBar.InitView(toolSkillIdList, nextToolSkillIdList);
     }
 
     public void OnClickLevelUp()
