@@ -565,8 +565,8 @@ public class HeroInfo : BaseScene<HeroInfo>
         bool isCanUp = false;
         if (_curItem.m_dbHeroInfo != null && _curItem.m_dbHeroInfo.m_heroLevel < _curItem.m_heroInfo.m_elevel)
         {
-            int tempCost = int.Parse(m_tfCost.text);
-            if (tempCost <= PlayerData.GetInstance().m_coin)//coin enough
+            int cost = int.Parse(m_tfCost.text);
+            if (cost <= PlayerData.GetInstance().m_coin)//coin enough
             {
                 if (m_curItem.m_itemList.Count > 0)//has material
                 {
@@ -807,13 +807,13 @@ public class HeroInfo : BaseScene<HeroInfo>
             // The cost is read back from m_tfCost rather than from the item, so RefreshView or
             // RefreshViewForUp must have written a numeric value into m_tfCost first. int.Parse
             // throws on any other text.
-            int tempCost = int.Parse(m_tfCost.text);
+            int cost = int.Parse(m_tfCost.text);
 
-            // During guide step 19 the coin check is bypassed, but tempCost is still subtracted
+            // During guide step 19 the coin check is bypassed, but cost is still subtracted
             // below, so m_coin can go negative on that path.
             if ((GuideManager.GetInstance().IsGuideActive()
                 && GuideManager.GetInstance().GetCurStep() == 19)
-                || tempCost <= PlayerData.GetInstance().m_coin)//coin enough
+                || cost <= PlayerData.GetInstance().m_coin)//coin enough
             {
                 // Materials are consumed (RefreshDB) only when the item needs some. The database
                 // is opened on demand, and m_bar.m_isEnough decides between spending the materials
@@ -864,11 +864,11 @@ public class HeroInfo : BaseScene<HeroInfo>
 
                 // Coins are taken before RefreshViewForUp, so its "not enough coins" tip check
                 // compares against the balance after the deduction.
-                PlayerData.GetInstance().m_coin -= tempCost;
+                PlayerData.GetInstance().m_coin -= cost;
 
                 RefreshViewForUp();
 
-                SDKManager.GetSDKManager().TDGAAddConsumeCoinEvent("角色升级", tempCost);
+                SDKManager.GetSDKManager().TDGAAddConsumeCoinEvent("角色升级", cost);
 
                 if (PlayerData.GetInstance().m_heroInfoByLevel != null)//unlock by level
                 {
@@ -926,9 +926,9 @@ public class HeroInfo : BaseScene<HeroInfo>
     {
         if (_curItem.m_dbHeroInfo == null) return;
 
-        int tempCost = int.Parse(m_tfCost.text);
+        int cost = int.Parse(m_tfCost.text);
 
-        if (tempCost <= PlayerData.GetInstance().m_coin)//coin enough
+        if (cost <= PlayerData.GetInstance().m_coin)//coin enough
         {
             if (m_bar.m_isEnough)
             {
@@ -943,11 +943,11 @@ public class HeroInfo : BaseScene<HeroInfo>
                 m_bar.Reset();
                 m_bar.gameObject.SetActive(false);
 
-                PlayerData.GetInstance().m_coin -= tempCost;
+                PlayerData.GetInstance().m_coin -= cost;
 
                 RefreshViewForUp();
 
-                SDKManager.GetSDKManager().TDGAAddConsumeCoinEvent("角色升星", tempCost);
+                SDKManager.GetSDKManager().TDGAAddConsumeCoinEvent("角色升星", cost);
 
                 if (PlayerData.GetInstance().m_heroInfoByLevel != null)//unlock by level
                 {
