@@ -23,7 +23,7 @@ public class LuckyBar : MonoBehaviour {
 	private List<SingleWeaponInfo> _list;
 	private float _timer = 0;
 	private bool _canShow = false;
-	private int _curTime = 0;
+	private int _curFreeTimes = 0;
 	private int _residue = 0;
 	private LuckyBoxPanel _panel;	//幸运宝箱主界面
 
@@ -85,15 +85,15 @@ public class LuckyBar : MonoBehaviour {
 		}
 
 		//剩余免费次数
-		_curTime = BaseAllSceneSingleton<PlayerData>.GetInstance().m_curFreeTimes;
+		_curFreeTimes = BaseAllSceneSingleton<PlayerData>.GetInstance().m_curFreeTimes;
 		// While pulls remain for this period the free controls replace the exchange controls. With
 		// m_freeTimes 3 and 1 used, the label reads 2/3.
-		if (_curTime < info.m_freeTimes) {
+		if (_curFreeTimes < info.m_freeTimes) {
 			m_ctForExchange.gameObject.SetActive(false);
 			m_btExchange.gameObject.SetActive(false);
 			m_ctForFree.gameObject.SetActive(true);
 			m_btFree.gameObject.SetActive(true);
-			_residue = info.m_freeTimes - _curTime;
+			_residue = info.m_freeTimes - _curFreeTimes;
 			m_tfResidueNum.text = "剩余免费次数：" + _residue.ToString() + "/" + info.m_freeTimes;
 		} else {
 			m_ctForFree.gameObject.SetActive(false);
@@ -109,15 +109,15 @@ public class LuckyBar : MonoBehaviour {
 	public void OnClickBtFree() {
 		// The cap of 3 is fixed here and below rather than read from m_freeTimes, so the two must
 		// match.
-		if (!BaseAllSceneSingleton<TimeMgr>.GetInstance().m_starFreeTimer && _curTime < 3) {
+		if (!BaseAllSceneSingleton<TimeMgr>.GetInstance().m_starFreeTimer && _curFreeTimes < 3) {
 			// State is updated before the draw, so a failure below still uses up the free pull.
 			BaseAllSceneSingleton<PlayerData>.GetInstance().m_hasGetFreeWeapon = true;
 			BaseAllSceneSingleton<TipMgr>.GetInstance().m_needTipForLucky = false;
 			BaseAllSceneSingleton<TipMgr>.GetInstance().SetTipVisible(m_goTip, ButtonType.bt_lucky);
 
 			BaseAllSceneSingleton<PlayerData>.GetInstance().m_curFreeTimes++;
-			_curTime++;
-			_residue = _info.m_freeTimes - _curTime;
+			_curFreeTimes++;
+			_residue = _info.m_freeTimes - _curFreeTimes;
 			m_tfResidueNum.text = "剩余免费次数：" + _residue.ToString() + "/" + _info.m_freeTimes;
 			m_btFree.EnableTouch(false);
 
@@ -292,7 +292,7 @@ public class LuckyBar : MonoBehaviour {
 	//刷新免费界面事件
 	private void HandleUpdateForFreeEvent(object obj) {
 		m_tfFreeTime.text = string.Empty;
-		_residue = _info.m_freeTimes - _curTime;
+		_residue = _info.m_freeTimes - _curFreeTimes;
 		m_tfResidueNum.text = "剩余免费次数：" + _residue.ToString() + "/" + _info.m_freeTimes;
 		//显示tips
 		BaseAllSceneSingleton<TipMgr>.GetInstance().m_needTipForLucky = true;
@@ -305,8 +305,8 @@ public class LuckyBar : MonoBehaviour {
 		// Both the saved count and the local copy are reset so the next free-pull check starts
 		// from zero.
 		BaseAllSceneSingleton<PlayerData>.GetInstance().m_curFreeTimes = 0;//重置当前免费领取次数为0
-		_curTime = 0;
-		_residue = _info.m_freeTimes - _curTime;
+		_curFreeTimes = 0;
+		_residue = _info.m_freeTimes - _curFreeTimes;
 		m_tfResidueNum.text = "剩余免费次数：" + _residue + "/" + _info.m_freeTimes;
 		m_btExchange.gameObject.SetActive(false);
 		m_ctForExchange.gameObject.SetActive(false);

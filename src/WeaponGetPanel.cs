@@ -33,7 +33,7 @@ public class WeaponGetPanel : BasePanel {
     public static GameObject m_mask2;
     private List<SingleWeaponInfo> _infoList;
     private bool _isSingle;
-    private int _curTime ;
+    private int _curShareTimes ;
     private int _residue;
     private int _limit;
 
@@ -109,17 +109,17 @@ public class WeaponGetPanel : BasePanel {
     }
 
     private void InitAfterAni() {
-        _curTime = BaseAllSceneSingleton<PlayerData>.GetInstance().m_curShareForWTimes;
+        _curShareTimes = BaseAllSceneSingleton<PlayerData>.GetInstance().m_curShareForWTimes;
         if (!BaseAllSceneSingleton<TimeMgr>.GetInstance().m_starResetShareTimerForW) {
             m_btShare.EnableTouch(true);
-            if (_curTime >= 1) {
+            if (_curShareTimes >= 1) {
                 m_goShareTip.SetActive(false);
             } else {
                 m_goShareTip.SetActive(true);
             }
             // Remaining shares equal the limit minus today's shares. Example: limit 3 with 1 share
             // used gives 2/3.
-            _residue = _limit - _curTime;
+            _residue = _limit - _curShareTimes;
             m_tfResidueNum.text = "分享次数：" + _residue + "/" + _limit;
             m_tfResidueNum.gameObject.SetActive(false);
             m_tfResetTime.gameObject.SetActive(false);
@@ -183,8 +183,8 @@ public class WeaponGetPanel : BasePanel {
 
     private void HandleUpdateForResetEvent(object obj) {
         BaseAllSceneSingleton<PlayerData>.GetInstance().m_curShareForWTimes = 0;
-        _curTime = 0;
-        _residue = _limit - _curTime;
+        _curShareTimes = 0;
+        _residue = _limit - _curShareTimes;
         m_tfResidueNum.text = "分享次数：" + _residue + "/" + _limit;
         m_btShare.EnableTouch(true);
         m_goShareTip.SetActive(true);
@@ -200,12 +200,12 @@ public class WeaponGetPanel : BasePanel {
         try {
             BaseAllSceneSingleton<PlayerData>.GetInstance().m_hasShareForW = true;
             BaseAllSceneSingleton<PlayerData>.GetInstance().m_curShareForWTimes++;
-            _curTime++;
+            _curShareTimes++;
             // The 5-diamond bonus is granted only on the first share of a cycle.
-            if (_curTime == 1) {
+            if (_curShareTimes == 1) {
                 BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond += 5;
             }
-            _residue = _limit - _curTime;
+            _residue = _limit - _curShareTimes;
             // Using the last share starts the reset countdown and shows the timer in place of the
             // count.
             if (_residue == 0) {
