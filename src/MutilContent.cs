@@ -32,7 +32,7 @@ public class MutilContent : MonoBehaviour {
         m_gridList[index].InitView(_wInfoList[index], () => {
             // After the last grid, the panel buttons play and remove the input-blocking mask.
             if (index == _wInfoList.Count - 1) {
-                _panel.PlayBtAni(WeaponGetPanel.m_mask2);
+                _panel.PlayBtAni(WeaponGetPanel.m_revealMask);
             }
 
             index++;

@@ -30,7 +30,7 @@ public class WeaponGetPanel : BasePanel {
     /// Static so MutilContent can pass it to PlayBtAni; it blocks input until the button animation
     /// ends.
     /// </summary>
-    public static GameObject m_mask2;
+    public static GameObject m_revealMask;
     private List<SingleWeaponInfo> _infoList;
     private bool _isSingle;
     private int _curShareTimes ;
@@ -81,7 +81,7 @@ public class WeaponGetPanel : BasePanel {
         BaseAllSceneSingleton<UIMgr>.GetInstance().ShowUI("screenMask", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, null, ()=> {
             InitView();
         },(GameObject go)=> {
-            m_mask2 = go;
+            m_revealMask = go;
             Image img = go.GetComponent<Image>();
             img.color = new Color(0, 0, 0, 0);
         });
@@ -176,7 +176,7 @@ public class WeaponGetPanel : BasePanel {
                 m_spUpAni.gameObject.SetActive(true);
                 m_spUpAni.state.SetAnimation(0, "effect", false);
                 BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_EFFECT", new MicData(AudioDefine.ui_levelUp));
-                PlayBtAni(m_mask2);
+                PlayBtAni(m_revealMask);
             });
         }
     }
@@ -254,8 +254,8 @@ public class WeaponGetPanel : BasePanel {
     public void OnClickBtSure() {
         LuckyBoxPanel.m_canClickBt = true;
         BaseAllSceneSingleton<UIMgr>.GetInstance().DestroyPanel("weaponGetPanel");
-        if (m_mask2 != null) 
-            Destroy(m_mask2);
+        if (m_revealMask != null) 
+            Destroy(m_revealMask);
         Destroy(m_goMask);
     }
 
