@@ -32,10 +32,10 @@ public class GWGrid : MonoBehaviour {
         m_starPos.gameObject.SetActive(true);
         m_starPos.SetNoStar(_wInfo.m_eStar, 16, true);
         m_starPos.SetStar(_wInfo.m_sStar);
-        LoadRequest m_addWeaponReq = new LoadRequest(info.m_resId, "Prefab/weapon/" + info.m_resId);
+        LoadRequest addWeaponReq = new LoadRequest(info.m_resId, "Prefab/weapon/" + info.m_resId);
         // WeaponAni runs on load; the last callback sets the toggle and the starting scale of 2
         // that WeaponAni shrinks to 1.
-        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(m_addWeaponReq, m_ctIcon, WeaponAni, (GameObject go)=> {
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(addWeaponReq, m_ctIcon, WeaponAni, (GameObject go)=> {
             m_toggle.isOn = true;
 
             go.transform.localScale = Vector3.one * 2;

@@ -140,8 +140,8 @@ public class WeaponGetPanel : BasePanel {
         m_starPos.SetStar(info.m_sStar);
 
         TitleAni(()=> {
-            LoadRequest m_addWeaponReq = new LoadRequest(info.m_resId, "Prefab/weapon/" + info.m_resId);
-            BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(m_addWeaponReq, m_ctWeapon, WeaponAni, (GameObject go)=> {
+            LoadRequest addWeaponReq = new LoadRequest(info.m_resId, "Prefab/weapon/" + info.m_resId);
+            BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(addWeaponReq, m_ctWeapon, WeaponAni, (GameObject go)=> {
                 go.transform.localScale = Vector3.one *2;
             });
         });
