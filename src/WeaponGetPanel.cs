@@ -226,24 +226,24 @@ public class WeaponGetPanel : BasePanel {
     /// </summary>
     public void PlayBtAni(GameObject mask) {
         m_btShare.gameObject.SetActive(true);
-        Sequence st = DOTween.Sequence();
-        st.Append(m_btShare.transform.DOScale(1.4f, 0.2f)).SetEase(Ease.OutBack);
-        st.Append(m_btShare.transform.DOScale(1, 0.4f)).SetEase(Ease.OutBack);
-        st.AppendCallback(() => {
+        Sequence shareSeq = DOTween.Sequence();
+        shareSeq.Append(m_btShare.transform.DOScale(1.4f, 0.2f)).SetEase(Ease.OutBack);
+        shareSeq.Append(m_btShare.transform.DOScale(1, 0.4f)).SetEase(Ease.OutBack);
+        shareSeq.AppendCallback(() => {
             m_btOk.gameObject.SetActive(true);
-            Sequence st2 = DOTween.Sequence();
-            st2.Append(m_btOk.transform.DOScale(1.3f, 0.2f)).SetEase(Ease.InOutBack);
-            st2.Append(m_btOk.transform.DOScale(1, 0.4f)).SetEase(Ease.InOutBack);
-            st2.AppendCallback(() => {
+            Sequence okSeq = DOTween.Sequence();
+            okSeq.Append(m_btOk.transform.DOScale(1.3f, 0.2f)).SetEase(Ease.InOutBack);
+            okSeq.Append(m_btOk.transform.DOScale(1, 0.4f)).SetEase(Ease.InOutBack);
+            okSeq.AppendCallback(() => {
                 Destroy(mask);
 
                 InitAfterAni();
             });
-            st2.SetAutoKill(true);
-            st2.Play();
+            okSeq.SetAutoKill(true);
+            okSeq.Play();
         });
-        st.SetAutoKill(true);
-        st.Play();
+        shareSeq.SetAutoKill(true);
+        shareSeq.Play();
     }
 
     public void OnClickBtShare() {
