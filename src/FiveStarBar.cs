@@ -151,9 +151,9 @@ public class FiveStarBar : MonoBehaviour {
 		double probabilityFourWeapon = _panel.m_fourStarInfo.m_probability3;
 		double probability = _panel.m_fiveStarInfo.m_probability3;
 		int weaponId = 0;
-		bool flag = true;
+		bool needDraw = true;
 		//获得武器
-		while (flag) {
+		while (needDraw) {
 			// Random.Range on floats includes both ends, so 0 and 1 can both come up.
 			double randomNumber = Random.Range(0.0f, 1.0f);
 			if (randomNumber >= 0 && randomNumber <= probabilityThreeWeapon) {
@@ -187,7 +187,7 @@ public class FiveStarBar : MonoBehaviour {
 				BaseAllSceneSingleton<PlayerData>.GetInstance().m_gettedUniWeaponList = weaponId.ToString();
 			}
 
-			flag = false;
+			needDraw = false;
 		}
 		return weaponId;
 	}

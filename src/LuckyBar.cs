@@ -221,9 +221,9 @@ public class LuckyBar : MonoBehaviour {
 		double probabilityFourWeapon = _panel.m_fourStarInfo.m_probability2;
 		double probability = _panel.m_fiveStarInfo.m_probability2;
 		int weaponId = 0;
-		bool flag = true;
+		bool needDraw = true;
 		//获得武器
-		while (flag) {
+		while (needDraw) {
 			double randomNumber = Random.Range(0.0f, 1.0f);
 			// Free pulls reroll anything above the 1–3 star total, so they only give up to 3
 			// stars. If those three weights add to 0, only a roll of exactly 0 passes.
@@ -272,7 +272,7 @@ public class LuckyBar : MonoBehaviour {
 					BaseAllSceneSingleton<PlayerData>.GetInstance().m_gettedUniWeaponList = weaponId.ToString();
 				}
 
-				flag = false;
+				needDraw = false;
 			}
 		}
 		return weaponId;

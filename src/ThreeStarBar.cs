@@ -117,9 +117,9 @@ public class ThreeStarBar : MonoBehaviour {
 		double probabilityTwoWeapon = _panel.m_twoStarInfo.m_probability1;
 		double probabilityThreeWeapon = _panel.m_threeStarInfo.m_probability1;
 		int weaponId = 0;
-		bool flag = true;
+		bool needDraw = true;
 		//获得武器
-		while (flag) {
+		while (needDraw) {
 			double randomNumber = Random.Range(0.0f, 1.0f);
 			if (randomNumber >= 0 && randomNumber <= probabilityOneWeapon) {
 				//获得1星武器
@@ -150,7 +150,7 @@ public class ThreeStarBar : MonoBehaviour {
 				BaseAllSceneSingleton<PlayerData>.GetInstance().m_gettedUniWeaponList = weaponId.ToString();
 			}
 
-			flag = false;
+			needDraw = false;
 		}
 		return weaponId;
 	}
