@@ -24,7 +24,7 @@ public class HeroScroll : MonoBehaviour
         m_itemTemplate.gameObject.SetActive(false);
         foreach (SingleHeroInfo info in BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libHeroInfo.m_infoList)
         {
-            HeroItem item = Instantiate(m_itemTemplate, m_content) as HeroItem;
+            HeroItem item = Instantiate(m_itemTemplate, m_content);
             item.gameObject.SetActive(true);
             item.SetData(info);
             _itemList.Add(item);

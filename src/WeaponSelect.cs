@@ -27,7 +27,7 @@ public class WeaponSelect : BaseScene<WeaponSelect>
         PlayerData.GetInstance().RefreshWeaponDataList();
         foreach (DBSingleWeapon weapon in PlayerData.GetInstance().m_weaponDataList)
         {
-            Button item = Instantiate(m_itemTemplate, m_itemTemplate.transform.parent) as Button;
+            Button item = Instantiate(m_itemTemplate, m_itemTemplate.transform.parent);
             item.gameObject.name = "weapon_" + weapon.m_id;
             item.gameObject.SetActive(true);
             int uid = weapon.m_id;
