@@ -107,10 +107,9 @@ public class HeroInfoPanel : BasePanel
         BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(lr, m_ctHead);
 
         string des = string.Empty;
-        Attr attr = info.m_element;
         // An element outside these four leaves des empty, so both element labels show only their
         // fixed text.
-        switch (attr)
+        switch (info.m_element)
         {
             case Attr.FIRE:
                 des = "火";

@@ -131,8 +131,7 @@ public class HeroItem : MonoBehaviour
             // if none has one.
             if (m_nextHeroLevel == null)
                 return -1;//-1 表示已经满级
-            List<Dictionary<string, int>> info = _heroLevelInfo.m_costList;
-            foreach (Dictionary<string, int> levelUpItem in info)
+            foreach (Dictionary<string, int> levelUpItem in _heroLevelInfo.m_costList)
             {
                 if (levelUpItem.ContainsKey("gold"))
                     return levelUpItem["gold"];
@@ -148,8 +147,7 @@ public class HeroItem : MonoBehaviour
             // Every cost entry except gold and "max" counts as a required item. This needs
             // _heroLevelInfo to be set, so ResetView must have run first.
             List<Dictionary<string, int>> ret = new List<Dictionary<string, int>>();
-            List<Dictionary<string, int>> info = _heroLevelInfo.m_costList;
-            foreach (Dictionary<string, int> item in info)
+            foreach (Dictionary<string, int> item in _heroLevelInfo.m_costList)
             {
                 if (item.ContainsKey("gold") || item.ContainsKey("max"))
                     continue;
