@@ -407,12 +407,12 @@ public class HeroInfo : BaseScene<HeroInfo>
         {
             m_ctNextCoin.SetActive(true);
             m_ctNextScore.SetActive(true);
-            List<int> addSkillIdList2 = curItem.m_nextHeroLevel.m_additionSkillIdList;
+            List<int> nextAddSkillIdList = curItem.m_nextHeroLevel.m_additionSkillIdList;
             m_tfNextBuffCoin.text = "0";
             m_tfNextBuffScore.text = "0";
-            for (int i = 0; i < addSkillIdList2.Count; i++)
+            for (int i = 0; i < nextAddSkillIdList.Count; i++)
             {
-                SingleSkillInfo addSkill = ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(addSkillIdList2[i]);
+                SingleSkillInfo addSkill = ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(nextAddSkillIdList[i]);
                 SingleSkillEffectInfo addEffect = ConfigMgr.GetInstance()
                     .m_configParse.libSKillEffectInfo.GetInfoByID(addSkill.m_effects[0]);
                 if (i == 0)
@@ -437,24 +437,24 @@ public class HeroInfo : BaseScene<HeroInfo>
         // m_upStarList means the star-up button (m_btList[1]) replaces the level-up button.
         if (m_curItem.m_dbHeroInfo != null && m_curItem.m_dbHeroInfo.m_heroLevel < m_curItem.m_heroInfo.m_elevel)
         {
-            bool isLevelUp = false;
+            bool isStarUp = false;
 
             foreach (int num in m_curItem.m_heroInfo.m_upStarList)
             {
                 if (num == m_curItem.m_level)
                 {
-                    isLevelUp = true;
+                    isStarUp = true;
                     break;
                 }
             }
 
-            if (isLevelUp)
+            if (isStarUp)
             {
                 m_btList[0].SetActive(false);
                 m_btList[1].SetActive(true);
                 m_bar.gameObject.SetActive(true);
 
-                List<HeroUpData> list2 = new List<HeroUpData>();
+                List<HeroUpData> upDataList = new List<HeroUpData>();
                 foreach (var item in list)
                 {
                     HeroUpData data = new HeroUpData();
@@ -465,9 +465,9 @@ public class HeroInfo : BaseScene<HeroInfo>
                         data.m_itemId = int.Parse(key);
                         data.m_needNum = item[key];
                     }
-                    list2.Add(data);
+                    upDataList.Add(data);
                 }
-                m_bar.InitView(list2);
+                m_bar.InitView(upDataList);
             }
             else
             {
@@ -477,7 +477,7 @@ public class HeroInfo : BaseScene<HeroInfo>
                 if (list.Count > 0)
                 {
                     m_bar.gameObject.SetActive(true);
-                    List<HeroUpData> list2 = new List<HeroUpData>();
+                    List<HeroUpData> upDataList = new List<HeroUpData>();
                     foreach (var item in list)
                     {
                         HeroUpData data = new HeroUpData();
@@ -486,9 +486,9 @@ public class HeroInfo : BaseScene<HeroInfo>
                             data.m_itemId = int.Parse(key);
                             data.m_needNum = item[key];
                         }
-                        list2.Add(data);
+                        upDataList.Add(data);
                     }
-                    m_bar.InitView(list2);
+                    m_bar.InitView(upDataList);
                 }
                 else
                 {
@@ -498,14 +498,14 @@ public class HeroInfo : BaseScene<HeroInfo>
             SetTipVisible();
         }
 
-        List<int> skillList01 = _curItem.m_heroLevel.m_tooleHeightenSkillIdList;
-        List<int> skillList02 = null;
+        List<int> toolSkillIdList = _curItem.m_heroLevel.m_tooleHeightenSkillIdList;
+        List<int> nextToolSkillIdList = null;
         if (_curItem.m_nextHeroLevel != null)
         {
-            skillList02 = _curItem.m_nextHeroLevel.m_tooleHeightenSkillIdList;
+            nextToolSkillIdList = _curItem.m_nextHeroLevel.m_tooleHeightenSkillIdList;
         }
 
-        m_skillBar.InitView(skillList01, skillList02);
+        m_skillBar.InitView(toolSkillIdList, nextToolSkillIdList);
 
         m_btAishiBuy.gameObject.SetActive(false);
 
@@ -565,8 +565,8 @@ public class HeroInfo : BaseScene<HeroInfo>
         bool isCanUp = false;
         if (_curItem.m_dbHeroInfo != null && _curItem.m_dbHeroInfo.m_heroLevel < _curItem.m_heroInfo.m_elevel)
         {
-            int tempCost = int.Parse(m_tfCost.text);
-            if (tempCost <= PlayerData.GetInstance().m_coin)//coin enough
+            int cost = int.Parse(m_tfCost.text);
+            if (cost <= PlayerData.GetInstance().m_coin)//coin enough
             {
                 if (m_curItem.m_itemList.Count > 0)//has material
                 {
@@ -634,24 +634,24 @@ public class HeroInfo : BaseScene<HeroInfo>
         List<Dictionary<string, int>> list = _curItem.m_itemList;
         if (m_curItem.m_dbHeroInfo.m_heroLevel < m_curItem.m_heroInfo.m_elevel)
         {
-            bool isLevelUp = false;
+            bool isStarUp = false;
 
             foreach (int num in m_curItem.m_heroInfo.m_upStarList)
             {
                 if (num == m_curItem.m_level)
                 {
-                    isLevelUp = true;
+                    isStarUp = true;
                     break;
                 }
             }
 
-            if (isLevelUp)
+            if (isStarUp)
             {
                 m_btList[0].SetActive(false);
                 m_btList[1].SetActive(true);
                 m_bar.gameObject.SetActive(true);
 
-                List<HeroUpData> list2 = new List<HeroUpData>();
+                List<HeroUpData> upDataList = new List<HeroUpData>();
                 foreach (var item in list)
                 {
                     HeroUpData data = new HeroUpData();
@@ -660,9 +660,9 @@ public class HeroInfo : BaseScene<HeroInfo>
                         data.m_itemId = int.Parse(key);
                         data.m_needNum = item[key];
                     }
-                    list2.Add(data);
+                    upDataList.Add(data);
                 }
-                m_bar.InitView(list2);
+                m_bar.InitView(upDataList);
             }
             else
             {
@@ -672,7 +672,7 @@ public class HeroInfo : BaseScene<HeroInfo>
                 if (list.Count > 0)
                 {
                     m_bar.gameObject.SetActive(true);
-                    List<HeroUpData> list2 = new List<HeroUpData>();
+                    List<HeroUpData> upDataList = new List<HeroUpData>();
                     foreach (var item in list)
                     {
                         HeroUpData data = new HeroUpData();
@@ -681,9 +681,9 @@ public class HeroInfo : BaseScene<HeroInfo>
                             data.m_itemId = int.Parse(key);
                             data.m_needNum = item[key];
                         }
-                        list2.Add(data);
+                        upDataList.Add(data);
                     }
-                    m_bar.InitView(list2);
+                    m_bar.InitView(upDataList);
                 }
                 else
                 {
@@ -761,12 +761,12 @@ public class HeroInfo : BaseScene<HeroInfo>
         {
             m_ctNextCoin.SetActive(true);
             m_ctNextScore.SetActive(true);
-            List<int> addSkillIdList2 = _curItem.m_nextHeroLevel.m_additionSkillIdList;
+            List<int> nextAddSkillIdList = _curItem.m_nextHeroLevel.m_additionSkillIdList;
             m_tfNextBuffCoin.text = "0";
             m_tfNextBuffScore.text = "0";
-            for (int i = 0; i < addSkillIdList2.Count; i++)
+            for (int i = 0; i < nextAddSkillIdList.Count; i++)
             {
-                SingleSkillInfo addSkill = ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(addSkillIdList2[i]);
+                SingleSkillInfo addSkill = ConfigMgr.GetInstance().m_configParse.libSkillInfo.GetInfoByID(nextAddSkillIdList[i]);
                 SingleSkillEffectInfo addEffect = ConfigMgr.GetInstance()
                     .m_configParse.libSKillEffectInfo.GetInfoByID(addSkill.m_effects[0]);
                 if (i == 0)
@@ -786,14 +786,14 @@ public class HeroInfo : BaseScene<HeroInfo>
         }
 
 
-        List<int> skillList01 = _curItem.m_heroLevel.m_tooleHeightenSkillIdList;
-        List<int> skillList02 = null;
+        List<int> toolSkillIdList = _curItem.m_heroLevel.m_tooleHeightenSkillIdList;
+        List<int> nextToolSkillIdList = null;
         if (_curItem.m_nextHeroLevel != null)
         {
-            skillList02 = _curItem.m_nextHeroLevel.m_tooleHeightenSkillIdList;
+            nextToolSkillIdList = _curItem.m_nextHeroLevel.m_tooleHeightenSkillIdList;
         }
 
-        m_skillBar.InitView(skillList01, skillList02);
+        m_skillBar.InitView(toolSkillIdList, nextToolSkillIdList);
     }
 
     public void OnClickLevelUp()
@@ -807,13 +807,13 @@ public class HeroInfo : BaseScene<HeroInfo>
             // The cost is read back from m_tfCost rather than from the item, so RefreshView or
             // RefreshViewForUp must have written a numeric value into m_tfCost first. int.Parse
             // throws on any other text.
-            int tempCost = int.Parse(m_tfCost.text);
+            int cost = int.Parse(m_tfCost.text);
 
-            // During guide step 19 the coin check is bypassed, but tempCost is still subtracted
+            // During guide step 19 the coin check is bypassed, but cost is still subtracted
             // below, so m_coin can go negative on that path.
             if ((GuideManager.GetInstance().IsGuideActive()
                 && GuideManager.GetInstance().GetCurStep() == 19)
-                || tempCost <= PlayerData.GetInstance().m_coin)//coin enough
+                || cost <= PlayerData.GetInstance().m_coin)//coin enough
             {
                 // Materials are consumed (RefreshDB) only when the item needs some. The database
                 // is opened on demand, and m_bar.m_isEnough decides between spending the materials
@@ -864,11 +864,11 @@ public class HeroInfo : BaseScene<HeroInfo>
 
                 // Coins are taken before RefreshViewForUp, so its "not enough coins" tip check
                 // compares against the balance after the deduction.
-                PlayerData.GetInstance().m_coin -= tempCost;
+                PlayerData.GetInstance().m_coin -= cost;
 
                 RefreshViewForUp();
 
-                SDKManager.GetSDKManager().TDGAAddConsumeCoinEvent("角色升级", tempCost);
+                SDKManager.GetSDKManager().TDGAAddConsumeCoinEvent("角色升级", cost);
 
                 if (PlayerData.GetInstance().m_heroInfoByLevel != null)//unlock by level
                 {
@@ -926,9 +926,9 @@ public class HeroInfo : BaseScene<HeroInfo>
     {
         if (_curItem.m_dbHeroInfo == null) return;
 
-        int tempCost = int.Parse(m_tfCost.text);
+        int cost = int.Parse(m_tfCost.text);
 
-        if (tempCost <= PlayerData.GetInstance().m_coin)//coin enough
+        if (cost <= PlayerData.GetInstance().m_coin)//coin enough
         {
             if (m_bar.m_isEnough)
             {
@@ -943,11 +943,11 @@ public class HeroInfo : BaseScene<HeroInfo>
                 m_bar.Reset();
                 m_bar.gameObject.SetActive(false);
 
-                PlayerData.GetInstance().m_coin -= tempCost;
+                PlayerData.GetInstance().m_coin -= cost;
 
                 RefreshViewForUp();
 
-                SDKManager.GetSDKManager().TDGAAddConsumeCoinEvent("角色升星", tempCost);
+                SDKManager.GetSDKManager().TDGAAddConsumeCoinEvent("角色升星", cost);
 
                 if (PlayerData.GetInstance().m_heroInfoByLevel != null)//unlock by level
                 {

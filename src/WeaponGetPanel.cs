@@ -30,10 +30,10 @@ public class WeaponGetPanel : BasePanel {
     /// Static so MutilContent can pass it to PlayBtAni; it blocks input until the button animation
     /// ends.
     /// </summary>
-    public static GameObject m_mask2;
+    public static GameObject m_revealMask;
     private List<SingleWeaponInfo> _infoList;
     private bool _isSingle;
-    private int _curTime ;
+    private int _curShareTimes ;
     private int _residue;
     private int _limit;
 
@@ -81,7 +81,7 @@ public class WeaponGetPanel : BasePanel {
         BaseAllSceneSingleton<UIMgr>.GetInstance().ShowUI("screenMask", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, null, ()=> {
             InitView();
         },(GameObject go)=> {
-            m_mask2 = go;
+            m_revealMask = go;
             Image img = go.GetComponent<Image>();
             img.color = new Color(0, 0, 0, 0);
         });
@@ -109,17 +109,17 @@ public class WeaponGetPanel : BasePanel {
     }
 
     private void InitAfterAni() {
-        _curTime = BaseAllSceneSingleton<PlayerData>.GetInstance().m_curShareForWTimes;
+        _curShareTimes = BaseAllSceneSingleton<PlayerData>.GetInstance().m_curShareForWTimes;
         if (!BaseAllSceneSingleton<TimeMgr>.GetInstance().m_starResetShareTimerForW) {
             m_btShare.EnableTouch(true);
-            if (_curTime >= 1) {
+            if (_curShareTimes >= 1) {
                 m_goShareTip.SetActive(false);
             } else {
                 m_goShareTip.SetActive(true);
             }
             // Remaining shares equal the limit minus today's shares. Example: limit 3 with 1 share
             // used gives 2/3.
-            _residue = _limit - _curTime;
+            _residue = _limit - _curShareTimes;
             m_tfResidueNum.text = "分享次数：" + _residue + "/" + _limit;
             m_tfResidueNum.gameObject.SetActive(false);
             m_tfResetTime.gameObject.SetActive(false);
@@ -140,8 +140,8 @@ public class WeaponGetPanel : BasePanel {
         m_starPos.SetStar(info.m_sStar);
 
         TitleAni(()=> {
-            LoadRequest m_addWeaponReq = new LoadRequest(info.m_resId, "Prefab/weapon/" + info.m_resId);
-            BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(m_addWeaponReq, m_ctWeapon, WeaponAni, (GameObject go)=> {
+            LoadRequest addWeaponReq = new LoadRequest(info.m_resId, "Prefab/weapon/" + info.m_resId);
+            BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(addWeaponReq, m_ctWeapon, WeaponAni, (GameObject go)=> {
                 go.transform.localScale = Vector3.one *2;
             });
         });
@@ -176,15 +176,15 @@ public class WeaponGetPanel : BasePanel {
                 m_spUpAni.gameObject.SetActive(true);
                 m_spUpAni.state.SetAnimation(0, "effect", false);
                 BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_EFFECT", new MicData(AudioDefine.ui_levelUp));
-                PlayBtAni(m_mask2);
+                PlayBtAni(m_revealMask);
             });
         }
     }
 
     private void HandleUpdateForResetEvent(object obj) {
         BaseAllSceneSingleton<PlayerData>.GetInstance().m_curShareForWTimes = 0;
-        _curTime = 0;
-        _residue = _limit - _curTime;
+        _curShareTimes = 0;
+        _residue = _limit - _curShareTimes;
         m_tfResidueNum.text = "分享次数：" + _residue + "/" + _limit;
         m_btShare.EnableTouch(true);
         m_goShareTip.SetActive(true);
@@ -200,12 +200,12 @@ public class WeaponGetPanel : BasePanel {
         try {
             BaseAllSceneSingleton<PlayerData>.GetInstance().m_hasShareForW = true;
             BaseAllSceneSingleton<PlayerData>.GetInstance().m_curShareForWTimes++;
-            _curTime++;
+            _curShareTimes++;
             // The 5-diamond bonus is granted only on the first share of a cycle.
-            if (_curTime == 1) {
+            if (_curShareTimes == 1) {
                 BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond += 5;
             }
-            _residue = _limit - _curTime;
+            _residue = _limit - _curShareTimes;
             // Using the last share starts the reset countdown and shows the timer in place of the
             // count.
             if (_residue == 0) {
@@ -226,24 +226,24 @@ public class WeaponGetPanel : BasePanel {
     /// </summary>
     public void PlayBtAni(GameObject mask) {
         m_btShare.gameObject.SetActive(true);
-        Sequence st = DOTween.Sequence();
-        st.Append(m_btShare.transform.DOScale(1.4f, 0.2f)).SetEase(Ease.OutBack);
-        st.Append(m_btShare.transform.DOScale(1, 0.4f)).SetEase(Ease.OutBack);
-        st.AppendCallback(() => {
+        Sequence shareSeq = DOTween.Sequence();
+        shareSeq.Append(m_btShare.transform.DOScale(1.4f, 0.2f)).SetEase(Ease.OutBack);
+        shareSeq.Append(m_btShare.transform.DOScale(1, 0.4f)).SetEase(Ease.OutBack);
+        shareSeq.AppendCallback(() => {
             m_btOk.gameObject.SetActive(true);
-            Sequence st2 = DOTween.Sequence();
-            st2.Append(m_btOk.transform.DOScale(1.3f, 0.2f)).SetEase(Ease.InOutBack);
-            st2.Append(m_btOk.transform.DOScale(1, 0.4f)).SetEase(Ease.InOutBack);
-            st2.AppendCallback(() => {
+            Sequence okSeq = DOTween.Sequence();
+            okSeq.Append(m_btOk.transform.DOScale(1.3f, 0.2f)).SetEase(Ease.InOutBack);
+            okSeq.Append(m_btOk.transform.DOScale(1, 0.4f)).SetEase(Ease.InOutBack);
+            okSeq.AppendCallback(() => {
                 Destroy(mask);
 
                 InitAfterAni();
             });
-            st2.SetAutoKill(true);
-            st2.Play();
+            okSeq.SetAutoKill(true);
+            okSeq.Play();
         });
-        st.SetAutoKill(true);
-        st.Play();
+        shareSeq.SetAutoKill(true);
+        shareSeq.Play();
     }
 
     public void OnClickBtShare() {
@@ -254,8 +254,8 @@ public class WeaponGetPanel : BasePanel {
     public void OnClickBtSure() {
         LuckyBoxPanel.m_canClickBt = true;
         BaseAllSceneSingleton<UIMgr>.GetInstance().DestroyPanel("weaponGetPanel");
-        if (m_mask2 != null) 
-            Destroy(m_mask2);
+        if (m_revealMask != null) 
+            Destroy(m_revealMask);
         Destroy(m_goMask);
     }
 
