@@ -261,7 +261,7 @@ public class Main : BaseScene<Main>
                 else
                 {
                     //1新手2特惠
-                    SingleGiftInfo t_giftInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(1);
+                    SingleGiftInfo t_giftInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(FRESH_GIFT_ID);
                     DBSingleSign t_data=BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbSignLib.GetInfoById(SignTable.GIFT, t_giftInfo.m_id);
 
                     // The popup stays until gift 1 is both bought and its sign record set. Either
@@ -277,7 +277,7 @@ public class Main : BaseScene<Main>
         }
 
         //显示超值礼包
-        SingleGiftInfo t_info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(5);
+        SingleGiftInfo t_info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(HERO_GIFT_ID);
         DBSingleSign t_sign=BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbSignLib.GetInfoById(SignTable.GIFT, t_info.m_id);
         if(t_info.m_buyTime&&t_sign.m_isSigned)
         {
@@ -889,7 +889,7 @@ public class Main : BaseScene<Main>
     public void changeGiftState()
     {
         //显示超值礼包
-        SingleGiftInfo t_info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(5);
+        SingleGiftInfo t_info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(HERO_GIFT_ID);
         DBSingleSign t_sign=BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbSignLib.GetInfoById(SignTable.GIFT, t_info.m_id);
         if(t_info.m_buyTime&&t_sign.m_isSigned)
         {
@@ -938,7 +938,7 @@ public class Main : BaseScene<Main>
         }
         else
         {
-            SingleGiftInfo t_giftInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(1);
+            SingleGiftInfo t_giftInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libGiftInfo.GetInfoByID(FRESH_GIFT_ID);
             BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("openGiftBox", t_giftInfo);
             SDKManager.GetSDKManager().TDGAAddEvent("玩家在主界面点击特惠礼包");
         }
