@@ -43,9 +43,9 @@ public class Main : BaseScene<Main>
     int _lastGift2_ID;       //刚刚显示的gift2的ID
     string _lastIcon;         //刚刚显示的icon的Sprite
 
-    bool _isBt1Up = true;
+    bool _isBtLevelUp = true;
 
-    Vector3 _curBt1Scale, _curBt2Scale;
+    Vector3 _curBtLevelScale, _curBtEndlessScale;
 
     bool _showSign = false;
     Action<object> _dgtCloseMsgBox; // shows the next unlock tip; removed at destroy
@@ -320,31 +320,31 @@ public class Main : BaseScene<Main>
         // opposite way, so their scales stay mirrored around 1.
         if (_trfBtLevel.localScale.x >= _maxScale)
         {
-            _isBt1Up = false;
+            _isBtLevelUp = false;
         }
         else if (_trfBtLevel.localScale.x <= _minScale)
         {
-            _isBt1Up = true;
+            _isBtLevelUp = true;
         }
 
         // Each frame adds or subtracts 0.0007 per axis with no time scaling, so the speed depends
         // on frame rate. Going from 0.98 to 1.02 takes about 58 frames; at 60 fps that is roughly
         // one second per half-cycle.
-        if (_isBt1Up)
+        if (_isBtLevelUp)
         {
-            _curBt1Scale = _trfBtLevel.localScale;
-            _trfBtLevel.localScale = _curBt1Scale + Vector3.one * _aniSpeed;
+            _curBtLevelScale = _trfBtLevel.localScale;
+            _trfBtLevel.localScale = _curBtLevelScale + Vector3.one * _aniSpeed;
 
-            _curBt2Scale = _trfBtEndless.localScale;
-            _trfBtEndless.localScale = _curBt2Scale - Vector3.one * _aniSpeed;
+            _curBtEndlessScale = _trfBtEndless.localScale;
+            _trfBtEndless.localScale = _curBtEndlessScale - Vector3.one * _aniSpeed;
         }
         else
         {
-            _curBt1Scale = _trfBtLevel.localScale;
-            _trfBtLevel.localScale = _curBt1Scale - Vector3.one * _aniSpeed;
+            _curBtLevelScale = _trfBtLevel.localScale;
+            _trfBtLevel.localScale = _curBtLevelScale - Vector3.one * _aniSpeed;
 
-            _curBt2Scale = _trfBtEndless.localScale;
-            _trfBtEndless.localScale = _curBt2Scale + Vector3.one * _aniSpeed;
+            _curBtEndlessScale = _trfBtEndless.localScale;
+            _trfBtEndless.localScale = _curBtEndlessScale + Vector3.one * _aniSpeed;
         }
     }
 
