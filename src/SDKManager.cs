@@ -716,9 +716,9 @@ public class SDKManager : MonoBehaviour {
             KTPlayLeaderboard.ReportScore(_totalLevelStar, "XS_02", "星数排行", this, onReportScore);
         }
 
-        if (_endlessScore != (int)playerData.m_bestScoreEndless)
+        if (_endlessScore != playerData.m_bestScoreEndless)
         {
-            _endlessScore = (int)playerData.m_bestScoreEndless;
+            _endlessScore = playerData.m_bestScoreEndless;
             KTPlayLeaderboard.ReportScore(_endlessScore, "WJ_03", "无尽排行", this, onReportScore);
         }
 
