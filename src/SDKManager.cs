@@ -744,7 +744,6 @@ public class SDKManager : MonoBehaviour {
                 break;
             case KTPlayLeaderboard.KTLeaderboardCallbackParams.KTLeaderboardEvent.KTLeaderboardEventFailure:
                 //排行榜提交失败
-                KTError playError = actParams.playError;
                 break;
             default:
                 break;
@@ -760,8 +759,7 @@ public class SDKManager : MonoBehaviour {
         {
             case KTAccountManager.KTAccountManagerCallbackParams.KTAccountManagerEvent.KTAccountManagerEventLoginSuccess:
                 {
-                    KTUser user = actParams.oneUser;
-                    nickName = user.nickname;
+                    nickName = actParams.oneUser.nickname;
                     KTPlayLeaderboard.ReportScore(0L, "CG_01", "闯关排行", this, onReportScore);
                     KTPlayLeaderboard.ReportScore(0L, "XS_02", "星数排行", this, onReportScore);
                     KTPlayLeaderboard.ReportScore(0L, "WJ_03", "无尽排行", this, onReportScore);
@@ -895,9 +893,7 @@ public class SDKManager : MonoBehaviour {
 
         Match m = r.Matches(html)[0];
 
-        string result = m.Value;
-
-        return result;
+        return m.Value;
     }
 
     void Update()
@@ -907,8 +903,7 @@ public class SDKManager : MonoBehaviour {
 
     void ShowNetBox()
     {
-        UnityEngine.Object obj = Resources.Load("Prefab/net/NetBox");
-		netBox = UnityEngine.Object.Instantiate(obj) as GameObject;
+		netBox = UnityEngine.Object.Instantiate(Resources.Load("Prefab/net/NetBox")) as GameObject;
         netBox.transform.parent = GameObject.Find("Canvas").transform;
         netBox.transform.localScale = new Vector3(1, 1, 1);
         netBox.transform.localPosition = new Vector3(0, 0, 0);
@@ -1203,8 +1198,7 @@ public class SDKManager : MonoBehaviour {
                 TDGAMission.OnFailed(missionName, "死亡");
                 break;
             case ExitBattleReason.EXIT:
-                Dictionary<string, object> dic = pd.dic;
-                TalkingDataGA.OnEvent("退出关卡", dic);
+                TalkingDataGA.OnEvent("退出关卡", pd.dic);
                 break;
         }
     }
