@@ -24,7 +24,7 @@ public class ActivityPanel : BasePanel
         m_itemTemplate.gameObject.SetActive(false);
         foreach (SingleActivityInfo info in ConfigMgr.GetInstance().m_configParse.libActivityInfo.m_infoList)
         {
-            Button item = Instantiate(m_itemTemplate, m_itemTemplate.transform.parent) as Button;
+            Button item = Instantiate(m_itemTemplate, m_itemTemplate.transform.parent);
             item.gameObject.name = "activity_" + info.m_id;
             item.gameObject.SetActive(true);
             SingleActivityInfo activity = info;

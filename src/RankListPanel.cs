@@ -50,7 +50,7 @@ public class RankListPanel : BasePanel
 
     private void AddItem(int place, string name, int score)
     {
-        Text item = Instantiate(m_itemTemplate, m_itemTemplate.transform.parent) as Text;
+        Text item = Instantiate(m_itemTemplate, m_itemTemplate.transform.parent);
         item.gameObject.SetActive(true);
         item.text = place + ". " + name + " " + score;
     }

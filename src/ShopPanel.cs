@@ -28,12 +28,12 @@ public class ShopPanel : BasePanel
             ShopType type = info.m_type;
             if (m_tabTemplate.transform.parent.Find("tab_" + type) == null)
             {
-                Button tab = Instantiate(m_tabTemplate, m_tabTemplate.transform.parent) as Button;
+                Button tab = Instantiate(m_tabTemplate, m_tabTemplate.transform.parent);
                 tab.gameObject.name = "tab_" + type;
                 tab.gameObject.SetActive(true);
                 tab.onClick.AddListener(() => ShowTab(type));
             }
-            Button item = Instantiate(m_itemTemplate, m_itemTemplate.transform.parent) as Button;
+            Button item = Instantiate(m_itemTemplate, m_itemTemplate.transform.parent);
             item.gameObject.name = "shop_" + info.m_id;
             item.GetComponent<Text>().text = info.m_number + "  " + GetPrice(info);
             SingleShopInfo pack = info;
