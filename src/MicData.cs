@@ -3,9 +3,9 @@ public struct MicData
     public string path;
     public bool loop;
 
-    public MicData(string filename, bool b = true)
+    public MicData(string filename, bool isLoop = true)
     {
         path = filename;
-        loop = b;
+        loop = isLoop;
     }
 }
