@@ -189,14 +189,14 @@ public class MyButton : Button
     }
 
     /*失能或者还原*/
-    public void EnableTouch(bool b,bool canClick =false)
+    public void EnableTouch(bool enable,bool canClick =false)
     {
         // Enabling restores full touch; disabling allows clicks only when canClick is true, and
         // both cases update the gray material.
-        if(b)
+        if(enable)
         {
-            able = b;
-            interactable = b;
+            able = enable;
+            interactable = enable;
         }
         else
         {
@@ -205,7 +205,7 @@ public class MyButton : Button
         }
 
         img = GetComponent<Image>();
-        if (!b)
+        if (!enable)
         {
             if (img != null)
             {

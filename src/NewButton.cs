@@ -144,11 +144,11 @@ public class NewButton : EventTrigger
     }
 
     /*失能或者还原*/
-    public void EnableTouch(bool b, bool gray = false)
+    public void EnableTouch(bool enable, bool gray = false)
     {
-        able = b;
+        able = enable;
         img = GetComponent<Image>();
-        if (!b)
+        if (!enable)
         {
             if (img != null && gray)
             {
