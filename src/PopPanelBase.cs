@@ -89,8 +89,8 @@ public class PopPanelBase : MonoBehaviour
     /// 通用进入动效
     /// </summary>
     /// <param name="trans"></param>
-    /// <param name="t"></param>
-    public virtual void PlayEnterAct(Transform trans = null,float t=0.3f)
+    /// <param name="duration"></param>
+    public virtual void PlayEnterAct(Transform trans = null,float duration=0.3f)
     {
         // IsPlay blocks a second enter tween while one runs; it clears when the tween ends or
         // after an exit.
@@ -109,7 +109,7 @@ public class PopPanelBase : MonoBehaviour
 
         Sequence seq = DOTween.Sequence();
         // OutBack overshoots a little above 1 before settling, giving the pop.
-        seq.Append(trans.DOScale(1.0f, t).SetEase(Ease.OutBack));
+        seq.Append(trans.DOScale(1.0f, duration).SetEase(Ease.OutBack));
         seq.AppendCallback(EnterOverDeal);
         seq.AppendInterval(0.02f);
         seq.SetAutoKill(true);
