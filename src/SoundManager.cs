@@ -81,14 +81,14 @@ public class SoundManager
 		AudioListener.pause = false;
 	}
 
-	public void PauseOneSource(AudioSource s)
+	public void PauseOneSource(AudioSource source)
 	{
-		s.Pause();
+		source.Pause();
 	}
 	
-	public void ResumOneSource(AudioSource s)
+	public void ResumOneSource(AudioSource source)
 	{
-		s.UnPause();
+		source.UnPause();
 	}
 	
 	/// <summary>
@@ -141,14 +141,14 @@ public class SoundManager
         }
     }
 
-    public void PlayEffect(AudioSource s,string path,float volumScale = 1, bool loop = false)
+    public void PlayEffect(AudioSource source,string path,float volumScale = 1, bool loop = false)
     {
         if (effect == 1 && !path.IsStringNull())
         {
             AudioClip clip = GetAudioClip(path);
 
-            s.PlayOneShot(clip, volumScale);
-            s.loop = loop;
+            source.PlayOneShot(clip, volumScale);
+            source.loop = loop;
         }
     }
 
@@ -179,11 +179,11 @@ public class SoundManager
          
     }
 
-    public void SetVolume(float v)
+    public void SetVolume(float volume)
     {
-        v = v > 1 ? 1 : v;
-        v = v < 0 ? 0 : v;
-        AudioListener.volume = v;
+        volume = volume > 1 ? 1 : volume;
+        volume = volume < 0 ? 0 : volume;
+        AudioListener.volume = volume;
     }
 
     public void OpenBGM()
@@ -228,14 +228,14 @@ public class SoundManager
     #region 私有方法
     private void PlayBgmMsg(object data)
     {
-        MicData p = (MicData)data;
+        MicData mic = (MicData)data;
 
-        if (p.path != BGMPlayer.GetInstance().BgmName && !p.path.IsStringNull())
+        if (mic.path != BGMPlayer.GetInstance().BgmName && !mic.path.IsStringNull())
         {
-            AudioClip clip = GetAudioClip(p.path);
+            AudioClip clip = GetAudioClip(mic.path);
 
             bgm.clip = clip;
-            PlayBGM(p.loop);
+            PlayBGM(mic.loop);
 
             bgmStack.Push(clip); 
         }
@@ -243,12 +243,12 @@ public class SoundManager
 
     private void PlayEffectMsg(object data)
     {
-        MicData p = (MicData)data;
-        if (!p.path.IsStringNull())
+        MicData mic = (MicData)data;
+        if (!mic.path.IsStringNull())
         {
-            AudioClip clip = GetAudioClip(p.path);
+            AudioClip clip = GetAudioClip(mic.path);
             eff.clip = clip;
-            PlayEffect(clip,1,p.loop);
+            PlayEffect(clip,1,mic.loop);
         }
     }
     #endregion
