@@ -65,16 +65,16 @@ public class FastBuyBox : BasePanel
         // Scrolling is blocked while the box is open; OnDestroyCallBack turns it back on only when
         // no earlier panel is still shown.
         BaseAllSceneSingleton<PlayerData>.GetInstance().m_canScroll = false;
-        string isDiamondPanel = "fastBuyBox";
+        string panelName = "fastBuyBox";
         if (info == BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libShopInfo.getBestDiamond())
         {
-            isDiamondPanel = "diamondBuyBox";
+            panelName = "diamondBuyBox";
             // The key must match the prefab name, otherwise GetUIByKe inside the callback finds no
             // panel.
-            key = isDiamondPanel;
+            key = panelName;
         }
 
-        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel(isDiamondPanel, BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, null, () =>
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel(panelName, BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, null, () =>
         {
             FastBuyBox p = BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<FastBuyBox>(key);
             p._info = info;
