@@ -55,10 +55,10 @@ public class QuitBox : BasePanel
 
     public void ShowFirstDayTip()
     {
-        int meowtarouCount = BaseAllSceneSingleton<PlayerData>.GetInstance().m_signedWeeklyDayCount;
-        int activeCount = BaseAllSceneSingleton<PlayerData>.GetInstance().GetDataInt("signedWeeklyWeekCount");
+        int signedDayCount = BaseAllSceneSingleton<PlayerData>.GetInstance().m_signedWeeklyDayCount;
+        int signedWeekCount = BaseAllSceneSingleton<PlayerData>.GetInstance().GetDataInt("signedWeeklyWeekCount");
         // Shown only on the first signed day of the first week.
-        if (activeCount == 0 && meowtarouCount == 1)
+        if (signedWeekCount == 0 && signedDayCount == 1)
         {
             // The PlayerPrefs flag makes the claim prompt and the Android notification happen only
             // once; later exits show the reminder instead.
