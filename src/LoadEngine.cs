@@ -116,23 +116,22 @@ public class LoadEngine : BaseSingleSceneSingleton<LoadEngine>
     /// </summary>
     void LoadRes()
     {
-        // This local list hides the _list field.
-        List<LoadRequest> _list = SceneMgr.GetInstance().m_loadRequest;
+        List<LoadRequest> requests = SceneMgr.GetInstance().m_loadRequest;
         int count;
         // Count is clamped to 1 so that 100 / count can never divide by zero; 4 requests give 25%
         // each.
-        if (_list.Count == 0)
+        if (requests.Count == 0)
         {
             count = 1;
         }
         else
         {
-            count = _list.Count;
+            count = requests.Count;
         }
         float singleResPercent = _totalPercent / count;
-        if (_list.Count > 0)
+        if (requests.Count > 0)
         {
-            ResMgr.GetInstance().LoadMutilRes(_list,
+            ResMgr.GetInstance().LoadMutilRes(requests,
                 delegate ()
                 {
                     BaseSingleSceneSingleton<Loading>.GetInstance().m_percent += singleResPercent;
