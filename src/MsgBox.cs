@@ -51,20 +51,20 @@ public class MsgBox : BasePanel
     /// With no parent given, the box goes under the current scene root; SetAsLastSibling draws it
     /// above its siblings.
     /// </summary>
-    public static MsgBox Create(string content, int fontSize = 30, MsgBtType type = MsgBtType.bt_sure, System.Action dgtClickBt = null, MsgType msgType = MsgType.msg_normal, Transform _parent = null)
+    public static MsgBox Create(string content, int fontSize = 30, MsgBtType type = MsgBtType.bt_sure, System.Action dgtClickBt = null, MsgType msgType = MsgType.msg_normal, Transform parent = null)
     {
         BaseAllSceneSingleton<PlayerData>.GetInstance().m_canScroll = false;
 
-        Transform grandParent;
-        if (_parent)
+        Transform boxParent;
+        if (parent)
         {
-            grandParent = _parent;
+            boxParent = parent;
         }
         else
         {
-            grandParent = BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform;
+            boxParent = BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform;
         }
-        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("msgBox", grandParent, null, () =>
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("msgBox", boxParent, null, () =>
         {
             MsgBox p = BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<MsgBox>("msgBox");
             p.m_txTip.text = content;
