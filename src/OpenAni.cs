@@ -24,11 +24,11 @@ public class OpenAni : BaseScene<OpenAni> {
     }
 
     public void PlayAni() {
-        int _beforeIndex = _pageIndex - 1;
+        int beforeIndex = _pageIndex - 1;
         // Hides the previous page, except the last page, which stays visible while the next scene
         // loads.
-        if (_beforeIndex >= 0 && _beforeIndex < m_pageList.Count - 1) {
-            m_pageList[_beforeIndex].gameObject.SetActive(false);
+        if (beforeIndex >= 0 && beforeIndex < m_pageList.Count - 1) {
+            m_pageList[beforeIndex].gameObject.SetActive(false);
         }
 
         if (_pageIndex < m_pageList.Count) {
