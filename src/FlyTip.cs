@@ -67,13 +67,13 @@ public class FlyTip : MonoBehaviour
     {
         // Parented under the current scene root at its origin and moved to last sibling so it
         // draws over the scene; Start reads content, so it must be set before the next frame.
-        UnityEngine.Object bgPrefab = Resources.Load("Prefab/battle/FlyTip");
-        GameObject bgO = Instantiate(bgPrefab) as GameObject;
-        bgO.transform.SetParent(SceneMgr.GetInstance().m_goCurScene.transform);
-        bgO.transform.localPosition = new Vector3(0, 0, 0);
-        bgO.transform.localScale = new Vector3(1, 1);
-        bgO.transform.SetAsLastSibling();
-        FlyTip script = bgO.GetComponent<FlyTip>();
+        UnityEngine.Object prefab = Resources.Load("Prefab/battle/FlyTip");
+        GameObject go = Instantiate(prefab) as GameObject;
+        go.transform.SetParent(SceneMgr.GetInstance().m_goCurScene.transform);
+        go.transform.localPosition = new Vector3(0, 0, 0);
+        go.transform.localScale = new Vector3(1, 1);
+        go.transform.SetAsLastSibling();
+        FlyTip script = go.GetComponent<FlyTip>();
         script.content = content;
         return script;
     }
