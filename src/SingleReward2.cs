@@ -44,11 +44,11 @@ public class SingleReward2 : PopPanelBase
             // Levels 2 and 3 load the "_bl" variant of the gift picture.
             path += "_bl";
         }
-        UnityEngine.Object go = Resources.Load(path);
-        if (go != null)
+        UnityEngine.Object prefab = Resources.Load(path);
+        if (prefab != null)
         {
-            GameObject gift001 = Instantiate(go) as GameObject;
-            GiftPicture gp = gift001.GetComponent<GiftPicture>();
+            GameObject picture = Instantiate(prefab) as GameObject;
+            GiftPicture gp = picture.GetComponent<GiftPicture>();
             gp.InitView(level);
             // Weapon gifts with cost type 1 show a currency price and hide the diamond price.
             if (giftInfo.m_type == GiftType.WEAPON && giftInfo.m_costType == 1)
@@ -57,7 +57,7 @@ public class SingleReward2 : PopPanelBase
                 gp.m_diamondPrice.gameObject.SetActive(false);
                 gp.m_priceWhite.text = gp.m_priceWhite.text + "  ￥" + giftInfo.m_cost.ToString("0.00");
             }
-            gift001.transform.SetParent(gift);
+            picture.transform.SetParent(gift);
 
             // Prices are hidden while the first purchase is free, which is when the key is missing
             // or set to 1.
