@@ -13,13 +13,13 @@ public class SignedWeeklyPanel : BasePanel
     public UnityEngine.GameObject btSure;
     public UnityEngine.GameObject btLinqu;
 
-    public UnityEngine.UI.Image[] imgDay = new Image[7];
+    public UnityEngine.UI.Image[] imgDay = new Image[WEEK_DAYS];
     public UnityEngine.UI.Text[] texDay = new Text[6];
     public UnityEngine.UI.Image[] imgToday = new Image[6];
 
-    public Transform[] ct_icon = new Transform[7];
-    public Text[] texNum = new Text[7];
-    public Image[] imgMark = new Image[7];
+    public Transform[] ct_icon = new Transform[WEEK_DAYS];
+    public Text[] texNum = new Text[WEEK_DAYS];
+    public Image[] imgMark = new Image[WEEK_DAYS];
     public UnityEngine.UI.Image[] imgMask = new Image[6];
 
     int _dayCount;
@@ -119,7 +119,7 @@ public class SignedWeeklyPanel : BasePanel
             }
         }
 
-        for (int i = 0; i < 7; i++) {
+        for (int i = 0; i < WEEK_DAYS; i++) {
             ShowIconByInfo(_infoList[i], ct_icon[i]);
             texNum[i].text = "x" + _infoList[i].m_number.ToString();
         }
