@@ -24,7 +24,7 @@ public class SignedWeeklyPanel : BasePanel
 
     int _dayCount;
     int _weekCount;
-    DateTime dt;
+    DateTime _today;
     List<SingleSignedWeeklyInfo> _infoList;
 
     const int WEEK_DAYS = 7;
@@ -43,7 +43,7 @@ public class SignedWeeklyPanel : BasePanel
     public void InitView() {
         BaseAllSceneSingleton<PlayerData>.GetInstance().m_canScroll = false;
         gameObject.SetActive(true);
-        dt = BaseAllSceneSingleton<TimeMgr>.GetInstance().m_curServerTime;
+        _today = BaseAllSceneSingleton<TimeMgr>.GetInstance().m_curServerTime;
         string firstDay = BaseAllSceneSingleton<PlayerData>.GetInstance().GetDataString("signedWeeklyFirstDay");
         int dayCount = BaseAllSceneSingleton<PlayerData>.GetInstance().m_signedWeeklyDayCount;
         int weekCount = BaseAllSceneSingleton<PlayerData>.GetInstance().GetDataInt("signedWeeklyWeekCount");
@@ -59,26 +59,26 @@ public class SignedWeeklyPanel : BasePanel
         bool hasSign = false;
         GameLog.Glog<SignedWeeklyPanel>(this, "FirstDay = " + firstDay);
         GameLog.Glog<SignedWeeklyPanel>(this, "DayCount = " + dayCount.ToString());
-        GameLog.Glog<SignedWeeklyPanel>(this, "Today = " + dt.ToShortDateString());
+        GameLog.Glog<SignedWeeklyPanel>(this, "Today = " + _today.ToShortDateString());
 
         bool reloop = false;
         // A missed day resets the streak: when firstDay plus dayCount falls before today, firstDay
         // is cleared and the loop runs again to restart from today at day 0.
         do {
             if (firstDay == string.Empty) {
-                firstDay = dt.ToShortDateString();
+                firstDay = _today.ToShortDateString();
                 BaseAllSceneSingleton<PlayerData>.GetInstance().SetData("signedWeeklyFirstDay", firstDay);
                 dayCount = 0;
                 hasSign = true;
                 reloop = false;
             } else {
-                if (System.Convert.ToDateTime(firstDay).AddDays(dayCount).Date < dt.Date) {
+                if (System.Convert.ToDateTime(firstDay).AddDays(dayCount).Date < _today.Date) {
                     firstDay = string.Empty;
                     reloop = true;
                 } else {
                     // Signing is only due when the expected next day is exactly today; a later
                     // expected date leaves hasSign false.
-                    hasSign = System.Convert.ToDateTime(firstDay).AddDays(dayCount).Date == dt.Date;
+                    hasSign = System.Convert.ToDateTime(firstDay).AddDays(dayCount).Date == _today.Date;
                     reloop = false;
                 }
             }
@@ -150,7 +150,7 @@ public class SignedWeeklyPanel : BasePanel
             if (dayCount == 0) {
                 weekCount = (weekCount + 1) % (listAll.Count / WEEK_DAYS);
                 // The next week starts tomorrow, so a visit later today finds nothing due.
-                BaseAllSceneSingleton<PlayerData>.GetInstance().SetData("signedWeeklyFirstDay", dt.AddDays(1).ToShortDateString());
+                BaseAllSceneSingleton<PlayerData>.GetInstance().SetData("signedWeeklyFirstDay", _today.AddDays(1).ToShortDateString());
             }
 
             BaseAllSceneSingleton<PlayerData>.GetInstance().m_signedWeeklyDayCount = dayCount;
