@@ -113,8 +113,7 @@ public class ResLoader
     //  判断资源是否已经加载
     bool IsResLoaded(string id)
     {
-        bool canFind = m_resDic.ContainsKey(id) && m_resDic[id] != null;
-        return canFind;
+        return m_resDic.ContainsKey(id) && m_resDic[id] != null;
     }
 
 }

@@ -25,8 +25,7 @@ public class TableJsonLoader : BaseAllSceneSingleton<TableJsonLoader>
     private System.Collections.IEnumerator LoadText(string path)
     {
         GameLog.Glog(this, path );
-        string tempPath = path + "json.assetbundle";
-        WWW loader = new WWW(tempPath);
+        WWW loader = new WWW(path + "json.assetbundle");
         yield return loader;
         if (loader.error != null)
         {
@@ -36,8 +35,7 @@ public class TableJsonLoader : BaseAllSceneSingleton<TableJsonLoader>
         foreach (UnityEngine.Object obj in objArr)
         {
             TextAsset ta = obj as TextAsset;
-            string strContent = ta.text;
-            MyJson.JsonNode_Array jsonData = MyJson.Parse(strContent) as MyJson.JsonNode_Array;
+            MyJson.JsonNode_Array jsonData = MyJson.Parse(ta.text) as MyJson.JsonNode_Array;
             m_jsonDataDic.Add(ta.name, jsonData);
         }
         loader.assetBundle.Unload(false);
