@@ -46,17 +46,17 @@ public static class Program
     /// <summary>Runs one command and one second of frames; an error message or null.</summary>
     public static string Command(string line)
     {
-        string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         string error = null;
-        switch (w[0])
+        switch (words[0])
         {
             case "tap":
-                if (w.Length < 2) return "usage: tap NAME";
-                error = Tap(w[1]);
+                if (words.Length < 2) return "usage: tap NAME";
+                error = Tap(words[1]);
                 break;
             case "drag":
-                if (w.Length < 3) return "usage: drag DX DY";
-                Drag(float.Parse(w[1]), float.Parse(w[2]));
+                if (words.Length < 3) return "usage: drag DX DY";
+                Drag(float.Parse(words[1]), float.Parse(words[2]));
                 break;
             case "touch":
                 Input.PressMouse(Input.mousePosition);
@@ -69,12 +69,12 @@ public static class Program
                 Input.ReleaseKey(KeyCode.Escape);
                 break;
             case "wait":
-                Host.Run(w.Length > 1 ? float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture) : 1);
+                Host.Run(words.Length > 1 ? float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) : 1);
                 return null;
             case "show":
                 return null;
             default:
-                return "unknown command: " + w[0] + " (tap NAME, touch, drag DX DY, back, wait SECONDS, show, quit)";
+                return "unknown command: " + words[0] + " (tap NAME, touch, drag DX DY, back, wait SECONDS, show, quit)";
         }
         Host.Run(1);
         return error;
