@@ -132,10 +132,9 @@ public static class Program
             {
                 if (m.GetParameters().Length != 0 || m.ReturnType != typeof(void) || m.DeclaringType.Assembly != Game || m.IsSpecialName) continue;
                 if (onlyButtons && !m.Name.StartsWith("OnClick", StringComparison.OrdinalIgnoreCase)) continue;
-                MonoBehaviour target = mb;
-                list.Add(new KeyValuePair<string, Action>(mb.GetType().Name + "." + m.Name, () => m.Invoke(target, null)));
+                list.Add(new KeyValuePair<string, Action>(mb.GetType().Name + "." + m.Name, () => m.Invoke(mb, null)));
                 // "@Object.Method": tapped only by its whole name.
-                if (!onlyButtons) list.Add(new KeyValuePair<string, Action>("@" + mb.gameObject.name + "." + m.Name, () => m.Invoke(target, null)));
+                if (!onlyButtons) list.Add(new KeyValuePair<string, Action>("@" + mb.gameObject.name + "." + m.Name, () => m.Invoke(mb, null)));
             }
         }
         return list;
