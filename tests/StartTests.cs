@@ -26,10 +26,10 @@ public class StartTests
                 }
                 if (Host.SceneName == "Loading" && BaseSingleSceneSingleton<Loading>.GetInstance() != null)
                 {
-                    Loading l = BaseSingleSceneSingleton<Loading>.GetInstance();
-                    last = l;
-                    dots.Add(l.m_loading.text);
-                    if (l.m_tfTip.text.Length > 0) tip = l.m_tfTip.text;
+                    Loading loading = BaseSingleSceneSingleton<Loading>.GetInstance();
+                    last = loading;
+                    dots.Add(loading.m_loading.text);
+                    if (loading.m_tfTip.text.Length > 0) tip = loading.m_tfTip.text;
                 }
             });
             Assert.Equal(new[] { "OpenAni", "Loading", "GameStart", "Loading", "Main" }, scenes);
@@ -52,16 +52,16 @@ public class StartTests
             // Holds the screen: the engine that would load the next scene is switched off.
             BaseSingleSceneSingleton<LoadEngine>.GetInstance().enabled = false;
             ConfigMgr.GetInstance().LoadTable(null, null);
-            Loading l = BaseSingleSceneSingleton<Loading>.GetInstance();
+            Loading loading = BaseSingleSceneSingleton<Loading>.GetInstance();
             var seen = new List<string>();
             for (int i = 0; i < 60; i++)
             {
                 Host.Frame();
-                if (seen.LastOrDefault() != l.m_loading.text) seen.Add(l.m_loading.text);
+                if (seen.LastOrDefault() != loading.m_loading.text) seen.Add(loading.m_loading.text);
             }
             Assert.Equal(new[] { "加载中", "加载中.", "加载中..", "加载中...", "加载中" }, seen.Take(5));
-            l.DisplayTip();
-            string tip = l.m_tfTip.text.Substring("Tips: ".Length);
+            loading.DisplayTip();
+            string tip = loading.m_tfTip.text.Substring("Tips: ".Length);
             Assert.Contains(tip, ConfigMgr.GetInstance().m_configParse.libTipInfo.m_infoList
                 .Where(t => t.m_useRange == TipUseRange.tip_loading).Select(t => t.m_content));
         }
