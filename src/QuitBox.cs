@@ -55,10 +55,10 @@ public class QuitBox : BasePanel
 
     public void ShowFirstDayTip()
     {
-        int signedDayCount = BaseAllSceneSingleton<PlayerData>.GetInstance().m_signedWeeklyDayCount;
+        int meowtarouCount = BaseAllSceneSingleton<PlayerData>.GetInstance().m_signedWeeklyDayCount;
         int signedWeekCount = BaseAllSceneSingleton<PlayerData>.GetInstance().GetDataInt("signedWeeklyWeekCount");
         // Shown only on the first signed day of the first week.
-        if (signedWeekCount == 0 && signedDayCount == 1)
+        if (signedWeekCount == 0 && meowtarouCount == 1)
         {
             // The PlayerPrefs flag makes the claim prompt and the Android notification happen only
             // once; later exits show the reminder instead.
